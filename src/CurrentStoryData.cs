@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class CurrentStoryData
+{
+	private int characterNum;
+	private int day;
+	private int lineIndex;
+}

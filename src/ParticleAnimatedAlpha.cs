@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class ParticleAnimatedAlpha : MonoBehaviour {
+	ParticleSystem mParticleSystem;
+	
+	void OnEnable()
+	{
+		mParticleSystem = GetComponent<ParticleSystem>();
+	}
+	
+	public bool isLoop
+	{
+		set
+		{
+			if(value)
+			{
+				mParticleSystem.Simulate(10f);
+			}
+			else
+			{
+				mParticleSystem.loop = false;
+			}
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace TapjoyUnity
+{
+    public class TapjoyCallbacksSample : TapjoyRuntimeCallbacks
+    {
+        /// <summary>
+        /// Returns an empty id, so no Fyber user id is supplied.
+        /// </summary>
+        public override string GetFyberUserId()
+        {
+            string returnString = string.Empty;
+
+            return returnString;
+        }
+    }
+
+}
