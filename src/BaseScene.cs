@@ -118,7 +118,7 @@ public class BaseScene : BCScene
         // Passes the offerwall point amount to userStar, and the same number is shown in the
         // alert.
         UserInfoManager.Instance.userStar = _point;
-        PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_10"), _point), isDistory: true, delayF: 1.5f);
+        PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_10"), _point), _isDetailOnly: true, _showTime: 1.5f);
         // Counts one toward mission 1 for each offerwall success.
         MissionManager.Instance.AddMissionCount(1, 1);
     }
@@ -144,7 +144,7 @@ public class BaseScene : BCScene
         {
             message = Localization.Get("Text_11");
         }
-        PopupManager.Instance.CallAlert(string.Empty, message, isDistory: true, delayF: 1.5f);
+        PopupManager.Instance.CallAlert(string.Empty, message, _isDetailOnly: true, _showTime: 1.5f);
     }
 
     void GetCouponReward(CouponServerData.Reward _reward) //쿠폰, 타임이벤트 보상
@@ -159,7 +159,7 @@ public class BaseScene : BCScene
                 starValue = _reward.compCnt;
                 UserInfoManager.Instance.userStar = starValue;
                 string starMsg = string.Format(Localization.Get("Text_12"), starValue);
-                PopupManager.Instance.CallAlert(Localization.Get("Text_13"), starMsg, isDistory: false, delayF: 1.5f);
+                PopupManager.Instance.CallAlert(Localization.Get("Text_13"), starMsg, _isDetailOnly: false, _showTime: 1.5f);
 
                 break;
             case 1: //마야 의상
@@ -171,7 +171,7 @@ public class BaseScene : BCScene
                 }
                 UserInfoManager.Instance.PossessItem(115);
                 UserInfoManager.Instance.userStar = 150;
-                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_14"), isDistory: true, delayF: 1.5f);
+                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_14"), _isDetailOnly: true, _showTime: 1.5f);
                 break;
             case 2: //하얀찾기 프리미엄
                 // Assumes the returned array holds at least two item indexes; only the first two
@@ -187,7 +187,7 @@ public class BaseScene : BCScene
                 {
                     EventManager.Instance.OnShopBtnUpdate();
                 }
-                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_15"), isDistory: true, delayF: 1.5f);
+                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_15"), _isDetailOnly: true, _showTime: 1.5f);
 
                 break;
             case 3:
@@ -201,7 +201,7 @@ public class BaseScene : BCScene
                 {
                     EventManager.Instance.OnShopBtnUpdate();
                 }
-                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_15"), isDistory: true, delayF: 1.5f);
+                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_15"), _isDetailOnly: true, _showTime: 1.5f);
                 break;
             case 4: //광고 제거
                 // Only case 4 removes ads here. Unlike the purchase paths, it leaves isAdFree
@@ -240,7 +240,7 @@ public class BaseScene : BCScene
                 starValue = _reward.compCnt;
                 UserInfoManager.Instance.userStar = starValue;
                 string starMsg = string.Format(Localization.Get("Text_12"), starValue);
-                PopupManager.Instance.CallAlert(Localization.Get("Text_13"), starMsg, isDistory: false, delayF: 1.5f);
+                PopupManager.Instance.CallAlert(Localization.Get("Text_13"), starMsg, _isDetailOnly: false, _showTime: 1.5f);
 
                 break;
             case 1: //마야 의상
@@ -250,7 +250,7 @@ public class BaseScene : BCScene
                 }
                 UserInfoManager.Instance.PossessItem(115);
                 UserInfoManager.Instance.userStar = 150;
-                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_14"), isDistory: true, delayF: 1.5f);
+                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_14"), _isDetailOnly: true, _showTime: 1.5f);
                 break;
             case 2: //하얀찾기 프리미엄
                 int[] _itemIndex = ItemManager.Instance.GetCoupleItemNum(CHARACTERS.HAYAN);
@@ -264,7 +264,7 @@ public class BaseScene : BCScene
                 {
                     EventManager.Instance.OnShopBtnUpdate();
                 }
-                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_16"), isDistory: true, delayF: 1.5f);
+                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_16"), _isDetailOnly: true, _showTime: 1.5f);
 
                 break;
             case 3:
@@ -277,7 +277,7 @@ public class BaseScene : BCScene
                 {
                     EventManager.Instance.OnShopBtnUpdate();
                 }
-                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_16"), isDistory: true, delayF: 1.5f);
+                PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_16"), _isDetailOnly: true, _showTime: 1.5f);
                 break;
 
             default:

@@ -22,6 +22,7 @@ public enum EQUIP_TYPE
 	package,
 
 	hood,
+	ETC,
 }
 
 public class CharacterManager : Singleton<CharacterManager>

@@ -71,7 +71,7 @@ public class DateBuyLayer : BCLayer
 		Singleton<UserInfoManager>.Instance.PossessItem(mCoupleLook[0]);
 		Singleton<UserInfoManager>.Instance.PossessItem(mCoupleLook[1]);
 
-		Singleton<MissionManager>.Instance.AddMissionCount(MISSION_TYPE.SHOP_BUY, 1);
+		Singleton<MissionManager>.Instance.AddMissionCount(5, 1);
 		Singleton<LookManager>.Instance.StripCoupleLook();
 		Singleton<LookManager>.Instance.EquipCoupleLook(mChr);
 

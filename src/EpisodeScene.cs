@@ -837,7 +837,7 @@ public class EpisodeScene : BCScene
                         FavoritePointDirect(_select.transform, "15");
                         Singleton<UserInfoManager>.Instance.BuyPointSelect(selectNumber);
 
-                        Singleton<MissionManager>.Instance.AddMissionCount((int)MissionManager.Type.CHOICE);
+                        Singleton<MissionManager>.Instance.AddMissionCount(3);
                     }
 
                 }
@@ -888,7 +888,7 @@ public class EpisodeScene : BCScene
             FavoritePointDirect(mSelect.transform, "15");
             Singleton<UserInfoManager>.Instance.BuyPointSelect(selectNumber);
 
-            Singleton<MissionManager>.Instance.AddMissionCount((int)MissionManager.Type.CHOICE);
+            Singleton<MissionManager>.Instance.AddMissionCount(3);
         }
 
         Singleton<UserInfoManager>.Instance.BuySelect(selectNumber);
@@ -1016,7 +1016,7 @@ public class EpisodeScene : BCScene
                 else
                     heroin = string.Format("{0} {1}", lastName, firstName);
 
-                PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_47"), heroin));
+                PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_47"), heroin), true);
             }
 
             OnPartChange("3");
@@ -1065,7 +1065,7 @@ public class EpisodeScene : BCScene
             else
                 heroin = string.Format("{0} {1}", lastName, firstName);
 
-            PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_47"), heroin));
+            PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_47"), heroin), true);
         }
 
         Singleton<CloudManager>.Instance.DataSave();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Affection-point gate for a story event: compares the heroine's current points with the required

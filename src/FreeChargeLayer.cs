@@ -131,11 +131,11 @@ public class FreeChargeLayer : BCLayer {
         // the next opening.
         if (!isFlag &&  Day7ADLib.Instance.isUseDay7Ad()) {
             PopupManager.Instance.CallPopup(
-                popup: PopupManager.POPUP_TYPE.YES_NO, 
-                title: Localization.Get("Text_344"), 
-                body: Localization.Get("Text_3"),
-                isTimeEvent: true, 
-                yesEvent: () => {
+                _type: PopupManager.POPUP_TYPE.YES_NO, 
+                _title: Localization.Get("Text_344"), 
+                _detail: Localization.Get("Text_3"),
+                isBackWall: true, 
+                okEvent: () => {
                     Day7OfferwallAds.Instance.ShowOfferwall4();
                 }
                 );
@@ -193,7 +193,7 @@ public class FreeChargeLayer : BCLayer {
                 // Once 5 videos have been watched today, a notice is shown instead of another ad.
                 if (Singleton<UserInfoManager>.Instance.dayVideoCount >= 5)//5번 마지막으로 받을때(최대 카운트)
                 {
-                    PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.OK, Localization.Get("Text_344"), Localization.Get("Text_22"), isTimeEvent: true);
+                    PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.OK, Localization.Get("Text_344"), Localization.Get("Text_22"), isBackWall: true);
 
                 }
                 else
@@ -295,7 +295,7 @@ public class FreeChargeLayer : BCLayer {
         // depends on that setter.
         Singleton<UserInfoManager>.Instance.userStar = _reward;
 
-        PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_10"), _reward));
+        PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_10"), _reward), true);
         Singleton<CloudManager>.Instance.DataSave();
     }
 
@@ -345,7 +345,7 @@ public class FreeChargeLayer : BCLayer {
         Singleton<UserInfoManager>.Instance.userStar = 100;
         Singleton<UserInfoManager>.Instance.dayVideoCount += 1;
         VideoRefresh();
-        PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_23"));
+        PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_23"), true);
         Singleton<CloudManager>.Instance.DataSave();
     }
 

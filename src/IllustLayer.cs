@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Shows a full illustration, or a mini-cut when the illustration bundle has no sprite of that

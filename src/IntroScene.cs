@@ -75,7 +75,7 @@ public class IntroScene : BCScene
         // Returning players get a 2-second pause before ad init; first-time players skip it.
         if (!_type.Equals(LoginType.First)) yield return new WaitForSeconds(2.0f);
         // The offline alert only informs; ad init still runs after it.
-        if (Application.internetReachability == NetworkReachability.NotReachable) PopupManager.Instance.CallAlert(Localization.Get("Text_20"), Localization.Get("Text_21"));
+        if (Application.internetReachability == NetworkReachability.NotReachable) PopupManager.Instance.CallAlert(Localization.Get("Text_20"), Localization.Get("Text_21"), false);
         // Traditional Chinese systems pass their own language; every other system language falls
         // back to English.
         if (Application.systemLanguage == SystemLanguage.ChineseTraditional) Day7ADLib.Instance.Init(Day7ADLib.Brand._ALSAVIO, Day7ADLib.Orientation.Portrait, new Vector2(720, 1280), Application.systemLanguage);

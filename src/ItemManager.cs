@@ -30,7 +30,7 @@ public class ItemManager : Singleton<ItemManager>
 
         string setPath = string.Format("Xml/{0}/Item/SetItem", BaseScene.LANGUAGE_TYPE);
         List<SetItem> setItemList = XmlParser.Read<SetItem>(setPath);
-        AddItemList<SetItem>(setItemList, ITEM_TYPE.SET);
+        AddItemList<SetItem>(setItemList, ITEM_TYPE.SETITEM);
 
         // LookManager is initialised only after every item is registered.
         Singleton<LookManager>.Instance.Init();
@@ -84,7 +84,7 @@ public class ItemManager : Singleton<ItemManager>
         if (_itemNum <= 0) { return EQUIP_TYPE.ETC; }
 
         Item item = Singleton<ItemManager>.Instance.GetItem<Item>(_itemNum);
-        // An itemType of 0 is GOODS here, which returns ETC; any other type is cast to EquipItem,
+        // An itemType of 0 is a set here, which returns ETC; any other type is cast to EquipItem,
         // and parts must match an EQUIP_TYPE name.
         if (item.itemType.Equals(0)) { return EQUIP_TYPE.ETC; }
 

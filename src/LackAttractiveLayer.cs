@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Popup shown when affection points fall short; it runs the stored action when the player chooses

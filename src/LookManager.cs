@@ -311,7 +311,7 @@ public class LookManager : Singleton<LookManager>
 		if (!Singleton<UserInfoManager>.Instance.IsPossessItem(_setItem.num))
 		{
 			Singleton<UserInfoManager>.Instance.PossessItem(_setItem.num);
-			Singleton<MissionManager>.Instance.AddMissionCount(MISSION_TYPE.SET_ITEM_COUNT, 1);
+			Singleton<MissionManager>.Instance.AddMissionCount(4, 1);
 			Singleton<CloudManager>.Instance.DataSave();
 		}
 		return true;

@@ -310,7 +310,7 @@ public class MissionManager : Singleton<MissionManager> {
         }
         else
         {
-            PopupManager.Instance.CallAlert(string.Empty, detail);
+            PopupManager.Instance.CallAlert(string.Empty, detail, true);
         }
         
         // Saved flag that a mission was completed; it is set on every completion alert.
@@ -332,7 +332,7 @@ public class MissionManager : Singleton<MissionManager> {
             yield return new WaitForEndOfFrame();
         }
 
-        PopupManager.Instance.CallAlert(string.Empty, _detail);
+        PopupManager.Instance.CallAlert(string.Empty, _detail, true);
     }
     #endregion
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Text.RegularExpressions;
 
-using BecomeSDK;
 
 public class NetworkManager : Singleton<NetworkManager>
 {

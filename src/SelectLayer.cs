@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Shows free choices (more than two lines) or paid choices, and handles the hint and video-hint

@@ -111,12 +111,12 @@ public class SettingLayer : BCLayer
     {
         if(string.IsNullOrEmpty(firstNameInput.value))
         {
-            PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_91"));
+            PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_91"), true);
             return;
         }
 
         Singleton<CharacterManager>.Instance.heroineFirstName = firstNameInput.value;
-        PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_92"));
+        PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_92"), true);
         Singleton<CloudManager>.Instance.DataSave();
     }
 
@@ -124,12 +124,12 @@ public class SettingLayer : BCLayer
     {
         if (string.IsNullOrEmpty(lastNameInput.value))
         {
-            PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_93"));
+            PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_93"), true);
             return;
         }
 
         Singleton<CharacterManager>.Instance.heroineLastName = lastNameInput.value;
-        PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_92"));
+        PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_92"), true);
         Singleton<CloudManager>.Instance.DataSave();
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Special date prompt: the player either gives a gift through the buy layer or skips to part "2".

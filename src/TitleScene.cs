@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Tacticsoft;
 using SA.Common.Pattern;
 
 /// <summary>
@@ -118,7 +117,7 @@ public class TitleScene : BCScene
 
         if (Prefs.Load<bool>("endingAchieveKey"))
         {
-            PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_94"));
+            PopupManager.Instance.CallAlert(string.Empty, Localization.Get("Text_94"), true);
             Prefs.Save<bool>("endingAchieveKey", false);
         }
     }

@@ -39,7 +39,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 			{
 				Singleton<EventManager>.Instance.OnStarPoint();
 			}
-			Singleton<AudioManager>.Instance.PlaySFX("star", null);
+			Singleton<AudioManager>.Instance.PlaySFX("star");
 		}
 	}
 

@@ -1,0 +1,209 @@
+// The Unity player stand-in's input and screen: what a tap on a button, typing into a field and
+// a look at the screen do. The example's console loop and the tests both drive the game through it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Player
+{
+	const BindingFlags FIELDS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+	// Test code that no tap reaches.
+	static readonly string[] sBlocked = { "TestCheat", "Test", "PackageLayer.TestSet" };
+
+	/// <summary>Starts the game as Unity would load its first scene, and runs the first frame.</summary>
+	public static void Start()
+	{
+		GameStart.Run();
+		Engine.Frame();
+	}
+
+	public static void Wait(float _seconds)
+	{
+		Engine.Run(_seconds);
+	}
+
+	/// <summary>
+	/// "Type.Method args" or "Type(field=value,...).Method args": calls the public method on the
+	/// active component of that type, as NGUI does for a tapped button. Where none is loaded, the
+	/// button is placed under the current scene's root first, holding the given inspector values.
+	/// </summary>
+	public static void Tap(string _command)
+	{
+		List<string> words = Split(_command);
+		string target = words[0];
+		int dot = target.LastIndexOf('.');
+		if (dot < 0) throw new ArgumentException("tap Type.Method [args]");
+		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
+		Dictionary<string, string> values = new Dictionary<string, string>();
+		int open = typeName.IndexOf('(');
+		if (open >= 0)
+		{
+			foreach (string pair in typeName.Substring(open + 1).TrimEnd(')').Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] kv = pair.Split('=', 2);
+				values[kv[0].Trim()] = kv.Length > 1 ? kv[1].Trim() : "";
+			}
+			typeName = typeName.Substring(0, open);
+		}
+		if (sBlocked.Contains(typeName) || sBlocked.Contains(typeName + "." + method))
+			throw new InvalidOperationException(typeName + " is test code: no tap reaches it");
+		Type type = GameType(typeName);
+		MethodInfo[] methods = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+			.Where(m => m.Name == method && m.GetParameters().Length == words.Count - 1).ToArray();
+		if (methods.Length == 0) throw new MissingMethodException(typeName, method);
+
+		Component button = Find(type, values) ?? Place(type, values);
+		ParameterInfo[] ps = methods[0].GetParameters();
+		object[] args = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++) args[i] = Convert(words[i + 1], ps[i].ParameterType);
+		object result = methods[0].Invoke(button, args);
+		if (result is IEnumerator routine) ((MonoBehaviour)button).StartCoroutine(routine);
+		Engine.Frame();
+	}
+
+	/// <summary>"Type.field text": types into that input, or sets the label an input shows.</summary>
+	public static void Type(string _command)
+	{
+		string[] parts = _command.Split(' ', 2);
+		int dot = parts[0].LastIndexOf('.');
+		Type type = GameType(parts[0].Substring(0, dot));
+		Component owner = Find(type, new Dictionary<string, string>()) ?? throw new InvalidOperationException(type.Name + " is not on screen");
+		object field = Field(type, parts[0].Substring(dot + 1)).GetValue(owner);
+		string text = parts.Length > 1 ? parts[1] : "";
+		if (field is UIInput input) input.value = text;
+		else if (field is UILabel label) label.text = text;
+		else throw new InvalidOperationException(parts[0] + " is not an input or a label");
+	}
+
+	/// <summary>The screen as text: the scene stack, the open layers, then the text of every active
+	/// label and the name of every active sprite, indented by hierarchy.</summary>
+	public static string Show()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.AppendLine("scenes: " + string.Join(" > ", BCSceneManager.Instance.sceneStack));
+		FieldInfo layersField = Field(typeof(BCScene), "mLayers");
+		for (int i = 0; i < SceneManager.sceneCount; i++)
+			foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+			{
+				BCScene scene = root.GetComponent<BCScene>();
+				if (scene == null) continue;
+				List<BCLayer> layers = (List<BCLayer>)layersField.GetValue(scene);
+				if (layers.Count > 0) sb.AppendLine("layers on " + root.name + ": " + string.Join(", ", layers.Select(l => l.GetType().Name)));
+			}
+		for (int i = 0; i < SceneManager.sceneCount; i++)
+			foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+			{
+				if (!root.activeSelf) continue;
+				sb.AppendLine(root.name);
+				for (int c = 0; c < root.transform.childCount; c++) Print(root.transform.GetChild(c), 1, sb);
+			}
+		return sb.ToString();
+	}
+
+	static void Print(Transform _t, int _depth, StringBuilder _sb)
+	{
+		if (!_t.gameObject.activeSelf) return;
+		string line = null;
+		UILabel label = _t.GetComponent<UILabel>();
+		UISprite sprite = _t.GetComponent<UISprite>();
+		UI2DSprite sprite2D = _t.GetComponent<UI2DSprite>();
+		if (label != null && !string.IsNullOrEmpty(label.text)) line = "\"" + label.text.Replace("\n", "\\n") + "\"";
+		else if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line = "[" + sprite.spriteName + "]";
+		else if (sprite2D != null && sprite2D.sprite2D != null) line = "[" + sprite2D.sprite2D.name + "]";
+		if (line != null) _sb.Append(' ', _depth * 2).Append(_t.name).Append(": ").AppendLine(line);
+		for (int i = 0; i < _t.childCount; i++) Print(_t.GetChild(i), line != null ? _depth + 1 : _depth, _sb);
+	}
+
+	static Type GameType(string _name)
+	{
+		return typeof(BCScene).Assembly.GetType(_name) ?? typeof(UILabel).Assembly.GetType(_name)
+			?? throw new ArgumentException("no component type " + _name);
+	}
+
+	static FieldInfo Field(Type _type, string _name)
+	{
+		for (Type t = _type; t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(_name, FIELDS | BindingFlags.DeclaredOnly);
+			if (f != null) return f;
+		}
+		throw new MissingFieldException(_type.Name, _name);
+	}
+
+	/// <summary>The first active component of that type in the loaded scenes whose inspector values
+	/// are the given ones.</summary>
+	static Component Find(Type _type, Dictionary<string, string> _values)
+	{
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(_type))
+		{
+			Component c = (Component)o;
+			if (!c.gameObject.activeInHierarchy) continue;
+			if (_values.All(kv => Equals(Field(_type, kv.Key).GetValue(c), Convert(kv.Value, Field(_type, kv.Key).FieldType)))) return c;
+		}
+		return null;
+	}
+
+	/// <summary>Places the button under the current scene's root, as the scene file would hold it:
+	/// its values set before it wakes, its references pointing at the scene's own objects.</summary>
+	static Component Place(Type _type, Dictionary<string, string> _values)
+	{
+		GameObject go = new GameObject(_type.Name);
+		go.SetActive(false);
+		go.transform.SetParent(BCSceneManager.Instance.CurrentScene().transform, false);
+		Component c = go.AddComponent(_type);
+		foreach (KeyValuePair<string, string> kv in _values)
+		{
+			FieldInfo f = Field(_type, kv.Key);
+			f.SetValue(c, Convert(kv.Value, f.FieldType));
+		}
+		for (Type t = _type; t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(FIELDS | BindingFlags.DeclaredOnly))
+			{
+				if (!typeof(Component).IsAssignableFrom(f.FieldType) || _values.ContainsKey(f.Name)) continue;
+				Component own = f.GetValue(c) as Component;
+				Component scene = UnityEngine.Object.FindObjectsOfType(f.FieldType).Cast<Component>()
+					.FirstOrDefault(o => o != null && !Under(o.transform, go.transform));
+				if (scene == null) continue;
+				f.SetValue(c, scene);
+				if (own != null && own.transform != go.transform && Under(own.transform, go.transform)) UnityEngine.Object.Destroy(own.gameObject);
+			}
+		go.SetActive(true);
+		Engine.Frame();
+		return c;
+	}
+
+	static bool Under(Transform _t, Transform _root)
+	{
+		for (; _t != null; _t = _t.parent) if (_t == _root) return true;
+		return false;
+	}
+
+	static object Convert(string _text, Type _type)
+	{
+		if (_type == typeof(string)) return _text;
+		if (_type.IsEnum) return Enum.Parse(_type, _text, true);
+		if (_type == typeof(bool)) return bool.Parse(_text);
+		return System.Convert.ChangeType(_text, _type, CultureInfo.InvariantCulture);
+	}
+
+	static List<string> Split(string _line)
+	{
+		List<string> words = new List<string>();
+		StringBuilder word = new StringBuilder();
+		bool quoted = false, any = false;
+		foreach (char ch in _line)
+		{
+			if (ch == '"') { quoted = !quoted; any = true; }
+			else if (char.IsWhiteSpace(ch) && !quoted) { if (any) words.Add(word.ToString()); word.Clear(); any = false; }
+			else { word.Append(ch); any = true; }
+		}
+		if (any) words.Add(word.ToString());
+		return words;
+	}
+}

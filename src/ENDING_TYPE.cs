@@ -1,0 +1,5 @@
+public enum ENDING_TYPE
+{
+	FRIEND,
+	COUPLE
+}

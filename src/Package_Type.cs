@@ -1,0 +1,6 @@
+public enum Package_Type
+{
+	Maid,
+	Star,
+	AnswerSheet
+}

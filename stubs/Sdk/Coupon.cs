@@ -1,0 +1,73 @@
+// Stand-in for the maker's coupon service (CouponManager, CouponID, CouponServerData): codes are looked up in <GameServer.Folder>/coupons.xml; answers come on the next frame.
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+using UnityEngine;
+
+public class CouponServerData
+{
+	public class Reward
+	{
+		public int compIdx;
+		public int compCnt;
+	}
+}
+
+public class CouponManager : SA.Common.Pattern.Singleton<CouponManager>
+{
+	public event Action<CouponServerData.Reward[]> OnReward;
+	public event Action<string, string> OnFailed;
+
+	public void CouponCheck(string code)
+	{
+		StartCoroutine(Check(code == null ? "" : code.Trim()));
+	}
+
+	IEnumerator Check(string _code)
+	{
+		yield return null;
+		XElement coupon = null;
+		try
+		{
+			coupon = XDocument.Load(Path.Combine(GameServer.Folder, "coupons.xml")).Root.Elements("coupon")
+				.FirstOrDefault(c => _code.Length > 0 && string.Equals((string)c.Attribute("code"), _code, StringComparison.OrdinalIgnoreCase));
+		}
+		catch (Exception e) when (e is IOException || e is XmlException || e is UnauthorizedAccessException)
+		{
+			if (OnFailed != null) OnFailed("NE", e.Message);
+			yield break;
+		}
+		if (coupon == null)
+		{
+			if (OnFailed != null) OnFailed("IC", "Invalid coupon code");
+		}
+		else if (OnReward != null)
+			OnReward(coupon.Elements("reward").Select(r => new CouponServerData.Reward { compIdx = (int)r.Attribute("compIdx"), compCnt = (int)r.Attribute("compCnt") }).ToArray());
+	}
+}
+
+// The player's coupon id: made once and kept in the prefs folder.
+public class CouponID : MonoBehaviour
+{
+	string mUserID;
+
+	public string UserID
+	{
+		get
+		{
+			if (mUserID != null) return mUserID;
+			string path = Path.Combine(Application.persistentDataPath, "coupon_id.txt");
+			mUserID = File.Exists(path) ? File.ReadAllText(path).Trim() : "";
+			if (mUserID.Length == 0)
+			{
+				mUserID = Guid.NewGuid().ToString("N");
+				Directory.CreateDirectory(Application.persistentDataPath);
+				File.WriteAllText(path, mUserID);
+			}
+			return mUserID;
+		}
+	}
+}

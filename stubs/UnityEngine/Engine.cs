@@ -1,0 +1,428 @@
+// Part of the Unity engine stand-in: the frame driver (stand-in only), messages, coroutines, invokes,
+// filling of inspector fields on AddComponent, and destruction.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		/// <summary>Raised by Reset, after every object is gone, so other stand-ins clear their static state.</summary>
+		public static event Action OnReset;
+		/// <summary>Set by Application.Quit.</summary>
+		public static bool quitRequested;
+		/// <summary>Exceptions thrown by messages, coroutines and invokes (logged, as Unity does, and kept here).</summary>
+		public static readonly List<Exception> errors = new List<Exception>();
+		/// <summary>Length of a null inspector array of objects: above the highest index src uses (textLabel[7], 10 seats).</summary>
+		public const int ArrayLength = 10;
+
+		internal static double time;
+		internal static int frame;
+		internal static readonly List<GameObject> objects = new List<GameObject>();
+		internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
+		internal static readonly List<Coroutine> routines = new List<Coroutine>();
+		static readonly List<Invocation> sInvokes = new List<Invocation>();
+		static readonly List<KeyValuePair<Object, double>> sDoomed = new List<KeyValuePair<Object, double>>();
+		internal static int buildDepth;
+		internal static readonly List<Component> pending = new List<Component>();
+		const BindingFlags ALL = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		internal static float deltaTime { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30); } }
+
+		/// <summary>One frame: Start of new components, Update, coroutines, invokes, animations, LateUpdate,
+		/// end-of-frame coroutines, pending Destroy, then game time advances by Time.deltaTime.</summary>
+		public static void Frame()
+		{
+			frame++;
+			objects.RemoveAll(g => g.mDestroyed);
+			behaviours.RemoveAll(b => b.mDestroyed);
+			routines.RemoveAll(c => c.done);
+			Behaviour[] all = behaviours.ToArray();
+			foreach (Behaviour b in all)
+				if (b.mLive && !b.mStarted) { b.mStarted = true; if (b is MonoBehaviour) Send(b, "Start"); }
+			foreach (Behaviour b in all)
+				if (b.mLive && b.mStarted) Send(b, "Update");
+			Resume(false);
+			foreach (Invocation v in sInvokes.ToArray())
+			{
+				if (v.done || v.at > time + 1e-6 || v.since >= frame) continue;
+				if (v.owner == null) { v.done = true; continue; }
+				if (!v.owner.gameObject.activeInHierarchy) continue;
+				if (v.rate > 0) v.at += v.rate; else v.done = true;
+				Send(v.owner, v.name);
+			}
+			sInvokes.RemoveAll(v => v.done);
+			foreach (Behaviour b in all)
+				if (b.mLive) b.Tick(deltaTime);
+			foreach (Behaviour b in all)
+				if (b.mLive && b.mStarted) Send(b, "LateUpdate");
+			Resume(true);
+			List<KeyValuePair<Object, double>> due = sDoomed.FindAll(d => d.Value <= time + 1e-6);
+			sDoomed.RemoveAll(d => d.Value <= time + 1e-6);
+			foreach (KeyValuePair<Object, double> d in due) Kill(d.Key);
+			time += deltaTime;
+		}
+
+		/// <summary>Runs frames for that much game time.</summary>
+		public static void Run(float seconds)
+		{
+			double end = time + seconds;
+			while (time < end - 1e-6) Frame();
+		}
+
+		/// <summary>Leaves the engine as new: OnApplicationQuit to every behaviour, every object and scene
+		/// destroyed, coroutines, invokes, time, PlayerPrefs cache and settings cleared; then OnReset.</summary>
+		public static void Reset()
+		{
+			foreach (Behaviour b in behaviours.ToArray())
+				if (!b.mDestroyed && b is MonoBehaviour) Send(b, "OnApplicationQuit");
+			for (int pass = 0; pass < 5 && objects.Exists(g => !g.mDestroyed); pass++)
+				foreach (GameObject g in objects.ToArray())
+					if (!g.mDestroyed && g.transform.parent == null) Kill(g);
+			objects.Clear(); behaviours.Clear(); routines.Clear(); sInvokes.Clear(); sDoomed.Clear(); pending.Clear();
+			buildDepth = 0; time = 0; frame = 0; quitRequested = false; errors.Clear();
+			SceneManager.Clear();
+			Application.targetFrameRate = -1;
+			PlayerPrefs.Forget();
+			Caching.Forget();
+			Resources.Forget();
+			RenderTexture.active = null;
+			if (OnReset != null) OnReset();
+		}
+
+		internal static void Fail(Exception e)
+		{
+			if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+			errors.Add(e);
+			Debug.LogException(e);
+		}
+
+		// ---- messages -------------------------------------------------------------------------
+		static readonly Dictionary<(Type, string, int), MethodInfo> sMethods = new Dictionary<(Type, string, int), MethodInfo>();
+
+		/// <summary>The most derived method of that name taking args parameters (or none when args is 1), public or not.</summary>
+		internal static MethodInfo Method(Type type, string name, int args)
+		{
+			var key = (type, name, args);
+			MethodInfo found;
+			if (sMethods.TryGetValue(key, out found)) return found;
+			for (int n = args; n >= 0 && found == null; n--)
+				for (Type t = type; t != null && t != typeof(Object) && found == null; t = t.BaseType)
+					foreach (MethodInfo m in t.GetMethods(ALL))
+						if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == n) { found = m; break; }
+			sMethods[key] = found;
+			return found;
+		}
+
+		/// <summary>Calls the message if the component has it; an IEnumerator result runs as a coroutine.</summary>
+		internal static bool Send(Component c, string name, object arg = null, int args = 0)
+		{
+			MethodInfo m = Method(c.GetType(), name, args);
+			if (m == null) return false;
+			try
+			{
+				object r = m.Invoke(c, args == 0 || m.GetParameters().Length == 0 ? null : new object[] { arg });
+				IEnumerator e = r as IEnumerator;
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (e != null && mb != null) mb.StartCoroutine(e);
+			}
+			catch (Exception e) { Fail(e); }
+			return true;
+		}
+
+		// ---- activation -----------------------------------------------------------------------
+		/// <summary>Brings a component in line with its object's state: Awake when first active,
+		/// OnEnable/OnDisable when it becomes live or not; inactive objects lose their coroutines.</summary>
+		internal static void Sync(Component c)
+		{
+			if (c.mDestroyed || c.mPending) return;
+			bool act = c.mGameObject.activeInHierarchy && !c.mDying;
+			if (act && !c.mAwake)
+			{
+				c.mAwake = true;
+				Send(c, "Awake");
+				if (c.mDestroyed) return;
+				act = c.mGameObject.activeInHierarchy && !c.mDying;
+			}
+			Behaviour b = c as Behaviour;
+			if (b != null)
+			{
+				bool live = act && b.mEnabled && c.mAwake;
+				if (live != b.mLive)
+				{
+					b.mLive = live;
+					if (live) { Send(b, "OnEnable"); b.Enabled(); }
+					else { Send(b, "OnDisable"); b.Disabled(); }
+				}
+			}
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (!act && mb != null) mb.StopAllCoroutines();
+		}
+
+		internal static void SyncTree(GameObject root)
+		{
+			foreach (GameObject g in root.Tree())
+				foreach (Component c in g.mComponents.ToArray()) Sync(c);
+		}
+
+		/// <summary>Ends a build batch: the components made by one AddComponent/Instantiate wake together.</summary>
+		internal static void Flush()
+		{
+			while (pending.Count > 0)
+			{
+				Component[] list = pending.ToArray();
+				pending.Clear();
+				foreach (Component c in list) c.mPending = false;
+				foreach (Component c in list) Sync(c);
+			}
+		}
+
+		// ---- field filling --------------------------------------------------------------------
+		static readonly Dictionary<Type, FieldInfo[]> sFields = new Dictionary<Type, FieldInfo[]>();
+
+		/// <summary>Fields a scene or prefab would hold: public or [SerializeField], not static, readonly or [NonSerialized].</summary>
+		internal static FieldInfo[] Serialized(Type type)
+		{
+			FieldInfo[] r;
+			if (sFields.TryGetValue(type, out r)) return r;
+			List<FieldInfo> list = new List<FieldInfo>();
+			for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(ALL))
+					if (!f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
+						&& !typeof(Delegate).IsAssignableFrom(f.FieldType))
+						list.Add(f);
+			return sFields[type] = list.ToArray();
+		}
+
+		static bool IsAsset(Type t)
+		{
+			return typeof(Object).IsAssignableFrom(t) && !t.ContainsGenericParameters;
+		}
+
+		/// <summary>Fills null inspector fields as a scene would (DESIGN.md "Scenes without scene files").</summary>
+		internal static void Fill(Component c, List<Component> chain)
+		{
+			chain.Add(c);
+			foreach (FieldInfo f in Serialized(c.GetType()))
+			{
+				if (f.IsDefined(typeof(HideInInspector), true)) continue;
+				Type t = f.FieldType;
+				object v = f.GetValue(c);
+				if (t == typeof(string)) { if (v == null) f.SetValue(c, ""); }
+				else if (t.IsArray)
+				{
+					Type et = t.GetElementType();
+					if (!IsAsset(et)) { if (v == null) f.SetValue(c, Array.CreateInstance(et, 0)); continue; }
+					Array a = (Array)v ?? Array.CreateInstance(et, ArrayLength);
+					for (int i = 0; i < a.Length; i++)
+						if (a.GetValue(i) == null) a.SetValue(Make(et, c, f.Name + i, chain), i);
+					f.SetValue(c, a);
+				}
+				else if (v != null) continue;
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (IsAsset(t)) f.SetValue(c, Make(t, c, f.Name, chain));
+			}
+			chain.RemoveAt(chain.Count - 1);
+		}
+
+		static object Make(Type t, Component owner, string name, List<Component> chain)
+		{
+			if (typeof(Component).IsAssignableFrom(t))
+			{
+				for (int i = chain.Count - 1; i >= 0; i--)
+					if (t.IsInstanceOfType(chain[i])) return chain[i];
+				if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+				GameObject child = new GameObject(name);
+				child.transform.SetParent(owner.transform, false);
+				return t == typeof(Transform) ? child.transform : child.Add(t, chain);
+			}
+			if (t == typeof(GameObject))
+			{
+				GameObject child = new GameObject(name);
+				child.transform.SetParent(owner.transform, false);
+				return child;
+			}
+			return Placeholder(t, name);
+		}
+
+		/// <summary>A blank asset (Sprite, Texture, AudioClip, TextAsset, ...) named name, or null for other types.</summary>
+		internal static Object Placeholder(Type t, string name)
+		{
+			if (t == typeof(Object) || t == typeof(Texture)) t = t == typeof(Texture) ? typeof(Texture2D) : null;
+			if (t == null || t.IsAbstract || typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject) || t == typeof(AssetBundle)) return null;
+			try
+			{
+				Object o = (Object)Activator.CreateInstance(t, true);
+				o.name = name;
+				return o;
+			}
+			catch (MissingMethodException) { return null; }
+		}
+
+		// ---- types by name --------------------------------------------------------------------
+		static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
+
+		/// <summary>The type of that (full) name in the loaded assemblies, loading referenced ones on a miss.</summary>
+		internal static Type FindType(string name)
+		{
+			Type t;
+			if (sTypes.TryGetValue(name, out t)) return t;
+			t = Search(name);
+			if (t == null)
+			{
+				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+					foreach (AssemblyName r in a.GetReferencedAssemblies())
+						try { Assembly.Load(r); } catch (Exception) { }
+				t = Search(name);
+			}
+			return sTypes[name] = t;
+		}
+
+		static Type Search(string name)
+		{
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = a.GetType(name);
+				if (t != null) return t;
+			}
+			return null;
+		}
+
+		// ---- coroutines -----------------------------------------------------------------------
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method)
+		{
+			if (routine == null) return null;
+			if (!owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
+			Coroutine co = new Coroutine { owner = owner, root = routine, method = method };
+			co.stack.Push(routine);
+			routines.Add(co);
+			Step(co);
+			return co;
+		}
+
+		/// <summary>Runs the routine up to its next wait (kind 0 next frame, 1 seconds, 2 end of frame, 3 another routine).</summary>
+		static void Step(Coroutine co)
+		{
+			while (!co.done)
+			{
+				IEnumerator top = co.stack.Peek();
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { co.done = true; Fail(e); return; }
+				if (co.done) return;
+				if (!more)
+				{
+					co.stack.Pop();
+					if (co.stack.Count == 0) co.done = true;
+					continue;
+				}
+				object y = top.Current;
+				co.since = frame;
+				IEnumerator nested = y as IEnumerator;
+				Coroutine other = y as Coroutine;
+				WaitForSeconds w = y as WaitForSeconds;
+				if (nested != null) { co.stack.Push(nested); continue; }
+				if (other != null) { if (other.done) continue; co.kind = 3; co.other = other; return; }
+				if (w != null) { co.kind = 1; co.until = time + w.mSeconds; return; }
+				co.kind = y is WaitForEndOfFrame ? 2 : 0;
+				return;
+			}
+		}
+
+		static void Resume(bool endOfFrame)
+		{
+			foreach (Coroutine co in routines.ToArray())
+			{
+				if (co.done) continue;
+				bool go = endOfFrame ? co.kind == 2
+					: co.kind == 0 ? co.since < frame
+					: co.kind == 1 ? co.since < frame && time >= co.until - 1e-6
+					: co.kind == 3 && co.other.done;
+				if (go) Step(co);
+			}
+		}
+
+		internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
+		{
+			foreach (Coroutine co in routines)
+				if (co.owner == (object)owner && !co.done && match(co)) co.done = true;
+		}
+
+		// ---- invokes --------------------------------------------------------------------------
+		sealed class Invocation
+		{
+			public MonoBehaviour owner;
+			public string name;
+			public double at;
+			public float rate;
+			public int since;
+			public bool done;
+		}
+
+		internal static void Invoke(MonoBehaviour owner, string name, float delay, float rate)
+		{
+			sInvokes.Add(new Invocation { owner = owner, name = name, at = time + delay, rate = rate, since = frame });
+		}
+
+		internal static void CancelInvoke(MonoBehaviour owner, string name)
+		{
+			foreach (Invocation v in sInvokes)
+				if (v.owner == (object)owner && (name == null || v.name == name)) v.done = true;
+		}
+
+		// ---- destruction ----------------------------------------------------------------------
+		internal static void Doom(Object o, float delay)
+		{
+			sDoomed.Add(new KeyValuePair<Object, double>(o, time + delay));
+		}
+
+		/// <summary>Destroys at once: OnDisable, OnDestroy (for awoken components), then the object reads as null.</summary>
+		internal static void Kill(Object o)
+		{
+			if (o == null) return;
+			GameObject g = o as GameObject;
+			Component c = o as Component;
+			if (g != null)
+			{
+				List<GameObject> tree = g.Tree();
+				g.mDying = true;
+				SyncTree(g);
+				foreach (GameObject x in tree)
+					foreach (Component k in x.mComponents.ToArray())
+						if (k.mAwake && !(k is Transform) && !k.mDestroyed) Send(k, "OnDestroy");
+				if (g.transform.mParent != null) g.transform.mParent.mChildren.Remove(g.transform);
+				foreach (GameObject x in tree)
+				{
+					x.mDestroyed = true;
+					foreach (Component k in x.mComponents) Drop(k);
+				}
+			}
+			else if (c is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+			else if (c != null)
+			{
+				c.mDying = true;
+				Sync(c);
+				if (c.mAwake) Send(c, "OnDestroy");
+				c.mGameObject.mComponents.Remove(c);
+				Drop(c);
+			}
+			else o.mDestroyed = true;
+		}
+
+		static void Drop(Component c)
+		{
+			c.mDestroyed = true;
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb == null) return;
+			Stop(mb, co => true);
+			CancelInvoke(mb, null);
+		}
+	}
+}
