@@ -2,8 +2,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The first scene of the build: it loads the base scene over itself and adds the popup manager
-/// that the base scene holds. Lazily made managers then live under the base scene (scene 1).
+/// The first scene of the build: it loads the base scene over itself and adds what the base scene
+/// holds beyond its fields: the popup manager, the bundle download that checks the cached versions
+/// before the logo ends, and the network manager that asks the server time from launch. Lazily
+/// made managers then live under the base scene (scene 1).
 /// </summary>
 public class GameStart : MonoBehaviour
 {
@@ -15,6 +17,9 @@ public class GameStart : MonoBehaviour
 	void Start()
 	{
 		SceneManager.LoadScene(Strings.BASE_SCENE, LoadSceneMode.Additive);
-		BaseScene.Instance.gameObject.AddComponent<PopupManager>();
+		GameObject baseRoot = BaseScene.Instance.gameObject;
+		baseRoot.AddComponent<PopupManager>();
+		baseRoot.AddComponent<BundleDownload>();
+		baseRoot.AddComponent<NetworkManager>();
 	}
 }
