@@ -219,11 +219,11 @@ public class AlbumLayer : BCLayer {
 		
 		if(_info.type.Equals (1))
 		{
-			downLoadUrl = "https://cdn.example/Global/Android/Minicut.assetBundle";
+			downLoadUrl = "https://cdn.example/DuckOfTheDuck_Global/Android/Minicut.assetBundle";
 		}
 		else
 		{
-			downLoadUrl = "https://cdn.example/Global/Android/Illust.assetBundle";
+			downLoadUrl = "https://cdn.example/DuckOfTheDuck_Global/Android/Illust.assetBundle";
 		}
 
 		sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle (downLoadUrl).LoadAsset<Sprite>(url);

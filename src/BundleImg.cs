@@ -22,7 +22,7 @@ public class BundleImg : MonoBehaviour {
 	Sprite GetBundleImg(){
 		Sprite spr = null;
 
-		string uri = "https://s3-ap-northeast-1.amazonaws.com/bundles.example/DuckOfTheDuck_Global/Android/" + path + ".assetBundle"; 
+		string uri = "https://cdn.example/DuckOfTheDuck_Global/Android/" + path + ".assetBundle"; 
 
 		// The bundle URL is built from path only, so path must match the uploaded bundle's name
 		// without its extension; imgName picks the sprite inside it.

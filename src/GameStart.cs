@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The first scene of the build: it loads the base scene over itself and adds what the base scene
-/// holds beyond its fields: the popup manager, the bundle download that checks the cached versions
+/// holds beyond its fields: the popup manager, the top bar on its star button, the bundle download that checks the cached versions
 /// before the logo ends, and the network manager that asks the server time from launch. Lazily
 /// made managers then live under the base scene (scene 1).
 /// </summary>
@@ -19,6 +19,7 @@ public class GameStart : MonoBehaviour
 		SceneManager.LoadScene(Strings.BASE_SCENE, LoadSceneMode.Additive);
 		GameObject baseRoot = BaseScene.Instance.gameObject;
 		baseRoot.AddComponent<PopupManager>();
+		BaseScene.Instance.starBtn.AddComponent<TopBarManager>();
 		baseRoot.AddComponent<BundleDownload>();
 		baseRoot.AddComponent<NetworkManager>();
 	}

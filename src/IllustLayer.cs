@@ -37,14 +37,14 @@ public class IllustLayer : MonoBehaviour
     Sprite IllustLoad(string _imgName)
     {
         Sprite loadSprite = null;
-        string url = "https://assets.example/DuckOfTheDuck_Global/Android/Illust.assetBundle";
+        string url = "https://cdn.example/DuckOfTheDuck_Global/Android/Illust.assetBundle";
         loadSprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(url).LoadAsset<Sprite>(_imgName);
 
         // A null result from the illustration bundle falls through to the mini-cut bundle, and
         // sharing is then marked unavailable.
         if (loadSprite == null)
         {
-            url = "https://assets.example/DuckOfTheDuck_Global/Android/Minicut.assetBundle";
+            url = "https://cdn.example/DuckOfTheDuck_Global/Android/Minicut.assetBundle";
             loadSprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(url).LoadAsset<Sprite>(_imgName);
             isShare = false;
         }

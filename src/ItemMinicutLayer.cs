@@ -42,7 +42,7 @@ public class ItemMinicutLayer : BCLayer
 
     public void Set(string _imgName)
     {
-        string url = "https://assets.example/DuckOfTheDuck_Global/Android/Item.assetBundle";
+        string url = "https://cdn.example/DuckOfTheDuck_Global/Android/Item.assetBundle";
         itemMinicut.sprite2D = Singleton<AssetBundleManager>.Instance.getAssetBundle(url).LoadAsset<Sprite>(_imgName);
         itemMinicut.MakePixelPerfect();
     }

@@ -40,7 +40,7 @@ public class MinicutLayer : BCLayer
 
     public void Set(string _imgName)
     {
-        string url = "https://assets.example/DuckOfTheDuck_Global/Android/Minicut.assetBundle";
+        string url = "https://cdn.example/DuckOfTheDuck_Global/Android/Minicut.assetBundle";
         minicut.sprite2D = Singleton<AssetBundleManager>.Instance.getAssetBundle(url).LoadAsset<Sprite>(_imgName);
         // The view is recorded even when the bundle returns no sprite.
         Singleton<UserInfoManager>.Instance.ViewIllustOrMinicut(_imgName);

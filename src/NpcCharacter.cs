@@ -22,7 +22,7 @@ public class NpcCharacter : MonoBehaviour
 	private Sprite SpriteLoad ()
 	{
 		Sprite sprite = null;
-		string assetBundlePath = "https://assets.example/DuckOfTheDuck_Global/Android/npcs.assetBundle";
+		string assetBundlePath = "https://cdn.example/DuckOfTheDuck_Global/Android/npcs.assetBundle";
 		// An empty name comes back for numbers outside NPC_1 to NPC_14, so the asset load finds
 		// nothing.
 		sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle (assetBundlePath).LoadAsset<Sprite> (GetNpcImgName ());

@@ -949,7 +949,7 @@ public class PrologueScene : BCScene {
             return false;
         }
 
-        string _assetBundleName = "https://assets.example/DuckOfTheDuck_Global/Android/BackGround.assetBundle";
+        string _assetBundleName = "https://cdn.example/DuckOfTheDuck_Global/Android/BackGround.assetBundle";
 
         Sprite _sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(_assetBundleName).LoadAsset<Sprite>(bgName);
 
@@ -957,7 +957,7 @@ public class PrologueScene : BCScene {
         // already set at this point, even when neither bundle has the sprite.
         if (object.Equals(_sprite, null))
         {
-            _assetBundleName = "https://assets.example/DuckOfTheDuck_Global/Android/Illust.assetBundle";
+            _assetBundleName = "https://cdn.example/DuckOfTheDuck_Global/Android/Illust.assetBundle";
             _sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(_assetBundleName).LoadAsset<Sprite>(bgName);
 
             if (object.Equals(_sprite, null))

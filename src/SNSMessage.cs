@@ -71,11 +71,11 @@ public class SNSMessage : MonoBehaviour
 			return;
 		}
 		insertImg.gameObject.SetActive(true);
-		string text = "https://assets.example/DuckOfTheDuck_Global/Android/Thumbnail.assetBundle";
+		string text = "https://cdn.example/DuckOfTheDuck_Global/Android/Thumbnail.assetBundle";
 		Sprite sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(text).LoadAsset<Sprite>(data.insertImg);
 		if (sprite == null)
 		{
-			text = "https://assets.example/DuckOfTheDuck_Global/Android/Item.assetBundle";
+			text = "https://cdn.example/DuckOfTheDuck_Global/Android/Item.assetBundle";
 			sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(text).LoadAsset<Sprite>(data.insertImg);
 		}
 		insertImg.sprite2D = sprite;

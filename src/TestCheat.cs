@@ -93,7 +93,7 @@ public class TestCheat : MonoBehaviour
 			case CHARACTERS.FRIEND :	bundleName = "n3"; break;
 		}
 
-		string path = "https://cdn.example/game/Android/" + bundleName + ".assetBundle";
+		string path = "https://cdn.example/DuckOfTheDuck_Global/Android/" + bundleName + ".assetBundle";
 		return path;
 	}
 

@@ -16,8 +16,15 @@ namespace UnityEngine
 		public static bool quitRequested;
 		/// <summary>Exceptions thrown by messages, coroutines and invokes (logged, as Unity does, and kept here).</summary>
 		public static readonly List<Exception> errors = new List<Exception>();
-		/// <summary>Length of a null inspector array of objects: above the highest index src uses (textLabel[7], 10 seats).</summary>
+		/// <summary>Length of a null inspector array of objects not in sLengths: above the highest index src uses (textLabel[7], 10 seats).</summary>
 		public const int ArrayLength = 10;
+		/// <summary>The lengths the scene files give the arrays whose length the code depends on.</summary>
+		static readonly Dictionary<string, int> sLengths = new Dictionary<string, int>
+		{
+			{ "AttendanceLayer.rewards", 7 }, { "Character.spriteFace", 3 }, { "DateRoomScene.cards", 2 }, { "DateRoomScene.acrylicObj", 2 },
+			{ "EventSelectLayer.eventBtns", 2 }, { "PosterLayer.manItems", 2 }, { "PosterLayer.cards", 2 }, { "PrologueScene.hearts", 5 },
+			{ "SelectLayer.normalSelectItems", 3 }, { "SelectLayer.cashSelectItems", 2 },
+		};
 
 		internal static double time;
 		internal static int frame;
@@ -216,7 +223,8 @@ namespace UnityEngine
 				{
 					Type et = t.GetElementType();
 					if (!IsAsset(et)) { if (v == null) f.SetValue(c, Array.CreateInstance(et, 0)); continue; }
-					Array a = (Array)v ?? Array.CreateInstance(et, ArrayLength);
+					int n;
+					Array a = (Array)v ?? Array.CreateInstance(et, sLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n) ? n : ArrayLength);
 					for (int i = 0; i < a.Length; i++)
 						if (a.GetValue(i) == null) a.SetValue(Make(et, c, f.Name + i, chain), i);
 					f.SetValue(c, a);
@@ -230,22 +238,40 @@ namespace UnityEngine
 
 		static object Make(Type t, Component owner, string name, List<Component> chain)
 		{
-			if (typeof(Component).IsAssignableFrom(t))
+			bool component = typeof(Component).IsAssignableFrom(t);
+			if (component)
 			{
 				for (int i = chain.Count - 1; i >= 0; i--)
 					if (t.IsInstanceOfType(chain[i])) return chain[i];
-				if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
-				GameObject child = new GameObject(name);
-				child.transform.SetParent(owner.transform, false);
-				return t == typeof(Transform) ? child.transform : child.Add(t, chain);
+				if (!Concrete(t)) return null;
 			}
-			if (t == typeof(GameObject))
-			{
-				GameObject child = new GameObject(name);
-				child.transform.SetParent(owner.transform, false);
-				return child;
-			}
-			return Placeholder(t, name);
+			else if (t != typeof(GameObject)) return Placeholder(t, name);
+			GameObject child = new GameObject(name) { mBuilt = true };
+			child.transform.SetParent(owner.transform, false);
+			// A closed layer sits inactive in its scene until its StartLayer opens it.
+			if (component && Opens(t)) child.mActiveSelf = false;
+			return !component ? child : t == typeof(Transform) ? child.transform : (object)child.Add(t, chain);
+		}
+
+		internal static bool Concrete(Type t)
+		{
+			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
+		}
+
+		static readonly Dictionary<Type, bool> sOpens = new Dictionary<Type, bool>();
+
+		/// <summary>Whether t is a BCLayer whose most derived StartLayer calls SetActive(true) (ldc.i4.1, then call/callvirt SetActive).</summary>
+		static bool Opens(Type t)
+		{
+			bool r;
+			if (sOpens.TryGetValue(t, out r)) return r;
+			Type layer = FindType("BCLayer");
+			MethodInfo m = layer != null && layer.IsAssignableFrom(t) ? t.GetMethod("StartLayer", Type.EmptyTypes) : null;
+			byte[] il = m == null ? null : m.GetMethodBody().GetILAsByteArray();
+			for (int i = 0; il != null && !r && i + 5 < il.Length; i++)
+				if (il[i] == 0x17 && (il[i + 1] == 0x28 || il[i + 1] == 0x6F))
+					try { r = m.Module.ResolveMethod(BitConverter.ToInt32(il, i + 2)).Name == "SetActive"; } catch (Exception) { }
+			return sOpens[t] = r;
 		}
 
 		/// <summary>A blank asset (Sprite, Texture, AudioClip, TextAsset, ...) named name, or null for other types.</summary>

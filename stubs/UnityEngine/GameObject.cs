@@ -8,7 +8,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> mComponents = new List<Component>();
-		internal bool mActiveSelf = true, mAsset;
+		internal bool mActiveSelf = true, mAsset, mBuilt;
 		internal SceneData mScene;
 		readonly Transform mTransform;
 
@@ -68,7 +68,7 @@ namespace UnityEngine
 			if (t.IsAbstract || !typeof(Component).IsAssignableFrom(t)) { Debug.LogError("AddComponent: " + t + " is not a concrete component"); return null; }
 			foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type need in rc.types)
-					if (need != null && GetComponent(need) == null) Add(need, chain);
+					if (need != null && Get(need) == null) Add(need, chain);
 			Engine.buildDepth++;
 			try
 			{
@@ -92,18 +92,28 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T GetComponent<T>()
-		{
-			foreach (Component c in mComponents)
-				if (c is T && !c.mDestroyed) return (T)(object)c;
-			return default(T);
-		}
-		public Component GetComponent(Type type)
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type) { return Get(type) ?? Ask(type); }
+		internal Component Get(Type type)
 		{
 			foreach (Component c in mComponents)
 				if (type.IsInstanceOfType(c) && !c.mDestroyed) return c;
 			return null;
 		}
+
+		/// <summary>An object Engine.Make built stands for a scene object whose components are unknown:
+		/// the game's code asking it for a missing concrete component adds it (not the player's or a stand-in's probes).</summary>
+		Component Ask(Type t)
+		{
+			if (!mBuilt || mDestroyed || !Engine.Concrete(t)) return null;
+			foreach (System.Diagnostics.StackFrame f in new System.Diagnostics.StackTrace().GetFrames())
+			{
+				Type d = f.GetMethod()?.DeclaringType;
+				if (d != typeof(GameObject) && d != typeof(Component)) return d != null && d.Assembly == Engine.FindType("BCScene")?.Assembly ? Add(t, null) : null;
+			}
+			return null;
+		}
+
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
@@ -117,8 +127,8 @@ namespace UnityEngine
 		{
 			for (Transform t = mTransform; t != null; t = t.mParent)
 			{
-				T c = t.mGameObject.GetComponent<T>();
-				if (c != null) return c;
+				Component c = t.mGameObject.Get(typeof(T));
+				if (c != null) return (T)(object)c;
 			}
 			return default(T);
 		}

@@ -99,6 +99,7 @@ namespace UnityEngine
 		{
 			GameObject n = new GameObject(g.name) { layer = g.layer };
 			n.mActiveSelf = g.mActiveSelf;
+			n.mBuilt = g.mBuilt;
 			map[g] = n;
 			map[g.transform] = n.transform;
 			n.transform.localPosition = g.transform.localPosition;

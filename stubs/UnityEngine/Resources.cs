@@ -2,7 +2,9 @@
 // <AppContext.BaseDirectory>/Resources) and the asset types.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -54,11 +56,25 @@ namespace UnityEngine
 			{
 				string s = line.Trim();
 				if (s.Length == 0 || s.StartsWith("#")) continue;
-				Type t = Engine.FindType(s);
+				int open = s.IndexOf('(');
+				Type t = Engine.FindType(open < 0 ? s : s.Substring(0, open));
 				if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogError("Prefab " + file + ": no component type " + s);
-				else g.AddComponent(t);
+				else Values(g.AddComponent(t), open < 0 ? "" : s.Substring(open + 1).TrimEnd(')'));
 			}
 			return g;
+		}
+
+		/// <summary>Inspector values of a prefab line "Type(a=1,b=NAME)": numbers, enum names, bools, strings.</summary>
+		static void Values(Component c, string list)
+		{
+			foreach (string pair in list.Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] kv = pair.Split('=', 2);
+				FieldInfo f = Array.Find(Engine.Serialized(c.GetType()), x => x.Name == kv[0].Trim());
+				string v = kv.Length > 1 ? kv[1].Trim() : "";
+				if (f == null) Debug.LogError("Prefab: no field " + kv[0] + " on " + c.GetType());
+				else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v, true) : Convert.ChangeType(v, f.FieldType, CultureInfo.InvariantCulture));
+			}
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
