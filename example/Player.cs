@@ -39,18 +39,8 @@ public static class Player
 		string target = words[0];
 		int dot = target.LastIndexOf('.');
 		if (dot < 0) throw new ArgumentException("tap Type.Method [args]");
-		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
 		Dictionary<string, string> values = new Dictionary<string, string>();
-		int open = typeName.IndexOf('(');
-		if (open >= 0)
-		{
-			foreach (string pair in typeName.Substring(open + 1).TrimEnd(')').Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				string[] kv = pair.Split('=', 2);
-				values[kv[0].Trim()] = kv.Length > 1 ? kv[1].Trim() : "";
-			}
-			typeName = typeName.Substring(0, open);
-		}
+		string typeName = Parse(target.Substring(0, dot), values), method = target.Substring(dot + 1);
 		if (sBlocked.Contains(typeName) || sBlocked.Contains(typeName + "." + method))
 			throw new InvalidOperationException(typeName + " is test code: no tap reaches it");
 		Type type = GameType(typeName);
@@ -67,7 +57,31 @@ public static class Player
 		Engine.Frame();
 	}
 
-	/// <summary>"Type.field text": types into that input, or sets the label an input shows.</summary>
+	/// <summary>"Type(field=value,...)": the type's name, its inspector values put in _values.</summary>
+	static string Parse(string _typeName, Dictionary<string, string> _values)
+	{
+		int open = _typeName.IndexOf('(');
+		if (open < 0) return _typeName;
+		foreach (string pair in _typeName.Substring(open + 1).TrimEnd(')').Split(',', StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] kv = pair.Split('=', 2);
+			_values[kv[0].Trim()] = kv.Length > 1 ? kv[1].Trim() : "";
+		}
+		return _typeName.Substring(0, open);
+	}
+
+	/// <summary>"Type(field=value,...).field": that button's field, as NGUI passes a button's field to the method it calls;
+	/// "Type(field=value,...)": that button on screen, passing itself.</summary>
+	static object Bound(string _text)
+	{
+		Dictionary<string, string> values = new Dictionary<string, string>();
+		if (_text.EndsWith(")")) return Find(GameType(Parse(_text, values)), values) ?? throw new InvalidOperationException(_text + " is not on screen");
+		int dot = _text.LastIndexOf('.');
+		Type type = GameType(Parse(_text.Substring(0, dot), values));
+		return Field(type, _text.Substring(dot + 1)).GetValue(Find(type, values) ?? Place(type, values));
+	}
+
+	/// <summary>"Type.field text": types into that input, sets the label an input shows, or sets a check box (true/false).</summary>
 	public static void Type(string _command)
 	{
 		string[] parts = _command.Split(' ', 2);
@@ -78,7 +92,8 @@ public static class Player
 		string text = parts.Length > 1 ? parts[1] : "";
 		if (field is UIInput input) input.value = text;
 		else if (field is UILabel label) label.text = text;
-		else throw new InvalidOperationException(parts[0] + " is not an input or a label");
+		else if (field is UIToggle toggle) toggle.value = bool.Parse(text);
+		else throw new InvalidOperationException(parts[0] + " is not an input, a label or a check box");
 	}
 
 	/// <summary>The screen as text: the scene stack, the open layers, then the text of every active
@@ -137,20 +152,20 @@ public static class Player
 	}
 
 	/// <summary>The first active component of that type in the loaded scenes whose inspector values
-	/// are the given ones.</summary>
+	/// are the given ones ("name" is its object's name: tabs1 is the second of the tabs the scene holds).</summary>
 	static Component Find(Type _type, Dictionary<string, string> _values)
 	{
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(_type))
 		{
 			Component c = (Component)o;
 			if (!c.gameObject.activeInHierarchy) continue;
-			if (_values.All(kv => Equals(Field(_type, kv.Key).GetValue(c), Convert(kv.Value, Field(_type, kv.Key).FieldType)))) return c;
+			if (_values.All(kv => kv.Key == "name" ? c.name == kv.Value : Equals(Field(_type, kv.Key).GetValue(c), Convert(kv.Value, Field(_type, kv.Key).FieldType)))) return c;
 		}
 		return null;
 	}
 
 	/// <summary>Places the button under the current scene's root, as the scene file would hold it:
-	/// its values set before it wakes, its references pointing at the scene's own objects.</summary>
+	/// its values set before it wakes, its references to the game's components pointing at the scene's own (its widgets stay its own).</summary>
 	static Component Place(Type _type, Dictionary<string, string> _values)
 	{
 		GameObject go = new GameObject(_type.Name);
@@ -165,7 +180,7 @@ public static class Player
 		for (Type t = _type; t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(FIELDS | BindingFlags.DeclaredOnly))
 			{
-				if (!typeof(Component).IsAssignableFrom(f.FieldType) || _values.ContainsKey(f.Name)) continue;
+				if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.Assembly != _type.Assembly || _values.ContainsKey(f.Name)) continue;
 				Component own = f.GetValue(c) as Component;
 				Component scene = UnityEngine.Object.FindObjectsOfType(f.FieldType).Cast<Component>()
 					.FirstOrDefault(o => o != null && !Under(o.transform, go.transform));
@@ -189,6 +204,7 @@ public static class Player
 		if (_type == typeof(string)) return _text;
 		if (_type.IsEnum) return Enum.Parse(_type, _text, true);
 		if (_type == typeof(bool)) return bool.Parse(_text);
+		if (!typeof(IConvertible).IsAssignableFrom(_type)) return Bound(_text);
 		return System.Convert.ChangeType(_text, _type, CultureInfo.InvariantCulture);
 	}
 

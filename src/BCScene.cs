@@ -51,16 +51,18 @@ public class BCScene : MonoBehaviour
 
 	/// <summary>
 	/// Ends every open layer, the topmost first, and drops the waiting ones; used when the scene is left.
+	/// A scene kept to come back to ends only the layers it does not hold (BaseScene's), and keeps its own.
 	/// </summary>
-	public void EndAllLayers()
+	public void EndAllLayers(bool _keepOwn = false)
 	{
-		mWaitLayers.Clear();
+		if (!_keepOwn) { mWaitLayers.Clear(); }
 		List<BCLayer> ended = new List<BCLayer>();
 		// Starts again from the top after each end, as ending a layer may open another.
 		for (int i = mLayers.Count - 1; i >= 0; i--)
 		{
 			if (ended.Contains(mLayers[i])) { continue; }
 			ended.Add(mLayers[i]);
+			if (_keepOwn && mLayers[i].GetComponentInParent<BCScene>() == this) { continue; }
 			mLayers[i].EndLayer();
 			i = mLayers.Count;
 		}

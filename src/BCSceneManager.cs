@@ -117,7 +117,7 @@ public class BCSceneManager : Singleton<BCSceneManager>
 
 		if (top >= 0 && mScenes[top] != null)
 		{
-			mScenes[top].EndAllLayers();
+			mScenes[top].EndAllLayers(_action == ACTION.ACTION_PUSHFORADD);
 			if (_action == ACTION.ACTION_PUSHFORADD) { mScenes[top].gameObject.SetActive(false); }
 			else if (_action == ACTION.ACTION_PUSH) { Unload(top); }
 		}

@@ -144,8 +144,8 @@ public class BundleDownload : Singleton<BundleDownload>
             if (OnDownProcessState != null)
                 OnDownProcessState(i, m_versionData.Count - 1);
 
-            // Waits for OnDownloadComplete to report success; a failed download only logs, so the
-            // loop keeps waiting and the next bundle is never requested.
+            // Waits for OnDownloadComplete to report success; a failed download alerts the player
+            // and stops the download, as a failed version check does.
             while(!mIsDone)
                 yield return new WaitForEndOfFrame();
 
@@ -173,6 +173,8 @@ public class BundleDownload : Singleton<BundleDownload>
             {
                 BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_REPLACE, "PrologueScene");
             }
+            else if (string.IsNullOrEmpty(BaseScene.Instance.replaceAfterScene))
+                BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_POPFORNAME, "TitleScene");
             else
             {
                 BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_REPLACE, BaseScene.Instance.replaceAfterScene);
@@ -210,6 +212,9 @@ public class BundleDownload : Singleton<BundleDownload>
         if (_isSuccess == true)
             mIsDone = true;
         else
-            Debug.Log("fail");
+        {
+            StopAllCoroutines();
+            PopupManager.Instance.CallAlert(Localization.Get("Text_20"), Localization.Get("Text_21"), false, true, 1.5f, false);
+        }
     }
 }

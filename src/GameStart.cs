@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// The first scene of the build: it loads the base scene over itself and adds what the base scene
 /// holds beyond its fields: the popup manager, the top bar on its star button, the bundle download that checks the cached versions
-/// before the logo ends, and the network manager that asks the server time from launch. Lazily
+/// before the logo ends, the network manager that asks the server time from launch, and the item catalogue the outfits read. Lazily
 /// made managers then live under the base scene (scene 1).
 /// </summary>
 public class GameStart : MonoBehaviour
@@ -22,5 +22,6 @@ public class GameStart : MonoBehaviour
 		BaseScene.Instance.starBtn.AddComponent<TopBarManager>();
 		baseRoot.AddComponent<BundleDownload>();
 		baseRoot.AddComponent<NetworkManager>();
+		baseRoot.AddComponent<ItemManager>();
 	}
 }

@@ -48,7 +48,12 @@ namespace UnityEngine
 		public Transform parent { get { return mParent; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
 		public int childCount { get { return mChildren.Count; } }
-		public Transform GetChild(int index) { return mChildren[index]; }
+		/// <summary>An object Engine.Make built stands for a scene object whose children are unknown: a child past the last is made fresh.</summary>
+		public Transform GetChild(int index)
+		{
+			while (mGameObject.mBuilt && index >= mChildren.Count) new GameObject("child" + mChildren.Count) { mBuilt = true }.transform.SetParent(this, false);
+			return mChildren[index];
+		}
 
 		/// <summary>Reparents; with worldPositionStays the world position, rotation and scale are kept.</summary>
 		public void SetParent(Transform p, bool worldPositionStays)

@@ -22,8 +22,37 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> sLengths = new Dictionary<string, int>
 		{
 			{ "AttendanceLayer.rewards", 7 }, { "Character.spriteFace", 3 }, { "DateRoomScene.cards", 2 }, { "DateRoomScene.acrylicObj", 2 },
-			{ "EventSelectLayer.eventBtns", 2 }, { "PosterLayer.manItems", 2 }, { "PosterLayer.cards", 2 }, { "PrologueScene.hearts", 5 },
-			{ "SelectLayer.normalSelectItems", 3 }, { "SelectLayer.cashSelectItems", 2 },
+			{ "DateRoomScene.acrylicInfos", 2 }, { "DateRoomScene.tabs", 5 }, { "EventSelectLayer.eventBtns", 2 }, { "PosterLayer.manItems", 2 }, { "PosterLayer.cards", 2 },
+			{ "PrologueScene.hearts", 5 }, { "SelectLayer.normalSelectItems", 3 }, { "SelectLayer.cashSelectItems", 2 },
+		};
+		/// <summary>References the scene files give inside an object: Owner.part.field is the owner's field named by the value,
+		/// or with "" the owner object's own component; Owner.field is the object of the owner's component named by the value
+		/// (an input shows its text on the owner's label; the room's animation is the poster's; the share panel is the share layer's).</summary>
+		static readonly Dictionary<string, string> sLinks = new Dictionary<string, string>
+		{
+			{ "PansignEntry.firstInput.label", "firstName" }, { "PansignEntry.lastInput.label", "lastName" },
+			{ "PansignEntry.monthInput.label", "month" }, { "PansignEntry.dayInput.label", "day" },
+			{ "WaitScene.posterLayer.changeAnim", "" }, { "BaseScene.ShareLayer", "twitterShareLayer" },
+		};
+		/// <summary>Objects the scene files hold that no field names: under Owner (or Owner.field's object), one child a "Type[ field=value]".</summary>
+		static readonly Dictionary<string, string[]> sHeld = new Dictionary<string, string[]>
+		{
+			{ "WaitScene.posterAnim", new[] { "ShowTip" } }, { "SNSLayer", new[] { "SNSTable", "SNSTable isFavorite=true" } },
+			{ "SNSTable", new[] { "SNSMessage", "SNSMessage", "SNSMessage" } },
+			{ "FavoriteLayer", new[] { "FavoriteSeat chr=WOOBIN", "FavoriteSeat chr=HAEJIN", "FavoriteSeat chr=DOWON", "FavoriteSeat chr=TAEHEE", "FavoriteSeat chr=PARANG" } },
+			{ "WaitScene", new[] { "PremiumBox", "AlbumAlarm" } }, { "WaitScene.heroineObj", new[] { "Character" } }, { "ShopLayer.setItem", new[] { "MaidPackage" } },
+			{ "PackageLayer", new[] { "PackageInfo type=Maid", "PackageInfo type=Star", "PackageInfo type=AnswerSheet" } },
+		};
+		/// <summary>Parts the scene files keep in a pivot that starts hidden: Owner.array's objects sit under the owner's pivot named by the value.</summary>
+		static readonly Dictionary<string, string> sPivots = new Dictionary<string, string> { { "PosterLayer.manItems", "itemPivot" }, { "PosterLayer.cards", "cardPivot" } };
+		/// <summary>Values the scene files give every element of an array: Owner.array.field (an enum member or a number; the room's tabs are one radio group).</summary>
+		static readonly Dictionary<string, string> sValues = new Dictionary<string, string> { { "SelectLayer.cashSelectItems.type", "CASH" }, { "DateRoomScene.tabs.group", "1" } };
+		/// <summary>Panels the scene files hold closed until the code opens them with SetActive(true): Owner.field.</summary>
+		static readonly HashSet<string> sClosed = new HashSet<string>
+		{
+			"EpisodeScene.selectLayer", "EpisodeScene.eventSelectLayer", "EpisodeScene.specialDateLayer", "EpisodeScene.illustLayer",
+			"EpisodeScene.mobileMessageManager", "EpisodeScene.fade", "EpisodeScene.blackBg", "SelectLayer.normalSelect", "SelectLayer.cashSelect",
+			"WaitScene.storyAndEndingBtn1",
 		};
 
 		internal static double time;
@@ -233,6 +262,47 @@ namespace UnityEngine
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
 				else if (IsAsset(t)) f.SetValue(c, Make(t, c, f.Name, chain));
 			}
+			foreach (KeyValuePair<string, string> l in sLinks)
+			{
+				string[] k = l.Key.Split('.');
+				if (k[0] != c.GetType().Name) continue;
+				if (k.Length == 2) { c.GetType().GetField(k[1]).SetValue(c, ((Component)c.GetType().GetField(l.Value).GetValue(c)).gameObject); continue; }
+				object part = c.GetType().GetField(k[1]).GetValue(c);
+				FieldInfo pf = part.GetType().GetField(k[2]);
+				pf.SetValue(part, l.Value == "" ? c.gameObject.Get(pf.FieldType) ?? c.gameObject.Add(pf.FieldType, chain) : c.GetType().GetField(l.Value).GetValue(c));
+			}
+			foreach (KeyValuePair<string, string[]> h in sHeld)
+			{
+				string[] k = h.Key.Split('.');
+				if (k[0] != c.GetType().Name) continue;
+				object o = k.Length > 1 ? c.GetType().GetField(k[1]).GetValue(c) : c;
+				Transform at = o is GameObject go ? go.transform : ((Component)o).transform;
+				foreach (string s in h.Value)
+				{
+					string[] p = s.Split(' ', '=');
+					GameObject g = new GameObject(p[0]) { mBuilt = true };
+					g.transform.SetParent(at, false);
+					Component held = g.Add(FindType(p[0]), chain);
+					if (p.Length < 3) continue;
+					FieldInfo f = held.GetType().GetField(p[1]);
+					f.SetValue(held, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, p[2]) : Convert.ChangeType(p[2], f.FieldType));
+				}
+			}
+			foreach (KeyValuePair<string, string> l in sPivots)
+			{
+				string[] k = l.Key.Split('.');
+				if (k[0] != c.GetType().Name) continue;
+				GameObject pivot = (GameObject)c.GetType().GetField(l.Value).GetValue(c);
+				pivot.mActiveSelf = false;
+				foreach (Component e in (Array)c.GetType().GetField(k[1]).GetValue(c)) e.transform.SetParent(pivot.transform, false);
+			}
+			foreach (KeyValuePair<string, string> l in sValues)
+			{
+				string[] k = l.Key.Split('.');
+				if (k[0] != c.GetType().Name) continue;
+				foreach (object e in (Array)c.GetType().GetField(k[1]).GetValue(c))
+				{ FieldInfo ef = e.GetType().GetField(k[2]); ef.SetValue(e, ef.FieldType.IsEnum ? Enum.Parse(ef.FieldType, l.Value) : Convert.ChangeType(l.Value, ef.FieldType)); }
+			}
 			chain.RemoveAt(chain.Count - 1);
 		}
 
@@ -243,13 +313,15 @@ namespace UnityEngine
 			{
 				for (int i = chain.Count - 1; i >= 0; i--)
 					if (t.IsInstanceOfType(chain[i])) return chain[i];
-				if (!Concrete(t)) return null;
+				// A scene is never a part of another: a field of a scene type outside its own scene stays empty.
+				if (!Concrete(t) || FindType("BCScene").IsAssignableFrom(t)) return null;
 			}
 			else if (t != typeof(GameObject)) return Placeholder(t, name);
 			GameObject child = new GameObject(name) { mBuilt = true };
-			child.transform.SetParent(owner.transform, false);
-			// A closed layer sits inactive in its scene until its StartLayer opens it.
-			if (component && Opens(t)) child.mActiveSelf = false;
+			bool layer = component && Opens(t);
+			// A closed layer sits inactive in its scene until its StartLayer opens it; one a layer opens sits beside it, not inside it.
+			child.transform.SetParent(layer && Opens(owner.GetType()) && owner.transform.parent != null ? owner.transform.parent : owner.transform, false);
+			if (layer || sClosed.Contains(owner.GetType().Name + "." + name)) child.mActiveSelf = false;
 			return !component ? child : t == typeof(Transform) ? child.transform : (object)child.Add(t, chain);
 		}
 

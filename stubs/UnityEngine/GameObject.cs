@@ -122,7 +122,7 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(includeInactive).ToArray(); }
-		/// <summary>This object's or the nearest ancestor's component (active or not).</summary>
+		/// <summary>This object's or the nearest ancestor's component (active or not); where there is none, a built object gives it (Ask).</summary>
 		public T GetComponentInParent<T>()
 		{
 			for (Transform t = mTransform; t != null; t = t.mParent)
@@ -130,7 +130,7 @@ namespace UnityEngine
 				Component c = t.mGameObject.Get(typeof(T));
 				if (c != null) return (T)(object)c;
 			}
-			return default(T);
+			return (T)(object)Ask(typeof(T));
 		}
 
 		List<T> Collect<T>(bool inactive)

@@ -26,7 +26,7 @@ static class Game
 		float end = Time.time + _seconds;
 		while (!_done())
 		{
-			Assert.True(Time.time < end, "timed out; screen:\n" + Player.Show());
+			if (Time.time >= end) Assert.Fail("timed out; screen:\n" + Player.Show());
 			Engine.Frame();
 		}
 	}

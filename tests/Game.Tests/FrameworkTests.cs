@@ -1,0 +1,99 @@
+using UnityEngine;
+using Xunit;
+using static BCSceneManager.ACTION;
+
+public class FrameworkTests
+{
+	/// <summary>A first launch played to the title: permission, guest login.</summary>
+	public static string ToTitle()
+	{
+		string prefs = Game.Launch();
+		Game.Until(() => Game.Scene == "PermissionScene");
+		Player.Tap("PermissionScene.OnAgree");
+		Game.Until(() => Game.Open<LoginLayer>());
+		Player.Tap("LoginLayer.OnGuest");
+		Player.Tap("GuestLayer.OnGuest");
+		Game.InScene("TitleScene");
+		return prefs;
+	}
+
+	static void Go(BCSceneManager.ACTION _action, string _scene, string _expect)
+	{
+		BCSceneManager.Instance.Action(_action, _scene);
+		Game.InScene(_expect);
+	}
+
+	[Fact]
+	public void PushPopAndUnwindFollowTheStackAndPushForAddKeepsTheSceneBelow()
+	{
+		ToTitle();
+		BCScene title = BCSceneManager.Instance.CurrentScene();
+
+		Go(ACTION_PUSHFORADD, "ManSelectScene", "ManSelectScene");
+		Assert.False(title.gameObject.activeSelf);
+		Go(ACTION_POP, null, "TitleScene");
+		Assert.Same(title, BCSceneManager.Instance.CurrentScene());
+		Assert.True(title.gameObject.activeSelf);
+
+		Go(ACTION_PUSH, "PandoraScene", "PandoraScene");
+		Assert.True(title == null);
+		Go(ACTION_PUSH, "MemoryScene", "MemoryScene");
+		Assert.Equal(new[] { "TitleScene", "PandoraScene", "MemoryScene" }, BCSceneManager.Instance.sceneStack);
+		Go(ACTION_POP, null, "PandoraScene");
+		Assert.Equal(new[] { "TitleScene", "PandoraScene" }, BCSceneManager.Instance.sceneStack);
+
+		Go(ACTION_PUSH, "MemoryScene", "MemoryScene");
+		Go(ACTION_POPFORNAME, "TitleScene", "TitleScene");
+		Assert.Equal(new[] { "TitleScene" }, BCSceneManager.Instance.sceneStack);
+		Assert.True(BCSceneManager.Instance.CurrentScene().gameObject.activeSelf);
+		Assert.DoesNotContain("PandoraScene", Player.Show());
+		Assert.DoesNotContain("MemoryScene", Player.Show());
+		Game.NoErrors();
+	}
+
+	[Fact]
+	public void BackClosesTheTopLayerItMayCloseAWaitLayerFollowsAndOnTheLastSceneBackExits()
+	{
+		ToTitle();
+		Assert.True(Game.Open<AttendanceLayer>());
+		Back();
+		Assert.False(Game.Open<AttendanceLayer>());
+
+		PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.OK, "Notice", "Back is locked", _useBackKey: false);
+		Back();
+		Assert.Contains("Back is locked", Player.Show());
+		Player.Tap("PopupLayer.OnClose");
+		Assert.False(Game.Open<PopupLayer>());
+
+		PopupManager.Instance.CallAlert(string.Empty, "first", true);
+		PopupManager.Instance.CallWaitPopup(PopupManager.POPUP_TYPE.OK, "Notice", "second");
+		Player.Wait(1f);
+		Assert.Contains("first", Player.Show());
+		Assert.False(Game.Open<PopupLayer>());
+		Game.Until(() => Game.Open<PopupLayer>());
+		Assert.False(Game.Open<AlertLayer>());
+		Assert.Contains("second", Player.Show());
+		Back();
+		Assert.False(Game.Open<PopupLayer>());
+
+		// No layer left: Back leaves the last scene; without ad removal the end ad shows and the game stays.
+		Assert.Equal(0, BCSceneManager.Instance.CurrentScene().GetLayerCount());
+		Back();
+		Assert.False(Engine.quitRequested);
+		Day7InappManager.paidForTests = true;
+		Player.Tap("TopBarManager.OnStar");
+		Player.Tap("FreeChargeLayer.OnBuy INAPP_3");
+		Player.Tap("FreeChargeLayer.OnClose");
+		Assert.Equal(0, BCSceneManager.Instance.CurrentScene().GetLayerCount());
+		Back();
+		Assert.True(Engine.quitRequested);
+		Assert.Equal(new[] { "TitleScene" }, BCSceneManager.Instance.sceneStack);
+		Game.NoErrors();
+	}
+
+	static void Back()
+	{
+		BCSceneManager.Instance.Action(ACTION_BACKKEY);
+		Player.Wait(1f);
+	}
+}
