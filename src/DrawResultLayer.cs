@@ -78,6 +78,8 @@ public class DrawResultLayer : BCLayer {
 					
 		detail.text = string.Format( Localization.Get("Text_102"), _item.name);
 		
+		// A redraw takes back only the messages this draw brings.
+		Singleton<UserInfoManager>.Instance.ClearRemoveData();
 		//특정 도감만을 위한 보상.
 		if( string.IsNullOrEmpty(mDrawItem.reward) == false )
 		{
@@ -122,7 +124,7 @@ public class DrawResultLayer : BCLayer {
 	{
 		// Does nothing while the free-charge layer is open, because finished video ads also call
 		// this method.
-		if (WaitScene.Instance.IsActiveLayer(BaseScene.Instance.freeChargeLayer))
+		if (WaitScene.Instance.IsActiveLayer(BaseScene.Instance.freeChargeLayer) || BaseScene.Instance.IsActiveLayer(BaseScene.Instance.freeChargeLayer))
 			return;
         Singleton<UserInfoManager>.Instance.RemoveSNSMessage ();
         

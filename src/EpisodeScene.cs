@@ -714,6 +714,7 @@ public class EpisodeScene : BCScene
                 itemMinicutLayer.Set(_detail);
                 AddLayer(itemMinicutLayer);
                 isDirect = true;
+                mIsMinicut = true;
 
                 break;
 

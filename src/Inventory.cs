@@ -37,7 +37,8 @@ public class Inventory
     {
         string loadStr;
         loadStr = Prefs.Load<string>("inventoryKey");
-        // An empty or missing save keeps the current set rather than clearing it.
+        // An empty or missing save leaves the set empty (a restored game without items).
+        mInventory.Clear();
         if(!string.IsNullOrEmpty(loadStr))
         {
             string[] split = loadStr.Split(',');

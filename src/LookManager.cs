@@ -350,8 +350,8 @@ public class LookManager : Singleton<LookManager>
 	/// <param name="_num">Number.</param>
 	public void RemoveCharacter(int _num, Character _chrClass)
 	{
-		// Removes only the same instance that was added; an unknown number throws here.
-		if(!object.Equals(mSpawnChr[_num], _chrClass)) return;
+		// Removes only the same instance that was added.
+		if(!mSpawnChr.ContainsKey(_num) || !object.Equals(mSpawnChr[_num], _chrClass)) return;
 		mSpawnChr.Remove(_num);
 	}
 

@@ -443,12 +443,12 @@ public class UserInfoManager : Singleton<UserInfoManager>
 			}
 		}
 		// Clearing here keeps RemoveSNSMessage from undoing messages restored at startup.
-		this.mRemoveData.Clear();
+		this.ClearRemoveData();
 	}
 
 	/// <summary>
 	/// Each message goes to index 0, so the newest come first. A null day stamps today's date. The
-	/// batch and its key are remembered so RemoveSNSMessage can undo this latest insert only.
+	/// batch and its key join those RemoveSNSMessage undoes, the inserts since ClearRemoveData.
 	/// </summary>
 	public void InsertSNSMessageData(string _dataName, string _day = null)
 	{
@@ -456,7 +456,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 		string text = fileName;
 		string text2 = string.Empty;
 		List<SNSData> list = XmlParser.Read<SNSData>(text, false, false);
-		this.mRemoveData = list;
+		this.mRemoveData.AddRange(list);
 		DateTime now = DateTime.Now;
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -473,7 +473,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 		}
 		// If the file has no entries, the day is empty and the key becomes "name#".
 		string item = _dataName + "#" + text2;
-		this.mRemoveDataString = item;
+		this.mRemoveDataString.Add(item);
 		if (this.mPossessMessage.Add(item))
 		{
 			Prefs.Save<string>("SNSDataListKey", string.Join(",", this.mPossessMessage.ToArray<string>()));
@@ -485,7 +485,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 	}
 
 	/// <summary>
-	/// Undoes only the most recent InsertSNSMessageData. A second call does nothing, because the
+	/// Undoes the inserts since the last ClearRemoveData. A second call does nothing, because the
 	/// batch is cleared.
 	/// </summary>
 	public void RemoveSNSMessage()
@@ -498,11 +498,17 @@ public class UserInfoManager : Singleton<UserInfoManager>
 		{
 			this.mSNSMessageList.Remove(this.mRemoveData[i]);
 		}
-		if (this.mPossessMessage.Remove(this.mRemoveDataString))
+		if (this.mRemoveDataString.Count(this.mPossessMessage.Remove) > 0)
 		{
 			Prefs.Save<string>("SNSDataListKey", string.Join(",", this.mPossessMessage.ToArray<string>()));
 		}
+		this.ClearRemoveData();
+	}
+
+	public void ClearRemoveData()
+	{
 		this.mRemoveData.Clear();
+		this.mRemoveDataString.Clear();
 	}
 
 	public SNSData GetMessageData(int _index)
@@ -920,7 +926,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 
 	private Inventory mInventory = new Inventory();
 
-	private string mRemoveDataString;
+	private List<string> mRemoveDataString = new List<string>();
 
 	private Dictionary<string, int> mCutDic = new Dictionary<string, int>();
 

@@ -52,22 +52,18 @@ public class CouponManager : SA.Common.Pattern.Singleton<CouponManager>
 // The player's coupon id: made once and kept in the prefs folder.
 public class CouponID : MonoBehaviour
 {
-	string mUserID;
+	public string UserID { get { return Id(); } }
 
-	public string UserID
+	internal static string Id()
 	{
-		get
+		string path = Path.Combine(Application.persistentDataPath, "coupon_id.txt");
+		string id = File.Exists(path) ? File.ReadAllText(path).Trim() : "";
+		if (id.Length == 0)
 		{
-			if (mUserID != null) return mUserID;
-			string path = Path.Combine(Application.persistentDataPath, "coupon_id.txt");
-			mUserID = File.Exists(path) ? File.ReadAllText(path).Trim() : "";
-			if (mUserID.Length == 0)
-			{
-				mUserID = Guid.NewGuid().ToString("N");
-				Directory.CreateDirectory(Application.persistentDataPath);
-				File.WriteAllText(path, mUserID);
-			}
-			return mUserID;
+			id = Guid.NewGuid().ToString("N");
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllText(path, id);
 		}
+		return id;
 	}
 }

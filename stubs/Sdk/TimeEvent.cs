@@ -1,4 +1,4 @@
-// Stand-in for the maker's time-event service (TimeEventManager, DataServerEvent): events are read from <GameServer.Folder>/events.xml; answers come on the next frame.
+// Stand-in for the maker's time-event service (TimeEventManager, DataServerEvent): events are read from <GameServer.Folder>/events.xml, each given once per user id (remembered in events_given.txt beside the prefs); answers come on the next frame.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -30,7 +30,7 @@ public class TimeEventManager : SA.Common.Pattern.Singleton<TimeEventManager>
 		StartCoroutine(Check());
 	}
 
-	// Raises OnHasEvent for each event whose start and end contain the server time.
+	// Raises OnHasEvent for each event whose start and end contain the server time and that this user has not been given.
 	IEnumerator Check()
 	{
 		yield return null;
@@ -45,9 +45,12 @@ public class TimeEventManager : SA.Common.Pattern.Singleton<TimeEventManager>
 			yield break;
 		}
 		DateTime now = GameServer.Now;
+		string given = Path.Combine(Application.persistentDataPath, "events_given.txt");
 		foreach (XElement e in events)
 		{
-			if (now < Date(e, "start") || now > Date(e, "end") || OnHasEvent == null) continue;
+			string key = CouponID.Id() + " " + (string)e.Attribute("name");
+			if (now < Date(e, "start") || now > Date(e, "end") || OnHasEvent == null || (File.Exists(given) && File.ReadAllLines(given).Contains(key))) continue;
+			File.AppendAllLines(given, new[] { key });
 			OnHasEvent(new DataServerEvent
 			{
 				evtName = (string)e.Attribute("name"),

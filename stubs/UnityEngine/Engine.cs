@@ -314,7 +314,7 @@ namespace UnityEngine
 				for (int i = chain.Count - 1; i >= 0; i--)
 					if (t.IsInstanceOfType(chain[i])) return chain[i];
 				// A scene is never a part of another: a field of a scene type outside its own scene stays empty.
-				if (!Concrete(t) || FindType("BCScene").IsAssignableFrom(t)) return null;
+				if (!Concrete(t) || FindType("BCScene")?.IsAssignableFrom(t) == true) return null;
 			}
 			else if (t != typeof(GameObject)) return Placeholder(t, name);
 			GameObject child = new GameObject(name) { mBuilt = true };
