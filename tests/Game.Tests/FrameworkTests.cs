@@ -4,19 +4,6 @@ using static BCSceneManager.ACTION;
 
 public class FrameworkTests
 {
-	/// <summary>A first launch played to the title: permission, guest login.</summary>
-	public static string ToTitle()
-	{
-		string prefs = Game.Launch();
-		Game.Until(() => Game.Scene == "PermissionScene");
-		Player.Tap("PermissionScene.OnAgree");
-		Game.Until(() => Game.Open<LoginLayer>());
-		Player.Tap("LoginLayer.OnGuest");
-		Player.Tap("GuestLayer.OnGuest");
-		Game.InScene("TitleScene");
-		return prefs;
-	}
-
 	static void Go(BCSceneManager.ACTION _action, string _scene, string _expect)
 	{
 		BCSceneManager.Instance.Action(_action, _scene);
@@ -26,7 +13,7 @@ public class FrameworkTests
 	[Fact]
 	public void PushPopAndUnwindFollowTheStackAndPushForAddKeepsTheSceneBelow()
 	{
-		ToTitle();
+		Room.Title();
 		BCScene title = BCSceneManager.Instance.CurrentScene();
 
 		Go(ACTION_PUSHFORADD, "ManSelectScene", "ManSelectScene");
@@ -54,7 +41,7 @@ public class FrameworkTests
 	[Fact]
 	public void BackClosesTheTopLayerItMayCloseAWaitLayerFollowsAndOnTheLastSceneBackExits()
 	{
-		ToTitle();
+		Room.Title();
 		Assert.True(Game.Open<AttendanceLayer>());
 		Back();
 		Assert.False(Game.Open<AttendanceLayer>());

@@ -5,7 +5,7 @@ public class ServiceTests
 	[Fact]
 	public void AFollowRewardShowsTheLocalizedAlertWithTheStarsGiven()
 	{
-		FrameworkTests.ToTitle();
+		Room.Title();
 		Player.Tap("TopBarManager.OnStar");
 		Player.Tap("FreeChargeLayer.OnSocialEvent YOUTUBE");
 		Player.Wait(0.6f);
@@ -19,7 +19,7 @@ public class ServiceTests
 	[Fact]
 	public void AnUnpaidPurchaseGivesNothingAndAPaidStarPackAdds6000Stars()
 	{
-		FrameworkTests.ToTitle();
+		Room.Title();
 		Player.Tap("TopBarManager.OnStar");
 		Player.Tap("FreeChargeLayer.OnBuy INAPP_1");
 		Assert.Equal(0, UserInfoManager.Instance.userStar);
