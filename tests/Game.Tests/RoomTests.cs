@@ -82,8 +82,11 @@ public class RoomTests
 			User.SetDayPartLine(CHARACTERS.WOOBIN, "16", "1", "0");
 			User.sawReview = true;
 			Prefs.Save("reviewKey", true);
-			Prefs.Save("adDeleteKey", true);
 			Prefs.Save("midAdKey", true);
+			// Ads are removed the way a player removes them: a large star pack, paid.
+			Day7InappManager.paidForTests = true;
+			Player.Tap("TopBarManager.OnStar");
+			Player.Tap("FreeChargeLayer.OnBuy INAPP_3");
 		});
 		Assert.DoesNotContain("mid ad", log);
 		Assert.False(Prefs.Load<bool>("midAdKey"));
