@@ -140,7 +140,7 @@ public class SpringPanel : MonoBehaviour
 	{
 		Vector3 before = transform.localPosition;
 		float k = 1f - (float)Math.Exp(-mStrength * Time.deltaTime);
-		Vector3 after = new Vector3(before.x + (mTarget.x - before.x) * k, before.y + (mTarget.y - before.y) * k, before.z + (mTarget.z - before.z) * k);
+		Vector3 after = Vector3.Lerp(before, mTarget, k);
 		if (Vector3.Distance(after, mTarget) < 0.01f)
 		{
 			after = mTarget;

@@ -34,19 +34,19 @@ namespace UnityEngine
 			{ "PansignEntry.monthInput.label", "month" }, { "PansignEntry.dayInput.label", "day" },
 			{ "WaitScene.posterLayer.changeAnim", "" }, { "BaseScene.ShareLayer", "twitterShareLayer" },
 		};
-		/// <summary>Objects the scene files hold that no field names: under Owner (or Owner.field's object), one child a "Type[ field=value]".</summary>
+		/// <summary>Objects the scene files hold that no field names: under Owner (or Owner.field's object), one child a "Type[(field=value)]".</summary>
 		static readonly Dictionary<string, string[]> sHeld = new Dictionary<string, string[]>
 		{
-			{ "WaitScene.posterAnim", new[] { "ShowTip" } }, { "SNSLayer", new[] { "SNSTable", "SNSTable isFavorite=true" } },
+			{ "WaitScene.posterAnim", new[] { "ShowTip" } }, { "SNSLayer", new[] { "SNSTable", "SNSTable(isFavorite=true)" } },
 			{ "SNSTable", new[] { "SNSMessage", "SNSMessage", "SNSMessage" } },
-			{ "FavoriteLayer", new[] { "FavoriteSeat chr=WOOBIN", "FavoriteSeat chr=HAEJIN", "FavoriteSeat chr=DOWON", "FavoriteSeat chr=TAEHEE", "FavoriteSeat chr=PARANG" } },
+			{ "FavoriteLayer", new[] { "FavoriteSeat(chr=WOOBIN)", "FavoriteSeat(chr=HAEJIN)", "FavoriteSeat(chr=DOWON)", "FavoriteSeat(chr=TAEHEE)", "FavoriteSeat(chr=PARANG)" } },
 			{ "WaitScene", new[] { "PremiumBox", "AlbumAlarm" } }, { "WaitScene.heroineObj", new[] { "Character" } }, { "ShopLayer.setItem", new[] { "MaidPackage" } },
-			{ "PackageLayer", new[] { "PackageInfo type=Maid", "PackageInfo type=Star", "PackageInfo type=AnswerSheet" } },
+			{ "PackageLayer", new[] { "PackageInfo(type=Maid)", "PackageInfo(type=Star)", "PackageInfo(type=AnswerSheet)" } },
 		};
 		/// <summary>Parts the scene files keep in a pivot that starts hidden: Owner.array's objects sit under the owner's pivot named by the value.</summary>
 		static readonly Dictionary<string, string> sPivots = new Dictionary<string, string> { { "PosterLayer.manItems", "itemPivot" }, { "PosterLayer.cards", "cardPivot" } };
-		/// <summary>Values the scene files give every element of an array: Owner.array.field (an enum member or a number; the room's tabs are one radio group).</summary>
-		static readonly Dictionary<string, string> sValues = new Dictionary<string, string> { { "SelectLayer.cashSelectItems.type", "CASH" }, { "DateRoomScene.tabs.group", "1" } };
+		/// <summary>Values the scene files give every element of an array: Owner.array (the paid choices are CASH; the room's tabs are one radio group).</summary>
+		static readonly Dictionary<string, string> sValues = new Dictionary<string, string> { { "SelectLayer.cashSelectItems", "type=CASH" }, { "DateRoomScene.tabs", "group=1" } };
 		/// <summary>Panels the scene files hold closed until the code opens them with SetActive(true): Owner.field.</summary>
 		static readonly HashSet<string> sClosed = new HashSet<string>
 		{
@@ -279,13 +279,9 @@ namespace UnityEngine
 				Transform at = o is GameObject go ? go.transform : ((Component)o).transform;
 				foreach (string s in h.Value)
 				{
-					string[] p = s.Split(' ', '=');
-					GameObject g = new GameObject(p[0]) { mBuilt = true };
+					GameObject g = new GameObject(s.Split('(')[0]) { mBuilt = true };
 					g.transform.SetParent(at, false);
-					Component held = g.Add(FindType(p[0]), chain);
-					if (p.Length < 3) continue;
-					FieldInfo f = held.GetType().GetField(p[1]);
-					f.SetValue(held, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, p[2]) : Convert.ChangeType(p[2], f.FieldType));
+					Resources.Add(g, s, chain);
 				}
 			}
 			foreach (KeyValuePair<string, string> l in sPivots)
@@ -300,8 +296,7 @@ namespace UnityEngine
 			{
 				string[] k = l.Key.Split('.');
 				if (k[0] != c.GetType().Name) continue;
-				foreach (object e in (Array)c.GetType().GetField(k[1]).GetValue(c))
-				{ FieldInfo ef = e.GetType().GetField(k[2]); ef.SetValue(e, ef.FieldType.IsEnum ? Enum.Parse(ef.FieldType, l.Value) : Convert.ChangeType(l.Value, ef.FieldType)); }
+				foreach (Component e in (Array)c.GetType().GetField(k[1]).GetValue(c)) Resources.Values(e, l.Value);
 			}
 			chain.RemoveAt(chain.Count - 1);
 		}

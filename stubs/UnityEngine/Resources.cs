@@ -56,16 +56,24 @@ namespace UnityEngine
 			{
 				string s = line.Trim();
 				if (s.Length == 0 || s.StartsWith("#")) continue;
-				int open = s.IndexOf('(');
-				Type t = Engine.FindType(open < 0 ? s : s.Substring(0, open));
-				if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogError("Prefab " + file + ": no component type " + s);
-				else Values(g.AddComponent(t), open < 0 ? "" : s.Substring(open + 1).TrimEnd(')'));
+				if (Add(g, s, null) == null) Debug.LogError("Prefab " + file + ": no component type " + s);
 			}
 			return g;
 		}
 
-		/// <summary>Inspector values of a prefab line "Type(a=1,b=NAME)": numbers, enum names, bools, strings.</summary>
-		static void Values(Component c, string list)
+		/// <summary>Adds the component a line "Type" or "Type(a=1,b=NAME)" names, with those inspector values; null for no such type.</summary>
+		internal static Component Add(GameObject g, string line, List<Component> chain)
+		{
+			int open = line.IndexOf('(');
+			Type t = Engine.FindType(open < 0 ? line : line.Substring(0, open));
+			if (t == null || !typeof(Component).IsAssignableFrom(t)) return null;
+			Component c = g.Add(t, chain);
+			Values(c, open < 0 ? "" : line.Substring(open + 1).TrimEnd(')'));
+			return c;
+		}
+
+		/// <summary>Inspector values "a=1,b=NAME" set on the component: numbers, enum names, bools, strings.</summary>
+		internal static void Values(Component c, string list)
 		{
 			foreach (string pair in list.Split(',', StringSplitOptions.RemoveEmptyEntries))
 			{
