@@ -43,6 +43,22 @@ static class Game
 		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Any(l => ((BCLayer)l).parentScene != null);
 	}
 
+	/// <summary>The first active component of that type (that matches).</summary>
+	public static T On<T>(Func<T, bool> _where = null) where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().First(c => _where == null || _where(c));
+	}
+
+	/// <summary>What the game logs (ads, opened pages, cloud) while _act runs.</summary>
+	public static string Log(Action _act)
+	{
+		TextWriter err = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try { _act(); } finally { Console.SetError(err); }
+		return log.ToString();
+	}
+
 	public static void NoErrors()
 	{
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));

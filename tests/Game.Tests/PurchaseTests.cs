@@ -2,14 +2,10 @@ using Xunit;
 
 public class PurchaseTests
 {
-	static string sRoom;
-
 	/// <summary>A later launch to the hub on a copy of one first play's storage.</summary>
 	public static string Hub()
 	{
-		sRoom ??= Room.Enter();
-		string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
-		foreach (string f in Directory.GetFiles(sRoom)) File.Copy(f, Path.Combine(prefs, Path.GetFileName(f)));
+		string prefs = Room.Copy();
 		Room.Reenter(prefs);
 		return prefs;
 	}

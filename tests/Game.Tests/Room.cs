@@ -33,6 +33,17 @@ static class Room
 		return _prefs;
 	}
 
+	static string sRoom;
+
+	/// <summary>A fresh storage copied from one first launch to the hub (played once), for a later launch.</summary>
+	public static string Copy()
+	{
+		sRoom ??= Enter();
+		string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
+		foreach (string f in Directory.GetFiles(sRoom)) File.Copy(f, Path.Combine(prefs, Path.GetFileName(f)));
+		return prefs;
+	}
+
 	/// <summary>A later launch with that storage: title, then game start.</summary>
 	public static void Reenter(string _prefs)
 	{

@@ -13,12 +13,7 @@ public class RoomTests
 	{
 		string prefs = Room.Enter();
 		_saves();
-		TextWriter err = Console.Error;
-		StringWriter log = new StringWriter();
-		Console.SetError(log);
-		try { Room.Reenter(prefs); }
-		finally { Console.SetError(err); }
-		return log.ToString();
+		return Game.Log(() => Room.Reenter(prefs));
 	}
 
 	/// <summary>Saves the feed's messages, oldest first, as the feed keeps them.</summary>

@@ -9,11 +9,6 @@ public class ShopTests
 	static int Charm => Singleton<CharacterManager>.Instance.GetProfile(CHARACTERS.HEROINE).point;
 	static string Messages => Prefs.Load<string>("SNSDataListKey") ?? "";
 
-	static T On<T>(Func<T, bool> _where = null) where T : Component
-	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().First(c => c.gameObject.activeInHierarchy && (_where == null || _where(c)));
-	}
-
 	/// <summary>The heroine standing in the room (not the shop's preview model).</summary>
 	static Character Heroine => WaitScene.Instance.heroineObj.GetComponentInChildren<Character>();
 
@@ -110,21 +105,21 @@ public class ShopTests
 	public void TheMaidLookOpensThePackagesUntilThePackageIsBoughtAndThenIsPutOnAndTakenOff()
 	{
 		Shop(0, "WaitScene.OnShopOpen SetItemInfo(setItemNum=140).setItem");
-		Assert.Equal(2, Shown(On<MaidPackage>().btns));
+		Assert.Equal(2, Shown(Game.On<MaidPackage>().btns));
 		Player.Tap("ShopLayer.OnMaid");
 		Assert.True(Game.Open<PackageLayer>());
 
 		Day7InappManager.paidForTests = true;
 		Player.Tap("PackageLayer.BuyPackage Maid");
 		Assert.Equal(33000, User.userStar);
-		Assert.Equal(1, Shown(On<PackageInfo>(p => p.type == Package_Type.Maid).btn));
-		Assert.Equal(1, Shown(On<MaidPackage>().btns));
+		Assert.Equal(1, Shown(Game.On<PackageInfo>(p => p.type == Package_Type.Maid).btn));
+		Assert.Equal(1, Shown(Game.On<MaidPackage>().btns));
 		Assert.Equal("g1_package_6", Look(Heroine.spriteSet));
 		Player.Tap("TwitterShareLayer.OnClose");
 		Player.Tap("PackageLayer.OnClose");
 
 		Player.Tap("ShopLayer.OnMaid");
-		Assert.Equal(0, Shown(On<MaidPackage>().btns));
+		Assert.Equal(0, Shown(Game.On<MaidPackage>().btns));
 		Assert.Equal(new[] { null, "g1_top_1" }, new[] { Look(Heroine.spriteSet), Look(Heroine.spriteTop) });
 		Player.Tap("ShopLayer.OnMaid");
 		Assert.Equal("g1_package_6", Look(Heroine.spriteSet));
@@ -146,14 +141,14 @@ public class ShopTests
 		foreach (string package in new[] { "Maid", "Star", "AnswerSheet" }) Player.Tap("PackageLayer.BuyPackage " + package);
 		Assert.Equal(0, User.userStar);
 		Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(PackageInfo)).Cast<PackageInfo>(), p => Assert.Equal(0, Shown(p.btn)));
-		Assert.True(On<PremiumBox>().pivot.activeSelf);
+		Assert.True(Game.On<PremiumBox>().pivot.activeSelf);
 		Player.Type("PackageLayer.todayCheck true");
 		Player.Tap("PackageLayer.OnClose");
 
 		Room.Reenter(prefs);
 		Assert.False(Game.Open<PackageLayer>());
 		Player.Tap("WaitScene.OnPackage");
-		Assert.True(On<PackageLayer>().todayCheck.value);
+		Assert.True(Game.On<PackageLayer>().todayCheck.value);
 		Game.NoErrors();
 	}
 
@@ -164,10 +159,10 @@ public class ShopTests
 		Day7InappManager.paidForTests = true;
 		Player.Tap("PackageLayer.BuyPackage Star");
 		Player.Tap("PackageLayer.BuyPackage AnswerSheet");
-		Assert.Equal(new[] { 0, 1, 1 }, new[] { Package_Type.Maid, Package_Type.Star, Package_Type.AnswerSheet }.Select(t => Shown(On<PackageInfo>(p => p.type == t).btn)));
-		Assert.True(On<PremiumBox>().pivot.activeSelf);
+		Assert.Equal(new[] { 0, 1, 1 }, new[] { Package_Type.Maid, Package_Type.Star, Package_Type.AnswerSheet }.Select(t => Shown(Game.On<PackageInfo>(p => p.type == t).btn)));
+		Assert.True(Game.On<PremiumBox>().pivot.activeSelf);
 		Player.Tap("PackageLayer.BuyPackage Maid");
-		Assert.False(On<PremiumBox>().pivot.activeSelf);
+		Assert.False(Game.On<PremiumBox>().pivot.activeSelf);
 		Assert.Equal(20000 + 5000 + 33000, User.userStar);
 
 		Room.Reenter(prefs);
@@ -189,7 +184,7 @@ public class ShopTests
 		Player.Tap("DrawPopupLayer.OnDrawLayer");
 	}
 
-	static string Drawn => On<DrawResultLayer>().detail.text;
+	static string Drawn => Game.On<DrawResultLayer>().detail.text;
 
 	static void Draw()
 	{
@@ -222,7 +217,7 @@ public class ShopTests
 		Player.Tap("DrawResultLayer.OnPossess");
 		Assert.False(Game.Open<DrawLayer>());
 		Assert.True(Game.Open<SNSLayer>());
-		Assert.True(On<SNSLayer>().tabs[card.setType < 5 ? 2 : 0].value);
+		Assert.True(Game.On<SNSLayer>().tabs[card.setType < 5 ? 2 : 0].value);
 		Game.NoErrors();
 	}
 

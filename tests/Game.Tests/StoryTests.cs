@@ -5,15 +5,10 @@ using Xunit;
 /// Later days are set up with the game's own save call (SetDayPartLine) at the hub; stars with the userStar setter.</summary>
 public class StoryTests
 {
-	static string sRoom;
-
 	/// <summary>A later launch to the hub of a player who has just named the heroine "Anna Lee".</summary>
 	static void Hub()
 	{
-		sRoom ??= Room.Enter();
-		string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
-		foreach (string f in Directory.GetFiles(sRoom)) File.Copy(f, Path.Combine(prefs, Path.GetFileName(f)));
-		Room.Reenter(prefs);
+		Room.Reenter(Room.Copy());
 	}
 
 	static UserInfoManager User => Singleton<UserInfoManager>.Instance;

@@ -4,7 +4,6 @@ using Xunit;
 public class TitleTests
 {
 	const string STARS100 = "AttendanceReward(rewardType=STAR,rewardCount=100).OnReward";
-	static string sRoom;
 
 	/// <summary>A first launch to the title, through the login layer's button (LoginLayer.OnCloud or OnGuest).</summary>
 	static string FirstRun(string _login, string _prefs = null)
@@ -22,27 +21,9 @@ public class TitleTests
 	/// <summary>A later launch, at the title, of a player who has the resources, saw the prologue and named the heroine "Anna Lee".</summary>
 	static string Title()
 	{
-		sRoom ??= Room.Enter();
-		string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
-		foreach (string f in Directory.GetFiles(sRoom)) File.Copy(f, Path.Combine(prefs, Path.GetFileName(f)));
-		Game.Launch(prefs);
+		string prefs = Game.Launch(Room.Copy());
 		Game.InScene("TitleScene");
 		return prefs;
-	}
-
-	/// <summary>What the game logs (ads, opened pages, cloud) while _act runs.</summary>
-	static string Log(Action _act)
-	{
-		TextWriter err = Console.Error;
-		StringWriter log = new StringWriter();
-		Console.SetError(log);
-		try { _act(); } finally { Console.SetError(err); }
-		return log.ToString();
-	}
-
-	static T On<T>() where T : Component
-	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().First(c => c.gameObject.activeInHierarchy);
 	}
 
 	static void Code(string _code)
@@ -74,7 +55,7 @@ public class TitleTests
 		Player.Tap("TitleScene.OnSetting");
 		Player.Tap("SettingLayer.OnCloudLogin");
 		Player.Wait(0.5f);
-		Assert.False(On<SettingLayer>().btn.activeSelf);
+		Assert.False(Game.On<SettingLayer>().btn.activeSelf);
 		string cloud = Path.Combine(prefs, "cloudsave.txt"), saved = File.ReadAllText(cloud);
 
 		// Reinstalled: the phone's storage is gone, the cloud copy is not.
@@ -122,7 +103,7 @@ public class TitleTests
 	{
 		string prefs = FirstRun("LoginLayer.OnGuest");
 		Game.InScene("TitleScene");
-		Assert.Equal("21_btn_item_box_open", On<AttendanceLayer>().rewards[0].bg.spriteName);
+		Assert.Equal("21_btn_item_box_open", Game.On<AttendanceLayer>().rewards[0].bg.spriteName);
 		Player.Tap(STARS100);
 		Assert.True(Game.Open<AttendanceRewardLayer>());
 		Assert.Contains("goldLabel: \"100\"", Player.Show());
@@ -136,7 +117,7 @@ public class TitleTests
 		Game.Launch(prefs);
 		GameServer.timeOffset = TimeSpan.FromDays(1);
 		Game.InScene("TitleScene");
-		AttendanceReward[] days = On<AttendanceLayer>().rewards;
+		AttendanceReward[] days = Game.On<AttendanceLayer>().rewards;
 		Assert.True(days[0].checkBg.activeSelf);
 		Assert.Equal("21_btn_item_box_open", days[1].bg.spriteName);
 		int stars = UserInfoManager.Instance.userStar;
@@ -156,8 +137,8 @@ public class TitleTests
 		Game.Launch(prefs);
 		GameServer.timeOffset = TimeSpan.FromDays(2);
 		Game.InScene("TitleScene");
-		Assert.Equal("21_btn_item_box_open", On<AttendanceLayer>().rewards[0].bg.spriteName);
-		Assert.False(On<AttendanceLayer>().rewards[0].checkBg.activeSelf);
+		Assert.Equal("21_btn_item_box_open", Game.On<AttendanceLayer>().rewards[0].bg.spriteName);
+		Assert.False(Game.On<AttendanceLayer>().rewards[0].checkBg.activeSelf);
 		Player.Tap(STARS100);
 		Assert.Equal(2, Prefs.Load<int>("attendCountKey"));
 		Game.NoErrors();
@@ -204,7 +185,7 @@ public class TitleTests
 		Player.Tap("SettingLayer.OnBGMChange SettingLayer.bgmSlider");
 		Player.Type("SettingLayer.sfxSlider 0.6");
 		Player.Tap("SettingLayer.OnSFXChange SettingLayer.sfxSlider");
-		string log = Log(() => { Player.Tap("SettingLayer.OnUserInfoProcessing"); Player.Tap("SettingLayer.OnGuide"); });
+		string log = Game.Log(() => { Player.Tap("SettingLayer.OnUserInfoProcessing"); Player.Tap("SettingLayer.OnGuide"); });
 		Assert.Contains("OpenURL: http://admin.provision.example/provision/provision.php?lang=en", log);
 		Assert.Contains("OpenURL: http://news.notice.example/news_v1.0/api/notice/regView.ctv?appPackage=app&noticeId=d1db671cce96f958b24b613b26577451", log);
 
@@ -213,8 +194,8 @@ public class TitleTests
 		Assert.Equal(0.3f, AudioController.GetCategory("Bgm").Volume, 3);
 		Player.Tap("TitleScene.OnSetting");
 		Assert.Contains("firstNameLabel: \"Mia\"", Player.Show());
-		Assert.Equal(0.3f, On<SettingLayer>().bgmSlider.value, 3);
-		Assert.Equal(0.6f, On<SettingLayer>().sfxSlider.value, 3);
+		Assert.Equal(0.3f, Game.On<SettingLayer>().bgmSlider.value, 3);
+		Assert.Equal(0.6f, Game.On<SettingLayer>().sfxSlider.value, 3);
 		Game.NoErrors();
 	}
 
@@ -259,12 +240,12 @@ public class TitleTests
 	[Fact]
 	public void TheTitleShowsTheFrontAdFromTheSecondVisitAndNoAdsAfterTheirRemovalAndFreeStarsOpensTheStarShop()
 	{
-		string first = Log(() => { FirstRun("LoginLayer.OnGuest"); Game.InScene("TitleScene"); });
+		string first = Game.Log(() => { FirstRun("LoginLayer.OnGuest"); Game.InScene("TitleScene"); });
 		Assert.DoesNotContain("front ad", first);
 		Assert.Contains("main icon shown", first);
 
 		string prefs = null;
-		string later = Log(() => prefs = Title());
+		string later = Game.Log(() => prefs = Title());
 		Assert.Contains("front ad", later);
 		Assert.Contains("main icon shown", later);
 		Player.Tap("TitleScene.OnStartEvnet");
@@ -272,7 +253,7 @@ public class TitleTests
 		Player.Tap("TitleScene.OnPromotionCode");
 		Code("NOADS");
 
-		string free = Log(() => { Game.Launch(prefs); Game.InScene("TitleScene"); });
+		string free = Game.Log(() => { Game.Launch(prefs); Game.InScene("TitleScene"); });
 		Assert.DoesNotContain("front ad", free);
 		Assert.DoesNotContain("main icon shown", free);
 		Game.NoErrors();
@@ -337,7 +318,7 @@ public class TitleTests
 		Game.InScene("TitleScene");
 		Player.Tap("TopBarManager.OnBack");
 		File.Delete(Path.Combine(prefs, "cloudsave.txt"));
-		Assert.Contains("end ad", Log(() => Player.Tap("TopBarManager.OnBack")));
+		Assert.Contains("end ad", Game.Log(() => Player.Tap("TopBarManager.OnBack")));
 		Assert.False(Engine.quitRequested);
 		Assert.True(File.Exists(Path.Combine(prefs, "cloudsave.txt")));
 		Game.NoErrors();
