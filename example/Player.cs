@@ -13,8 +13,8 @@ using UnityEngine.SceneManagement;
 public static class Player
 {
 	const BindingFlags FIELDS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-	// Test code that no tap reaches.
-	static readonly string[] sBlocked = { "TestCheat", "Test", "PackageLayer.TestSet" };
+	// Test code, and the store's answers and grants, that no tap reaches.
+	static readonly string[] sBlocked = { "TestCheat", "Test", "PackageLayer.TestSet", "BaseScene.PurchaseSuccess", "BaseScene.RestreSuccess", "BaseScene.AdDelete" };
 
 	/// <summary>Starts the game as Unity would load its first scene, and runs the first frame.</summary>
 	public static void Start()
@@ -41,12 +41,12 @@ public static class Player
 		if (dot < 0) throw new ArgumentException("tap Type.Method [args]");
 		Dictionary<string, string> values = new Dictionary<string, string>();
 		string typeName = Parse(target.Substring(0, dot), values), method = target.Substring(dot + 1);
-		if (sBlocked.Contains(typeName) || sBlocked.Contains(typeName + "." + method))
-			throw new InvalidOperationException(typeName + " is test code: no tap reaches it");
 		Type type = GameType(typeName);
 		MethodInfo[] methods = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.Where(m => m.Name == method && m.GetParameters().Length == words.Count - 1).ToArray();
 		if (methods.Length == 0) throw new MissingMethodException(typeName, method);
+		if (sBlocked.Contains(typeName) || sBlocked.Contains(typeName + "." + method) || methods[0].IsSpecialName || !Button(type))
+			throw new InvalidOperationException(typeName + "." + method + " has no button: no tap reaches it");
 
 		Component button = Find(type, values) ?? Place(type, values);
 		ParameterInfo[] ps = methods[0].GetParameters();
@@ -136,6 +136,15 @@ public static class Player
 		for (int i = 0; i < _t.childCount; i++) Print(_t.GetChild(i), line != null ? _depth + 1 : _depth, _sb);
 	}
 
+	/// <summary>Whether the type may hold a button: a game component that is no manager, or an NGUI control
+	/// (the managers, the SDK stand-ins and the engine have none).</summary>
+	static bool Button(Type _type)
+	{
+		for (Type t = _type; t != null; t = t.BaseType)
+			if (t.IsGenericType && t.GetGenericTypeDefinition().Name == "Singleton`1") return false;
+		return _type.Assembly == typeof(BCScene).Assembly || _type.Name.StartsWith("UI");
+	}
+
 	static Type GameType(string _name)
 	{
 		return typeof(BCScene).Assembly.GetType(_name) ?? typeof(UILabel).Assembly.GetType(_name)
@@ -159,16 +168,27 @@ public static class Player
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(_type))
 		{
 			Component c = (Component)o;
-			if (!c.gameObject.activeInHierarchy) continue;
+			if (!OnScreen(c)) continue;
 			if (_values.All(kv => kv.Key == "name" ? c.name == kv.Value : Equals(Field(_type, kv.Key).GetValue(c), Convert(kv.Value, Field(_type, kv.Key).FieldType)))) return c;
 		}
 		return null;
 	}
 
+	/// <summary>Active, and for a scene the current one, for a layer an open one.</summary>
+	static bool OnScreen(Component _c)
+	{
+		if (!_c.gameObject.activeInHierarchy) return false;
+		if (_c is BCScene scene) return scene == BCSceneManager.Instance.CurrentScene();
+		BCLayer layer = _c as BCLayer;
+		return layer == null || (layer.parentScene != null && layer.parentScene.IsActiveLayer(layer));
+	}
+
 	/// <summary>Places the button under the current scene's root, as the scene file would hold it:
-	/// its values set before it wakes, its references to the game's components pointing at the scene's own (its widgets stay its own).</summary>
+	/// its values set before it wakes, its references to the game's components pointing at the scene's own (its widgets stay its own).
+	/// A scene or a layer is never placed: it is on screen or it is not.</summary>
 	static Component Place(Type _type, Dictionary<string, string> _values)
 	{
+		if (typeof(BCScene).IsAssignableFrom(_type) || typeof(BCLayer).IsAssignableFrom(_type)) throw new InvalidOperationException(_type.Name + " is not on screen");
 		GameObject go = new GameObject(_type.Name);
 		go.SetActive(false);
 		go.transform.SetParent(BCSceneManager.Instance.CurrentScene().transform, false);

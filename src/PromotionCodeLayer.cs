@@ -32,6 +32,17 @@ public class PromotionCodeLayer : BCLayer
         codeInput.value = string.Empty;
     }
 
+    private void OnEnable()
+    {
+        Singleton<EventManager>.Instance.OnStarPoint += UpdateCurrentStar;
+        UpdateCurrentStar();
+    }
+
+    private void OnDisable()
+    {
+        Singleton<EventManager>.Instance.OnStarPoint -= UpdateCurrentStar;
+    }
+
     void UpdateCurrentStar()
     {
         starLabel.text = Singleton<UserInfoManager>.Instance.userStar.ToString();

@@ -1,4 +1,4 @@
-// Stand-in for the maker's coupon service (CouponManager, CouponID, CouponServerData): codes are looked up in <GameServer.Folder>/coupons.xml; answers come on the next frame.
+// Stand-in for the maker's coupon service (CouponManager, CouponID, CouponServerData): codes are looked up in <GameServer.Folder>/coupons.xml, each paid once per coupon user (remembered in coupons_used.txt beside the prefs); answers come on the next frame.
 using System;
 using System.Collections;
 using System.IO;
@@ -40,12 +40,16 @@ public class CouponManager : SA.Common.Pattern.Singleton<CouponManager>
 			if (OnFailed != null) OnFailed("NE", e.Message);
 			yield break;
 		}
-		if (coupon == null)
+		string used = Path.Combine(Application.persistentDataPath, "coupons_used.txt"), key = CouponID.Id() + " " + _code.ToUpperInvariant();
+		if (coupon == null || (File.Exists(used) && File.ReadAllLines(used).Contains(key)))
 		{
 			if (OnFailed != null) OnFailed("IC", "Invalid coupon code");
 		}
 		else if (OnReward != null)
+		{
+			File.AppendAllLines(used, new[] { key });
 			OnReward(coupon.Elements("reward").Select(r => new CouponServerData.Reward { compIdx = (int)r.Attribute("compIdx"), compCnt = (int)r.Attribute("compCnt") }).ToArray());
+		}
 	}
 }
 

@@ -1,4 +1,5 @@
-// Stand-in for the maker's ad library (Day7ADLib): Init reports success on the next frame, the ad-free flag is kept, ads are only logged.
+// Stand-in for the maker's ad library (Day7ADLib): Init reports success on the next frame, the ad-free flag is kept, ads are only logged;
+// the end ad is the last screen before leaving, so once shown the game ends, as the end ad's exit does.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -37,7 +38,7 @@ public class Day7ADLib : SA.Common.Pattern.Singleton<Day7ADLib>
 	public bool GetAdFree() { return mAdFree; }
 	public void ShowADFront(AniType aniType) { Log("front ad"); }
 	public void ShowADMid(AniType aniType) { Log("mid ad"); }
-	public void ShowADEnd() { Log("end ad"); }
+	public void ShowADEnd() { Log("end ad"); Application.Quit(); }
 	public void ShowADMainIcon() { Log("main icon shown"); }
 	public void HideADMainIcon() { Log("main icon hidden"); }
 

@@ -55,7 +55,8 @@ public class FirstPlayTests : IDisposable
 	[Fact]
 	public void NameEntryKeepsNameAndBirthdayAndASecondLaunchGoesFromTheCachedBundlesToTheHub()
 	{
-		string prefs = Room.Enter();
+		string prefs = null;
+		Assert.Contains("first time prologue_end", Game.Log(() => prefs = Room.Enter()));
 		Room.Reenter(prefs);
 		Assert.Equal(new[] { "TitleScene", "WaitScene" }, BCSceneManager.Instance.sceneStack);
 		Assert.Equal("Anna", Singleton<CharacterManager>.Instance.heroineFirstName);
@@ -83,6 +84,7 @@ public class FirstPlayTests : IDisposable
 		Player.Tap("PrologueScene.OnSkip");
 		Player.Tap("PopupLayer.OnPopupEvent");
 		Game.InScene("PansignScene");
+		Assert.Contains("firstNameTitle: \"First name\"", Player.Show());
 		Room.Name("Anna", "Lee", "0", "32");
 		Assert.Contains("month: \"1\"", Player.Show());
 		Assert.Contains("day: \"31\"", Player.Show());

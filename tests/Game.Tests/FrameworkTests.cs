@@ -63,14 +63,7 @@ public class FrameworkTests
 		Back();
 		Assert.False(Game.Open<PopupLayer>());
 
-		// No layer left: Back leaves the last scene; without ad removal the end ad shows and the game stays.
-		Assert.Equal(0, BCSceneManager.Instance.CurrentScene().GetLayerCount());
-		Back();
-		Assert.False(Engine.quitRequested);
-		Day7InappManager.paidForTests = true;
-		Player.Tap("TopBarManager.OnStar");
-		Player.Tap("FreeChargeLayer.OnBuy INAPP_3");
-		Player.Tap("FreeChargeLayer.OnClose");
+		// No layer left: Back leaves the last scene, and the game ends.
 		Assert.Equal(0, BCSceneManager.Instance.CurrentScene().GetLayerCount());
 		Back();
 		Assert.True(Engine.quitRequested);

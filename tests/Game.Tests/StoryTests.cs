@@ -25,6 +25,7 @@ public class StoryTests
 		string[] d = _dayPartLine.Split('#');
 		User.SetDayPartLine(_man, d[0], d[1], d[2]);
 		Player.Tap("WaitScene.OnStory");
+		Game.Until(() => Game.Scene == "ManSelectScene");
 		Player.Tap("ManSelectScene.OnEpisodeStart " + _man);
 		Game.InScene("EpisodeScene");
 	}

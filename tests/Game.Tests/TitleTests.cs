@@ -200,14 +200,20 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void APromotionCodeGivesItsStars()
+	public void APromotionCodeGivesItsStarsOnce()
 	{
 		Title();
 		Player.Tap("TitleScene.OnPromotionCode");
 		Assert.Contains("Lebel_ID: \"ID: " + Singleton<CouponID>.Instance.UserID + "\"", Player.Show());
+		Assert.Contains("starLabel: \"0\"", Player.Show());
 		Code("STARS500");
 		Assert.Contains("detail: \"500 stars have been added.\"", Player.Show());
+		Assert.Contains("starLabel: \"500\"", Player.Show());
 		Assert.Contains("goldLabel: \"500\"", Player.Show());
+		Player.Wait(3f);
+		Code("STARS500");
+		Assert.Contains("detail: \"This coupon code is not valid.\"", Player.Show());
+		Assert.Equal(500, UserInfoManager.Instance.userStar);
 		Game.NoErrors();
 	}
 
@@ -268,8 +274,10 @@ public class TitleTests
 		foreach (string menu in new[] { "Pandora", "Memory" })
 		{
 			Title();
-			Player.Tap("TitleScene.On" + menu);
-			Game.InScene(menu + "Scene");
+			Assert.DoesNotContain("not found: bgm", Game.Log(() => { Player.Tap("TitleScene.On" + menu); Game.InScene(menu + "Scene"); }));
+			Assert.Equal(menu == "Pandora" ? "bgm_box" : "bgm_usb", AudioController.GetCurrentMusic().audioID);
+			Player.Tap("TopBarManager.OnBack");
+			Game.InScene("TitleScene");
 		}
 		Game.NoErrors();
 	}
@@ -312,14 +320,14 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void BackOnTheTitleWithAdsShowsTheEndAdAndSavesTheCloudCopy()
+	public void BackOnTheTitleWithAdsShowsTheEndAdSavesTheCloudCopyAndEndsTheGame()
 	{
 		string prefs = FirstRun("LoginLayer.OnCloud");
 		Game.InScene("TitleScene");
 		Player.Tap("TopBarManager.OnBack");
 		File.Delete(Path.Combine(prefs, "cloudsave.txt"));
 		Assert.Contains("end ad", Game.Log(() => Player.Tap("TopBarManager.OnBack")));
-		Assert.False(Engine.quitRequested);
+		Assert.True(Engine.quitRequested);
 		Assert.True(File.Exists(Path.Combine(prefs, "cloudsave.txt")));
 		Game.NoErrors();
 	}
