@@ -277,6 +277,13 @@ public class EpisodeScene : BCScene
 			Singleton<EventManager>.Instance.OnMinicutExit ();
 			mIsMinicut = false;
 		}
+		if (mIsIllust) 
+		{
+			illustLayer.gameObject.SetActive (false);
+			BaseScene.Instance.BottomActive (true, false);
+			BaseScene.Instance.ShowTopBar (true, true);
+			mIsIllust = false;
+		}
 			
 		Direct ();
 		Effects ();

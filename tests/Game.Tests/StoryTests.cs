@@ -132,6 +132,10 @@ public class StoryTests
 		Assert.Equal("Look up. You can see the first star.", Ment);
 		Player.Tap("IllustLayer.OnBack");
 		Assert.True(Ep.selectLayer.normalSelect.activeSelf);
+		Assert.DoesNotContain("illustImg", Player.Show());
+		Assert.True(BaseScene.Instance.topUI.activeSelf && BaseScene.Instance.copyRights.activeSelf);
+		Player.Tap("TopBarManager.OnBack");
+		Assert.Contains("detail: \"Leave this episode?\"", Player.Show());
 		Game.NoErrors();
 	}
 
