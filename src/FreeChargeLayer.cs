@@ -245,6 +245,7 @@ public class FreeChargeLayer : BCLayer {
                 string path = string.Format("Twitter/{0}/share_00", BaseScene.LANGUAGE_TYPE);
                 Texture2D image = Resources.Load<Sprite>(path).texture;
                 string shareText = string.Format(Localization.Get("Text_5"), "https://play.google.com/store/apps/details?id=com.example.game");
+                SharePlugin.Share(shareText, image, OnShareSuccess);
 
                 break;
 

@@ -151,6 +151,7 @@ public class TwitterShareLayer : BCLayer
     {
         Texture2D shot = screenShot.takeScreenShotTexture();
         string text = string.Format(Localization.Get("Text_6"), "https://play.google.com/store/apps/details?id=com.example.app");
+        SharePlugin.Share(text, shot, OnShareSuccess);
     }
 
     void OnShareActiveObj(bool _isActive)

@@ -46,13 +46,18 @@ public class ShopTests
 		Assert.Equal("g1_hair_2", Look(Heroine.spriteHair));
 		Assert.Equal(5, Charm);
 		Assert.Contains("itemNameLabel: \"Maya Waves\\nOutfit\"", Player.Show());
+		// Sharing the outfit pays the reward shown, once: the share button goes.
+		Player.Tap("TwitterShareLayer.OnShare");
+		Assert.Equal(2460, User.userStar);
+		Assert.Contains("You got 60 stars!", Player.Show());
+		Assert.False(Game.On<TwitterShareLayer>().shareBtn.activeSelf);
 		Player.Tap("TwitterShareLayer.OnClose");
 
 		// The set costs the parts not yet owned, less 1000, and brings their charm.
 		Player.Tap("ShopLayer.OnBuy 110");
 		Assert.Contains("price: \"1400\"", Player.Show());
 		Player.Tap("ShopBuyLayer.OnBuy");
-		Assert.Equal(1000, User.userStar);
+		Assert.Equal(1060, User.userStar);
 		Assert.Equal(30, Charm);
 		Assert.Equal("g1_top_2", Look(Heroine.spriteTop));
 		Assert.Equal(1, Singleton<MissionManager>.Instance.GetMissionCount(4));
