@@ -1,4 +1,4 @@
-// Stand-in for Audio Toolkit's AudioController (ClockStone): keeps categories, items and the current music by id; plays no sound.
+// Stand-in for Audio Toolkit's AudioController (ClockStone): keeps categories, items (a prefab's SoundFX items from its inspector) and the current music by id; plays no sound.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,10 +7,18 @@ public class AudioController : MonoBehaviour
 	static readonly Dictionary<string, AudioCategory> sCategories = new Dictionary<string, AudioCategory>();
 	static readonly Dictionary<string, AudioItem> sItems = new Dictionary<string, AudioItem>();
 	static AudioObject sMusic;
+	/// <summary>The ids of the SoundFX items this prefab holds, blank clips (the scene gives them).</summary>
+	[SerializeField] string mSoundFX = "";
 
 	static AudioController()
 	{
 		Engine.OnReset += () => { sCategories.Clear(); sItems.Clear(); sMusic = null; };
+	}
+
+	void Awake()
+	{
+		foreach (string id in mSoundFX.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
+			AddToCategory(GetCategory("SoundFX"), new AudioItem { Name = id, subItems = new[] { new AudioSubItem { Clip = new AudioClip { name = id } } } });
 	}
 
 	// The categories of the original prefab ("Bgm", "SoundFX") are made on first use.

@@ -24,6 +24,7 @@ namespace UnityEngine
 			{ "AttendanceLayer.rewards", 7 }, { "Character.spriteFace", 3 }, { "DateRoomScene.cards", 2 }, { "DateRoomScene.acrylicObj", 2 },
 			{ "DateRoomScene.acrylicInfos", 2 }, { "DateRoomScene.tabs", 5 }, { "EventSelectLayer.eventBtns", 2 }, { "PosterLayer.manItems", 2 }, { "PosterLayer.cards", 2 },
 			{ "PrologueScene.hearts", 5 }, { "SelectLayer.normalSelectItems", 3 }, { "SelectLayer.cashSelectItems", 2 },
+			{ "Mission.reward", 1 }, { "Mission.btns", 3 },
 		};
 		/// <summary>References the scene files give inside an object: Owner.part.field is the owner's field named by the value,
 		/// or with "" the owner object's own component; Owner.field is the object of the owner's component named by the value
@@ -34,7 +35,8 @@ namespace UnityEngine
 			{ "PansignEntry.monthInput.label", "month" }, { "PansignEntry.dayInput.label", "day" },
 			{ "WaitScene.posterLayer.changeAnim", "" }, { "BaseScene.ShareLayer", "twitterShareLayer" },
 		};
-		/// <summary>Objects the scene files hold that no field names: under Owner (or Owner.field's object), one child a "Type[(field=value)]".</summary>
+		/// <summary>Objects the scene files hold that no field names: under Owner (or Owner.field's object), one child a "Type[(field=value)]";
+		/// for an array field, one on each element's own object (the room's tabs tell their man; the base scene's AudioController prefab holds the sound effects).</summary>
 		static readonly Dictionary<string, string[]> sHeld = new Dictionary<string, string[]>
 		{
 			{ "WaitScene.posterAnim", new[] { "ShowTip" } }, { "SNSLayer", new[] { "SNSTable", "SNSTable(isFavorite=true)" } },
@@ -42,11 +44,27 @@ namespace UnityEngine
 			{ "FavoriteLayer", new[] { "FavoriteSeat(chr=WOOBIN)", "FavoriteSeat(chr=HAEJIN)", "FavoriteSeat(chr=DOWON)", "FavoriteSeat(chr=TAEHEE)", "FavoriteSeat(chr=PARANG)" } },
 			{ "WaitScene", new[] { "PremiumBox", "AlbumAlarm" } }, { "WaitScene.heroineObj", new[] { "Character" } }, { "ShopLayer.setItem", new[] { "MaidPackage" } },
 			{ "PackageLayer", new[] { "PackageInfo(type=Maid)", "PackageInfo(type=Star)", "PackageInfo(type=AnswerSheet)" } },
+			{ "DateRoomScene.tabs", new[] { "CharacterType(chr=WOOBIN)", "CharacterType(chr=HAEJIN)", "CharacterType(chr=DOWON)", "CharacterType(chr=TAEHEE)", "CharacterType(chr=PARANG)" } },
+			{ "MissionLayer.freeMission", new[] { "Mission(missionNum=1)" } },
+			{ "MissionLayer", new[] { "Mission(missionNum=2)", "Mission(missionNum=3)", "Mission(missionNum=4)", "Mission(missionNum=5)", "Mission(missionNum=6)", "Mission(missionNum=7)" } },
+			{ "BaseScene", new[] { "AudioController(mSoundFX=alert button change cover drawResult loveup open popup star truck)" } },
 		};
-		/// <summary>Parts the scene files keep in a pivot that starts hidden: Owner.array's objects sit under the owner's pivot named by the value.</summary>
-		static readonly Dictionary<string, string> sPivots = new Dictionary<string, string> { { "PosterLayer.manItems", "itemPivot" }, { "PosterLayer.cards", "cardPivot" } };
-		/// <summary>Values the scene files give every element of an array: Owner.array (the paid choices are CASH; the room's tabs are one radio group).</summary>
-		static readonly Dictionary<string, string> sValues = new Dictionary<string, string> { { "SelectLayer.cashSelectItems", "type=CASH" }, { "DateRoomScene.tabs", "group=1" } };
+		/// <summary>Parts the scene files keep in a pivot that starts hidden: Owner.array's objects (or Owner.field's) sit under the owner's pivot named by the value
+		/// (the top bar's title label is in its title group, hidden while the bar shows the free charges).</summary>
+		static readonly Dictionary<string, string> sPivots = new Dictionary<string, string>
+		{
+			{ "PosterLayer.manItems", "itemPivot" }, { "PosterLayer.cards", "cardPivot" }, { "BaseScene.titleLabel", "title" },
+		};
+		/// <summary>Values the scene files give the elements of an array: Owner.array, the same to every element or, split by |, one to each
+		/// (the paid choices are CASH; the room's tabs are one radio group; the attendance days' rewards).</summary>
+		static readonly Dictionary<string, string> sValues = new Dictionary<string, string>
+		{
+			{ "SelectLayer.cashSelectItems", "type=CASH" }, { "DateRoomScene.tabs", "group=1" },
+			{ "AttendanceLayer.rewards", "rewardCount=100|rewardType=DRAWITEM,drawItemType=1,rewardCount=100|rewardCount=150|rewardCount=200|rewardCount=250|rewardCount=300|rewardType=DRAWITEM,drawItemType=2,rewardCount=500" },
+		};
+		/// <summary>Events the scene files' clips call at their end: Owner.field's animation, ending a clip under the named layer, calls the message on the owner
+		/// (the slot's reward alert ends the opening the reward popup plays, after the reward; the row's plays before it call none).</summary>
+		static readonly Dictionary<string, string> sEvents = new Dictionary<string, string> { { "AttendanceReward.attendanceAnim", "AttendanceRewardLayer.RewardAlert" } };
 		/// <summary>Panels the scene files hold closed until the code opens them with SetActive(true): Owner.field.</summary>
 		static readonly HashSet<string> sClosed = new HashSet<string>
 		{
@@ -276,6 +294,11 @@ namespace UnityEngine
 				string[] k = h.Key.Split('.');
 				if (k[0] != c.GetType().Name) continue;
 				object o = k.Length > 1 ? c.GetType().GetField(k[1]).GetValue(c) : c;
+				if (o is Array each)
+				{
+					for (int i = 0; i < each.Length; i++) Resources.Add(((Component)each.GetValue(i)).gameObject, h.Value[i], chain);
+					continue;
+				}
 				Transform at = o is GameObject go ? go.transform : ((Component)o).transform;
 				foreach (string s in h.Value)
 				{
@@ -290,13 +313,24 @@ namespace UnityEngine
 				if (k[0] != c.GetType().Name) continue;
 				GameObject pivot = (GameObject)c.GetType().GetField(l.Value).GetValue(c);
 				pivot.mActiveSelf = false;
-				foreach (Component e in (Array)c.GetType().GetField(k[1]).GetValue(c)) e.transform.SetParent(pivot.transform, false);
+				object parts = c.GetType().GetField(k[1]).GetValue(c);
+				foreach (Component e in parts as Array ?? new[] { parts }) e.transform.SetParent(pivot.transform, false);
 			}
 			foreach (KeyValuePair<string, string> l in sValues)
 			{
 				string[] k = l.Key.Split('.');
 				if (k[0] != c.GetType().Name) continue;
-				foreach (Component e in (Array)c.GetType().GetField(k[1]).GetValue(c)) Resources.Values(e, l.Value);
+				Array a = (Array)c.GetType().GetField(k[1]).GetValue(c);
+				string[] v = l.Value.Split('|');
+				for (int i = 0; i < a.Length; i++) Resources.Values((Component)a.GetValue(i), v[i % v.Length]);
+			}
+			foreach (KeyValuePair<string, string> l in sEvents)
+			{
+				string[] k = l.Key.Split('.');
+				if (k[0] != c.GetType().Name) continue;
+				Animation anim = (Animation)c.GetType().GetField(k[1]).GetValue(c);
+				anim.mEventOwner = c;
+				anim.mEvent = l.Value;
 			}
 			chain.RemoveAt(chain.Count - 1);
 		}

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Animation (a stand-in clip length), Camera, colliders, particles,
+// Part of the Unity engine stand-in: Animation (a stand-in clip length, clip events from Engine's table), Camera, colliders, particles,
 // Rigidbody and the inspector attributes.
 using System;
 using System.Collections.Generic;
@@ -13,6 +13,9 @@ namespace UnityEngine
 		readonly Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState>();
 		AnimationClip mClip;
 		string mDefault;
+		/// <summary>The clip event Engine's table gives: "Layer.Message", called on mEventOwner when a clip ends under that layer.</summary>
+		internal Component mEventOwner;
+		internal string mEvent;
 
 		public AnimationClip clip
 		{
@@ -62,12 +65,17 @@ namespace UnityEngine
 		internal override void Disabled() { Stop(); }
 		internal override void Tick(float dt)
 		{
+			bool ended = false;
 			foreach (AnimationState s in mStates.Values)
 			{
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				if (s.speed >= 0 ? s.time >= s.length : s.time <= 0) s.Rewind();
+				if (s.speed >= 0 ? s.time >= s.length : s.time <= 0) { s.Rewind(); ended = true; }
 			}
+			if (!ended || mEvent == null || mEventOwner == null) return;
+			string[] e = mEvent.Split('.');
+			for (Transform t = transform; t != null; t = t.parent)
+				if (t.gameObject.mComponents.Exists(c => c.GetType().Name == e[0])) { Engine.Send(mEventOwner, e[1]); return; }
 		}
 	}
 

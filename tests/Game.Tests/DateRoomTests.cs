@@ -31,6 +31,7 @@ public class DateRoomTests
 		Player.Tap("DateRoomScene.OnPreview");
 		Player.Wait(1f);
 		Assert.Contains("[08_acrylic_stand_c_0_1]", Player.Show());
+		Assert.Contains("[08_acrylic_stand_c_1_2]", Player.Show());
 		Player.Wait(5f);
 		Assert.DoesNotContain("[08_acrylic_stand_c_0_1]", Player.Show());
 
@@ -66,6 +67,7 @@ public class DateRoomTests
 
 		Tab(1);
 		Assert.Contains("[08_acrylic_stand_c_0]", Player.Show());
+		Assert.Contains("[08_acrylic_stand_c_2]", Player.Show());
 		Assert.True(Here.btns[0].activeSelf);
 		Player.Tap("DateRoomScene.OnDateLock");
 		Assert.Contains("This date is not open yet.", Player.Show());

@@ -171,11 +171,13 @@ public class PurchaseTests
 		Player.Tap("WaitScene.OnMission");
 		Assert.True(Game.Open<MissionLayer>());
 		Assert.False(Prefs.Load<bool>("missionCompleteKey"));
+		See("missionName: \"Free Charge\"\n  count: \"1/1\"\n  reward0: \"50\"");
+		See("missionName: \"Happy Ending\"\n  count: \"0/1\"\n  reward0: \"500\"");
 		Player.Tap("Mission(missionNum=1).OnReward");
 		See("You got 50 stars!");
 		See("count: \"1/1\"");
 		Assert.Equal(200, Stars);
-		Mission mission = (Mission)UnityEngine.Object.FindObjectsOfType(typeof(Mission))[0];
+		Mission mission = Game.On<Mission>(m => m.missionNum == 1);
 		// The reward button gives way to the "received" mark: no second claim.
 		Assert.False(mission.btns[1].activeSelf);
 		Assert.True(mission.btns[2].activeSelf);

@@ -3,7 +3,7 @@ using Xunit;
 
 public class TitleTests
 {
-	const string STARS100 = "AttendanceReward(rewardType=STAR,rewardCount=100).OnReward";
+	const string ATTEND = "AttendanceLayer.OnReward";
 
 	/// <summary>A first launch to the title, through the login layer's button (LoginLayer.OnCloud or OnGuest).</summary>
 	static string FirstRun(string _login, string _prefs = null)
@@ -82,7 +82,7 @@ public class TitleTests
 		string google = FirstRun("LoginLayer.OnCloud");
 		Game.InScene("TitleScene");
 		string prefs = Title();
-		Player.Tap(STARS100);
+		Player.Tap(ATTEND);
 		Player.Wait(3.5f);
 		Assert.True(UserInfoManager.Instance.IsPossessItem(115));
 		// The same account's copy, made on another phone.
@@ -104,10 +104,13 @@ public class TitleTests
 		string prefs = FirstRun("LoginLayer.OnGuest");
 		Game.InScene("TitleScene");
 		Assert.Equal("21_btn_item_box_open", Game.On<AttendanceLayer>().rewards[0].bg.spriteName);
-		Player.Tap(STARS100);
+		string log = Game.Log(() => Player.Tap(ATTEND));
 		Assert.True(Game.Open<AttendanceRewardLayer>());
 		Assert.Contains("goldLabel: \"100\"", Player.Show());
-		Player.Wait(3.5f);
+		log += Game.Log(() => Player.Wait(1.5f));
+		Assert.Contains("detail: \"Attendance reward: 100 stars!\"", Player.Show());
+		Assert.DoesNotContain("Audio item not found", log);
+		Player.Wait(2f);
 		Assert.False(Game.Open<AttendanceRewardLayer>());
 
 		Game.Launch(prefs);
@@ -121,9 +124,11 @@ public class TitleTests
 		Assert.True(days[0].checkBg.activeSelf);
 		Assert.Equal("21_btn_item_box_open", days[1].bg.spriteName);
 		int stars = UserInfoManager.Instance.userStar;
-		Player.Tap("AttendanceReward(rewardType=DRAWITEM,drawItemType=1,rewardCount=100).OnReward");
+		Player.Tap(ATTEND);
 		Assert.Equal(stars, UserInfoManager.Instance.userStar);
 		Assert.Single(new[] { 2011, 2012 }, UserInfoManager.Instance.IsPossessItem);
+		Player.Wait(1.5f);
+		Assert.Contains("detail: \"Attendance reward: Card: ", Player.Show());
 		Assert.Equal(3, Prefs.Load<int>("attendCountKey"));
 		Game.NoErrors();
 	}
@@ -133,13 +138,13 @@ public class TitleTests
 	{
 		string prefs = FirstRun("LoginLayer.OnGuest");
 		Game.InScene("TitleScene");
-		Player.Tap(STARS100);
+		Player.Tap(ATTEND);
 		Game.Launch(prefs);
 		GameServer.timeOffset = TimeSpan.FromDays(2);
 		Game.InScene("TitleScene");
 		Assert.Equal("21_btn_item_box_open", Game.On<AttendanceLayer>().rewards[0].bg.spriteName);
 		Assert.False(Game.On<AttendanceLayer>().rewards[0].checkBg.activeSelf);
-		Player.Tap(STARS100);
+		Player.Tap(ATTEND);
 		Assert.Equal(2, Prefs.Load<int>("attendCountKey"));
 		Game.NoErrors();
 	}
@@ -149,7 +154,7 @@ public class TitleTests
 	{
 		string prefs = FirstRun("LoginLayer.OnGuest");
 		Game.InScene("TitleScene");
-		Player.Tap(STARS100);
+		Player.Tap(ATTEND);
 		Player.Wait(3.5f);
 		Assert.Contains("300 stars have been added.", Player.Show());
 		Assert.True(UserInfoManager.Instance.IsPossessItem(115));
