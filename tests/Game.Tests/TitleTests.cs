@@ -279,7 +279,7 @@ public class TitleTests
 		foreach (string menu in new[] { "Pandora", "Memory" })
 		{
 			Title();
-			Assert.DoesNotContain("not found: bgm", Game.Log(() => { Player.Tap("TitleScene.On" + menu); Game.InScene(menu + "Scene"); }));
+			Assert.DoesNotContain("not found", Game.Log(() => { Player.Tap("TitleScene.On" + menu); Game.InScene(menu + "Scene"); }));
 			Assert.Equal(menu == "Pandora" ? "bgm_box" : "bgm_usb", AudioController.GetCurrentMusic().audioID);
 			Player.Tap("TopBarManager.OnBack");
 			Game.InScene("TitleScene");
