@@ -40,16 +40,12 @@ public class CouponManager : SA.Common.Pattern.Singleton<CouponManager>
 			if (OnFailed != null) OnFailed("NE", e.Message);
 			yield break;
 		}
-		string used = Path.Combine(Application.persistentDataPath, "coupons_used.txt"), key = CouponID.Id() + " " + _code.ToUpperInvariant();
-		if (coupon == null || (File.Exists(used) && File.ReadAllLines(used).Contains(key)))
+		if (coupon == null || !CouponID.Once("coupons_used.txt", _code.ToUpperInvariant()))
 		{
 			if (OnFailed != null) OnFailed("IC", "Invalid coupon code");
 		}
 		else if (OnReward != null)
-		{
-			File.AppendAllLines(used, new[] { key });
 			OnReward(coupon.Elements("reward").Select(r => new CouponServerData.Reward { compIdx = (int)r.Attribute("compIdx"), compCnt = (int)r.Attribute("compCnt") }).ToArray());
-		}
 	}
 }
 
@@ -69,5 +65,14 @@ public class CouponID : MonoBehaviour
 			File.WriteAllText(path, id);
 		}
 		return id;
+	}
+
+	/// <summary>Records in that file beside the prefs that this user got _what: false when it was recorded before.</summary>
+	internal static bool Once(string _file, string _what)
+	{
+		string path = Path.Combine(Application.persistentDataPath, _file), key = Id() + " " + _what;
+		if (File.Exists(path) && File.ReadAllLines(path).Contains(key)) return false;
+		File.AppendAllLines(path, new[] { key });
+		return true;
 	}
 }

@@ -45,12 +45,9 @@ public class TimeEventManager : SA.Common.Pattern.Singleton<TimeEventManager>
 			yield break;
 		}
 		DateTime now = GameServer.Now;
-		string given = Path.Combine(Application.persistentDataPath, "events_given.txt");
 		foreach (XElement e in events)
 		{
-			string key = CouponID.Id() + " " + (string)e.Attribute("name");
-			if (now < Date(e, "start") || now > Date(e, "end") || OnHasEvent == null || (File.Exists(given) && File.ReadAllLines(given).Contains(key))) continue;
-			File.AppendAllLines(given, new[] { key });
+			if (now < Date(e, "start") || now > Date(e, "end") || OnHasEvent == null || !CouponID.Once("events_given.txt", (string)e.Attribute("name"))) continue;
 			OnHasEvent(new DataServerEvent
 			{
 				evtName = (string)e.Attribute("name"),
