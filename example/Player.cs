@@ -48,13 +48,60 @@ public static class Player
 		if (sBlocked.Contains(typeName) || sBlocked.Contains(typeName + "." + method) || methods[0].IsSpecialName || !Button(type))
 			throw new InvalidOperationException(typeName + "." + method + " has no button: no tap reaches it");
 
-		Component button = Find(type, values) ?? Place(type, values);
+		Component button = Find(type, values);
+		Wall(button, typeName + "." + method);
+		button = button ?? Place(type, values);
 		ParameterInfo[] ps = methods[0].GetParameters();
 		object[] args = new object[ps.Length];
 		for (int i = 0; i < ps.Length; i++) args[i] = Convert(words[i + 1], ps[i].ParameterType);
+		string arg = words.Count > 1 ? words[1] : "", path;
+		if (Engine.buttons.TryGetValue(typeName + "." + method + " " + arg, out path) || Engine.buttons.TryGetValue(typeName + "." + method, out path))
+		{
+			string off = path.Split('|').Select(p => Off(button, p.Replace("$0", arg).Replace("@0", arg.Substring(0, Math.Max(0, arg.LastIndexOf('.')))))).Aggregate((a, b) => a == null || b == null ? null : a);
+			if (off != null) throw new InvalidOperationException(typeName + "." + method + ": " + off);
+		}
 		object result = methods[0].Invoke(button, args);
 		if (result is IEnumerator routine) ((MonoBehaviour)button).StartCoroutine(routine);
 		Engine.Frame();
+	}
+
+	/// <summary>While a wall is up (an open popup or alert, or the base scene's wall), a tap reaches only the topmost open layer
+	/// (the device's Back key is no tap on the screen).</summary>
+	static void Wall(Component _button, string _name)
+	{
+		BCScene scene = BCSceneManager.Instance.CurrentScene();
+		if (scene == null || _name.EndsWith(".BackPressed")) return;
+		List<BCLayer> layers = (List<BCLayer>)Field(typeof(BCScene), "mLayers").GetValue(scene);
+		if (!layers.Exists(l => l is PopupLayer || l is AlertLayer) && !BaseScene.Instance.backWall.activeInHierarchy) return;
+		BCLayer top = layers.LastOrDefault();
+		if (_button == null || top == null || !Under(_button.transform, top.transform))
+			throw new InvalidOperationException(_name + " is under " + (top != null ? top.GetType().Name : "the wall"));
+	}
+
+	/// <summary>Why the button the path names (Engine.buttons) takes no tap: "... is not on screen" while it or an owner is hidden,
+	/// "... is off" while its collider or UIButton is; null when it takes it.</summary>
+	static string Off(Component _button, string _path)
+	{
+		object o = _button;
+		string name = _path.Length > 0 ? _path : _button.GetType().Name;
+		int close = _path.IndexOf(')');
+		if (close >= 0)
+		{
+			Dictionary<string, string> values = new Dictionary<string, string>();
+			string owner = _path.Substring(0, close + 1);
+			o = Find(GameType(Parse(owner, values)), values);
+			if (o == null) return owner + " is not on screen";
+			_path = _path.Substring(close + 1).TrimStart('.');
+		}
+		foreach (string part in _path.Split('.', StringSplitOptions.RemoveEmptyEntries))
+		{
+			int open = part.IndexOf('[');
+			o = Field(o.GetType(), open < 0 ? part : part.Substring(0, open)).GetValue(o);
+			if (open >= 0) o = ((Array)o).GetValue(int.Parse(part.Substring(open + 1).TrimEnd(']')));
+		}
+		GameObject[] objects = (o is Array a ? a.Cast<object>() : new[] { o }).Select(x => x as GameObject ?? ((Component)x).gameObject).ToArray();
+		if (objects.Any(g => g.activeInHierarchy && (g.GetComponent<Collider2D>()?.enabled ?? true) && (g.GetComponent<UIButton>()?.enabled ?? true))) return null;
+		return name + (objects.Any(g => g.activeInHierarchy) ? " is off" : " is not on screen");
 	}
 
 	/// <summary>"Type(field=value,...)": the type's name, its inspector values put in _values.</summary>

@@ -181,17 +181,17 @@ public class UICenterOnChild : MonoBehaviour
 
 	public GameObject centeredObject { get { return mCentered; } }
 
-	// Starts centred on the child nearest the view's centre.
+	// Starts centred on the child nearest the view's centre (with no view, the first).
 	protected void Start()
 	{
 		UIScrollView sv = NGUITools.FindInParents<UIScrollView>(transform);
-		if (mCentered != null || sv == null) return;
+		if (mCentered != null) return;
 		Transform best = null;
 		float bestDist = float.MaxValue;
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform child = transform.GetChild(i);
-			Vector3 o = Offset(sv.panel, child);
+			Vector3 o = sv != null ? Offset(sv.panel, child) : new Vector3(i, 0f, 0f);
 			float d = child.gameObject.activeSelf ? o.x * o.x + o.y * o.y : float.MaxValue;
 			if (d < bestDist)
 			{
@@ -202,13 +202,17 @@ public class UICenterOnChild : MonoBehaviour
 		if (best != null) CenterOn(best);
 	}
 
+	// Springs the view (where there is one) to the target, which becomes the centred object.
 	public void CenterOn(Transform target)
 	{
 		UIScrollView sv = NGUITools.FindInParents<UIScrollView>(transform);
-		if (target == null || sv == null) return;
-		UIPanel p = sv.panel;
-		Vector3 offset = Offset(p, target), lp = p.transform.localPosition;
-		SpringPanel.Begin(p.gameObject, new Vector3(lp.x - offset.x, lp.y - offset.y, lp.z), 8f);
+		if (target == null) return;
+		if (sv != null)
+		{
+			UIPanel p = sv.panel;
+			Vector3 offset = Offset(p, target), lp = p.transform.localPosition;
+			SpringPanel.Begin(p.gameObject, new Vector3(lp.x - offset.x, lp.y - offset.y, lp.z), 8f);
+		}
 		mCentered = target.gameObject;
 		if (onCenter != null) onCenter(mCentered);
 	}

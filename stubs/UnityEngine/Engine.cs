@@ -24,19 +24,22 @@ namespace UnityEngine
 			{ "AttendanceLayer.rewards", 7 }, { "Character.spriteFace", 3 }, { "DateRoomScene.cards", 2 }, { "DateRoomScene.acrylicObj", 2 },
 			{ "DateRoomScene.acrylicInfos", 2 }, { "DateRoomScene.tabs", 5 }, { "EventSelectLayer.eventBtns", 2 }, { "PosterLayer.manItems", 2 }, { "PosterLayer.cards", 2 },
 			{ "PrologueScene.hearts", 5 }, { "SelectLayer.normalSelectItems", 3 }, { "SelectLayer.cashSelectItems", 2 },
-			{ "Mission.reward", 1 }, { "Mission.btns", 3 },
+			{ "Mission.reward", 1 }, { "Mission.btns", 3 }, { "SocialType.btns", 2 }, { "SNSLayer.tabs", 3 },
 		};
 		/// <summary>References the scene files give inside an object: Owner.part.field is the owner's field named by the value,
-		/// or with "" the owner object's own component; Owner.field is the object of the owner's component named by the value
-		/// (an input shows its text on the owner's label; the room's animation is the poster's; the share panel is the share layer's).</summary>
+		/// or with "" the owner object's own component; Owner.field is the object (or that object's component of the field's type) of the
+		/// owner's component named by the value, or by Type.field of the Type being built around it (an input shows its text on the owner's label;
+		/// the room's animation is the poster's; the share panel is the share layer's; the man list is the centring grid the arrows step).</summary>
 		static readonly Dictionary<string, string> sLinks = new Dictionary<string, string>
 		{
 			{ "PansignEntry.firstInput.label", "firstName" }, { "PansignEntry.lastInput.label", "lastName" },
 			{ "PansignEntry.monthInput.label", "month" }, { "PansignEntry.dayInput.label", "day" },
 			{ "WaitScene.posterLayer.changeAnim", "" }, { "BaseScene.ShareLayer", "twitterShareLayer" },
+			{ "ManSelectScene.listParent", "center" }, { "OnDirSelect.center", "ManSelectScene.center" }, { "OnDirSelect.grid", "ManSelectScene.center" },
 		};
 		/// <summary>Objects the scene files hold that no field names: under Owner (or Owner.field's object), one child a "Type[(field=value)]";
-		/// for an array field, one on each element's own object (the room's tabs tell their man; the base scene's AudioController prefab holds the sound effects).</summary>
+		/// for an array field, one on each element's own object (the room's tabs tell their man; the base scene's AudioController prefab holds the sound effects;
+		/// the star shop's social rows; the man list and its arrows).</summary>
 		static readonly Dictionary<string, string[]> sHeld = new Dictionary<string, string[]>
 		{
 			{ "WaitScene.posterAnim", new[] { "ShowTip" } }, { "SNSLayer", new[] { "SNSTable", "SNSTable(isFavorite=true)" } },
@@ -48,6 +51,9 @@ namespace UnityEngine
 			{ "MissionLayer.freeMission", new[] { "Mission(missionNum=1)" } },
 			{ "MissionLayer", new[] { "Mission(missionNum=2)", "Mission(missionNum=3)", "Mission(missionNum=4)", "Mission(missionNum=5)", "Mission(missionNum=6)", "Mission(missionNum=7)" } },
 			{ "BaseScene", new[] { "AudioController(mSoundFX=alert button change cover drawResult loveup open popup star truck)" } },
+			{ "FreeChargeLayer", new[] { "SocialType(type=TWITTER_SHARE)", "SocialType(type=YOUTUBE)", "SocialType(type=FACEBOOK_LIKE)", "SocialType(type=INSTAGRAM)", "SocialType(type=TUMBLR)" } },
+			{ "ManSelectScene.listParent", new[] { "AcrylicInfo(chr=WOOBIN)", "AcrylicInfo(chr=HAEJIN)", "AcrylicInfo(chr=DOWON)", "AcrylicInfo(chr=TAEHEE)", "AcrylicInfo(chr=PARANG)" } },
+			{ "ManSelectScene", new[] { "OnDirSelect(dir=Left)", "OnDirSelect(dir=Right)" } },
 		};
 		/// <summary>Parts the scene files keep in a pivot that starts hidden: Owner.array's objects (or Owner.field's) sit under the owner's pivot named by the value
 		/// (the top bar's title label is in its title group, hidden while the bar shows the free charges).</summary>
@@ -59,18 +65,42 @@ namespace UnityEngine
 		/// (the paid choices are CASH; the room's tabs are one radio group; the attendance days' rewards).</summary>
 		static readonly Dictionary<string, string> sValues = new Dictionary<string, string>
 		{
-			{ "SelectLayer.cashSelectItems", "type=CASH" }, { "DateRoomScene.tabs", "group=1" },
+			{ "SelectLayer.cashSelectItems", "type=CASH" }, { "DateRoomScene.tabs", "group=1" }, { "SNSLayer.tabs", "group=2" },
 			{ "AttendanceLayer.rewards", "rewardCount=100|rewardType=DRAWITEM,drawItemType=1,rewardCount=100|rewardCount=150|rewardCount=200|rewardCount=250|rewardCount=300|rewardType=DRAWITEM,drawItemType=2,rewardCount=500" },
 		};
 		/// <summary>Events the scene files' clips call at their end: Owner.field's animation, ending a clip under the named layer, calls the message on the owner
 		/// (the slot's reward alert ends the opening the reward popup plays, after the reward; the row's plays before it call none).</summary>
 		static readonly Dictionary<string, string> sEvents = new Dictionary<string, string> { { "AttendanceReward.attendanceAnim", "AttendanceRewardLayer.RewardAlert" } };
+		/// <summary>Tabs the scene files bind to pages: each of Owner.tabs shows, while it is on, the owner's held object of that type in the same place
+		/// (the feed's first tab its messages, the second its favourites); the first starts on.</summary>
+		static readonly Dictionary<string, string> sToggles = new Dictionary<string, string> { { "SNSLayer.tabs", "SNSTable" } };
+		/// <summary>Buttons the scene files bind to a tapped method ("Type.Method", or "Type.Method ARG" for one argument) that the game's code
+		/// hides or turns off (collider or UIButton): the field on the tapped component that holds it ("field[i]" one element; an array, any
+		/// of them; "" the component's own object), or "Type(field=value).field" another's ("Type()" any of that type); $0 is the argument, @0 the button the argument
+		/// is read from; "a|b" either. A tap finds its button shown and on, as a player sees it.</summary>
+		public static readonly Dictionary<string, string> buttons = new Dictionary<string, string>
+		{
+			{ "DateRoomScene.OnBuy", "btns[0]" }, { "DateRoomScene.OnEquip", "btns[1]" }, { "DateRoomScene.OnStrip", "btns[2]" }, { "DateRoomScene.OnPreview", "preivewBtn" },
+			{ "Mission.OnReward", "btns[1]" }, { "AttendanceReward.OnReward", "btnCollider" }, { "EndingButton.OnEndingView", "buttonCol" },
+			{ "FreeChargeLayer.OnSocialEvent", "SocialType(type=$0).btns[0]" }, { "TopBarManager.OnSocialEvent TWITTER_SHARE", "Twitter" },
+			{ "TopBarManager.OnSocialEvent TUMBLR", "Tumblr" }, { "TopBarManager.OnSocialEvent INSTAGRAM", "Instagram" },
+			{ "ShopLayer.OnBuy", "ShopItem(mItemNum=$0).btns[0]" }, { "ShopLayer.OnEquipItem", "ShopItem(mItemNum=$0).btns[1]" },
+			{ "ShopLayer.OnStripItem", "ShopItem(mItemNum=$0).btns[2]" }, { "ShopLayer.OnPreview", "ShopItem(mItemNum=$0).previewBtn" },
+			{ "ShopLayer.OnMaid", "MaidPackage().btns[0]|MaidPackage().btns[1]|MaidPackage().buybtnCol" }, { "WaitScene.OnShopOpen", "@0.btnCollider" },
+			{ "PackageLayer.BuyPackage", "PackageInfo(type=$0).btn[0]" }, { "ManItem.OnBuy", "btns[0]" }, { "ManItem.OnEquipItem", "btns[1]" }, { "ManItem.OnStripItem", "btns[2]" },
+			{ "AlbumLayer.OnPlay", "btns[0]" }, { "AlbumLayer.OnPause", "btns[1]" }, { "SettingLayer.OnCloudLogin", "btn" },
+			{ "PrologueScene.OnPass", "passBtn" }, { "PrologueScene.OnTalkPass", "talkBtn" }, { "PrologueScene.OnSkip", "skipBtn" },
+			{ "EpisodeScene.OnSkip", "skipBtn" }, { "MinicutLayer.OnSkip", "skipCol" }, { "ItemMinicutLayer.OnSkip", "skipCol" },
+			{ "ManSelectScene.OnEpisodeStart", "AcrylicInfo(chr=$0)" }, { "HeroinePreviewBtn.OnPress", "" }, { "SNSDrawItem.OnBuy", "buyBtn" },
+			{ "DrawResultLayer.OnVideoReDraw", "videoBtn" }, { "SelectLayer.OnVideoHint", "videoHintBtn" }, { "IllustLayer.OnShare", "shareBtn" },
+			{ "TwitterShareLayer.OnShare", "shareBtn" }, { "TitleScene.OnPromotionCode", "couponBtn" }, { "SNSLayer.OnDraw", "drawBtn" },
+		};
 		/// <summary>Panels the scene files hold closed until the code opens them with SetActive(true): Owner.field.</summary>
 		static readonly HashSet<string> sClosed = new HashSet<string>
 		{
 			"EpisodeScene.selectLayer", "EpisodeScene.eventSelectLayer", "EpisodeScene.specialDateLayer", "EpisodeScene.illustLayer",
 			"EpisodeScene.mobileMessageManager", "EpisodeScene.fade", "EpisodeScene.blackBg", "SelectLayer.normalSelect", "SelectLayer.cashSelect",
-			"WaitScene.storyAndEndingBtn1",
+			"WaitScene.storyAndEndingBtn1", "BaseScene.backWall",
 		};
 
 		internal static double time;
@@ -284,7 +314,15 @@ namespace UnityEngine
 			{
 				string[] k = l.Key.Split('.');
 				if (k[0] != c.GetType().Name) continue;
-				if (k.Length == 2) { c.GetType().GetField(k[1]).SetValue(c, ((Component)c.GetType().GetField(l.Value).GetValue(c)).gameObject); continue; }
+				if (k.Length == 2)
+				{
+					string[] v = l.Value.Split('.');
+					Component from = v.Length > 1 ? chain.Find(x => x.GetType().Name == v[0]) : c;
+					GameObject at = ((Component)from.GetType().GetField(v[v.Length - 1]).GetValue(from)).gameObject;
+					FieldInfo lf = c.GetType().GetField(k[1]);
+					lf.SetValue(c, lf.FieldType == typeof(GameObject) ? at : at.Get(lf.FieldType) ?? at.Add(lf.FieldType, chain));
+					continue;
+				}
 				object part = c.GetType().GetField(k[1]).GetValue(c);
 				FieldInfo pf = part.GetType().GetField(k[2]);
 				pf.SetValue(part, l.Value == "" ? c.gameObject.Get(pf.FieldType) ?? c.gameObject.Add(pf.FieldType, chain) : c.GetType().GetField(l.Value).GetValue(c));
@@ -306,6 +344,21 @@ namespace UnityEngine
 					g.transform.SetParent(at, false);
 					Resources.Add(g, s, chain);
 				}
+			}
+			foreach (KeyValuePair<string, string> l in sToggles)
+			{
+				string[] k = l.Key.Split('.');
+				if (k[0] != c.GetType().Name) continue;
+				UIToggle[] tabs = (UIToggle[])c.GetType().GetField(k[1]).GetValue(c);
+				Component[] pages = Array.FindAll(c.GetComponentsInChildren<Component>(true), p => p.GetType().Name == l.Value);
+				for (int i = 0; i < tabs.Length && i < pages.Length; i++)
+				{
+					UIToggle tab = tabs[i];
+					GameObject page = pages[i].gameObject;
+					page.mActiveSelf = i == 0;
+					tab.onChange.Add(new EventDelegate(() => page.SetActive(tab.value)));
+				}
+				tabs[0].Set(true, false);
 			}
 			foreach (KeyValuePair<string, string> l in sPivots)
 			{

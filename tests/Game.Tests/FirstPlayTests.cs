@@ -81,7 +81,7 @@ public class FirstPlayTests : IDisposable
 	public void NameEntryClampsTheBirthdayAndRefusesAnEmptyFieldSavingNothing()
 	{
 		ToPrologue();
-		Player.Tap("PrologueScene.OnSkip");
+		Player.Tap("PrologueScene.BackPressed");
 		Player.Tap("PopupLayer.OnPopupEvent");
 		Game.InScene("PansignScene");
 		Assert.Contains("firstNameTitle: \"First name\"", Player.Show());

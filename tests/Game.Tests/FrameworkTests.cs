@@ -16,7 +16,7 @@ public class FrameworkTests
 		Room.Title();
 		BCScene title = BCSceneManager.Instance.CurrentScene();
 
-		Go(ACTION_PUSHFORADD, "ManSelectScene", "ManSelectScene");
+		Go(ACTION_PUSHFORADD, "MemoryScene", "MemoryScene");
 		Assert.False(title.gameObject.activeSelf);
 		Go(ACTION_POP, null, "TitleScene");
 		Assert.Same(title, BCSceneManager.Instance.CurrentScene());

@@ -31,6 +31,14 @@ static class Game
 		}
 	}
 
+	/// <summary>Runs frames until no alert is up, nor one waiting its turn: its wall takes the taps beneath it.</summary>
+	public static void AlertGone()
+	{
+		Until(() => !Open<AlertLayer>());
+		Player.Wait(0.1f);
+		if (Open<AlertLayer>()) AlertGone();
+	}
+
 	/// <summary>Runs frames until that scene is current and its fade has ended.</summary>
 	public static void InScene(string _scene)
 	{

@@ -23,19 +23,19 @@ public class PurchaseTests
 		Player.Tap("TopBarManager.OnBack");
 		Assert.False(Game.Open<FreeChargeLayer>());
 		See("Want free stars? Try the free offers!");
-		Player.Tap("TopBarManager.OnBack");
+		Player.Tap("PopupLayer.OnClose");
 		Assert.False(Game.Open<PopupLayer>());
 
 		Player.Tap("TopBarManager.OnFreeCharge AD_1");
 		Assert.Equal(0, Stars);
-		Player.Tap("TopBarManager.OnSocialEvent INSTAGRAM");
-		See("Follow us on Instagram and get 60 stars!");
+		Player.Tap("TopBarManager.OnSocialEvent TWITTER_SHARE");
+		See("Share the game on Twitter and get stars!");
 		Player.Tap("SNSpopup.OnClick");
 		Player.Wait(0.6f);
 		See("goldLabel: \"60\"");
 		See("You got 60 stars!");
-		Player.Wait(2f);
-		Player.Tap("TopBarManager.OnSocialEvent INSTAGRAM");
+		Game.AlertGone();
+		Player.Tap("TopBarManager.OnSocialEvent TWITTER_SHARE");
 		Player.Wait(1f);
 		Assert.False(Game.Open<SNSpopup>());
 		Assert.Equal(60, Stars);
@@ -56,7 +56,8 @@ public class PurchaseTests
 		// A follow paid in the star shop is not paid again from the top bar.
 		Player.Tap("TopBarManager.OnStar");
 		Player.Tap("FreeChargeLayer.OnSocialEvent FACEBOOK_LIKE");
-		Player.Wait(2.5f);
+		Player.Wait(0.5f);
+		Game.AlertGone();
 		Player.Tap("TopBarManager.OnSocialEvent FACEBOOK_LIKE");
 		Player.Wait(1f);
 		Assert.False(Game.Open<SNSpopup>());
@@ -74,7 +75,7 @@ public class PurchaseTests
 		for (int i = 1; i <= 5; i++)
 		{
 			Player.Tap("FreeChargeLayer.OnFreeCharge AD_5");
-			Player.Wait(2f);
+			Game.AlertGone();
 		}
 		Assert.Equal(500, Stars);
 		See("videoCount: \"5/5\"");
@@ -198,8 +199,10 @@ public class PurchaseTests
 		string prefs = Hub();
 		Day7OfferwallAds.OfferwallSuccessForTests(10);
 		MissionManager.Instance.AddMissionCount(5, 1);
+		Game.AlertGone();
 		Player.Tap("WaitScene.OnMission");
 		Player.Tap("Mission(missionNum=1).OnReward");
+		Game.AlertGone();
 		Player.Tap("Mission(missionNum=5).OnReward");
 		Relaunch(prefs, 0);
 		Assert.True(MissionManager.Instance.GetMissionRewardComplete(1));

@@ -10,7 +10,7 @@ static class Room
 		Player.Tap("TitleScene.OnGameStart");
 		Player.Tap("ResourcesPop.OnClick");
 		Game.InScene("PrologueScene");
-		Player.Tap("PrologueScene.OnSkip");
+		Player.Tap("PrologueScene.BackPressed");
 		Player.Tap("PopupLayer.OnPopupEvent");
 		Game.InScene("PansignScene");
 		Name("Anna", "Lee", "5", "20");

@@ -126,10 +126,14 @@ public class RoomTests
 		Player.Tap("WaitScene.OnSNS");
 		Assert.False(badge.alarm.gameObject.activeSelf);
 		Assert.False(room.snsLayer.drawBtn.activeSelf);
+		string[] feed = Rows(false);
 		Assert.Equal(new[] { "Leo Baek: Rehearsal ran late again. Want to hear how it went?",
 			"Leo Baek: A little thank-you for watching until the end. Here is a teaser of my new song.",
-			"Woobin Kang: Found this photo from the first week. You were squinting at the sun!" }, Rows(false));
-		Assert.Equal(Rows(false).Take(2), Rows(true));
+			"Woobin Kang: Found this photo from the first week. You were squinting at the sun!" }, feed);
+		Assert.Single(room.snsLayer.GetComponentsInChildren<SNSTable>());
+		Player.Tap("UIToggle(name=tabs1).Set true true");
+		Assert.Equal(feed.Take(2), Rows(true));
+		Assert.Single(room.snsLayer.GetComponentsInChildren<SNSTable>());
 
 		Player.Tap("SNSMessage.OnStory");
 		Game.InScene("EpisodeScene");

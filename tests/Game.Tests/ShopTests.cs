@@ -51,6 +51,7 @@ public class ShopTests
 		Assert.Equal(2460, User.userStar);
 		Assert.Contains("You got 60 stars!", Player.Show());
 		Assert.False(Game.On<TwitterShareLayer>().shareBtn.activeSelf);
+		Game.AlertGone();
 		Player.Tap("TwitterShareLayer.OnClose");
 
 		// The set costs the parts not yet owned, less 1000, and brings their charm.
@@ -87,6 +88,7 @@ public class ShopTests
 		Player.Tap("ShopLayer.OnBuy 110");
 		Player.Tap("ShopBuyLayer.OnBuy");
 		Player.Tap("TwitterShareLayer.OnClose");
+		Game.AlertGone();
 
 		Player.Tap("ShopLayer.OnStripItem 111");
 		Assert.Equal("g1_hair_1", Look(Heroine.spriteHair));
@@ -195,6 +197,7 @@ public class ShopTests
 	{
 		Player.Tap("DrawLayer.OnDrawCD CD_1");
 		Game.Until(() => Game.Open<DrawResultLayer>());
+		Game.AlertGone();
 	}
 
 	/// <summary>Draws, buying redraws until that card comes up.</summary>
@@ -241,6 +244,7 @@ public class ShopTests
 		Assert.Equal(100, User.userStar);
 		Assert.True(Game.Open<DrawResultLayer>());
 		Assert.Equal(1, Owned);
+		Game.AlertGone();
 		Player.Tap("FreeChargeLayer.OnClose");
 
 		Player.Tap("DrawResultLayer.OnBuyReDraw");

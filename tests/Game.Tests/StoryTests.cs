@@ -25,9 +25,16 @@ public class StoryTests
 		string[] d = _dayPartLine.Split('#');
 		User.SetDayPartLine(_man, d[0], d[1], d[2]);
 		Player.Tap("WaitScene.OnStory");
-		Game.Until(() => Game.Scene == "ManSelectScene");
-		Player.Tap("ManSelectScene.OnEpisodeStart " + _man);
+		Start(_man);
 		Game.InScene("EpisodeScene");
+	}
+
+	/// <summary>In the man list, steps the arrow until that man's card takes taps, then taps it.</summary>
+	static void Start(CHARACTERS _man)
+	{
+		Game.InScene("ManSelectScene");
+		while (Game.On<AcrylicInfo>(a => a.chr == _man).GetComponent<UIButton>()?.enabled != true) Player.Tap("OnDirSelect(dir=Right).OnDir");
+		Player.Tap("ManSelectScene.OnEpisodeStart " + _man);
 	}
 
 	[Fact]
@@ -36,7 +43,8 @@ public class StoryTests
 		Hub();
 		Player.Tap("WaitScene.OnStory");
 		Game.InScene("ManSelectScene");
-		Player.Tap("ManSelectScene.OnEpisodeStart HAEJIN");
+		Assert.Contains("AcrylicInfo(chr=HAEJIN) is off", Assert.Throws<System.InvalidOperationException>(() => Player.Tap("ManSelectScene.OnEpisodeStart HAEJIN")).Message);
+		Start(CHARACTERS.HAEJIN);
 		Game.Until(() => Game.Scene == "CoverScene");
 		Player.Wait(0.5f);
 		Assert.Contains("trackTitle0: \"The First Day\"", Player.Show());
@@ -307,6 +315,7 @@ public class StoryTests
 		Yes();
 		Assert.Equal("We really look like a couple now.", Ment);
 		Assert.Equal(CHARACTERS.WOOBIN, User.coupleLook);
+		Game.AlertGone();
 		Pass();
 		Pass();
 		Game.InScene("WaitScene");
@@ -347,18 +356,13 @@ public class StoryTests
 		Player.Tap("EndingButton(type=FRIEND).OnEndingView");
 		Assert.Contains("Friend ending", Player.Show());
 		Player.Tap("PopupLayer.OnClose");
-		Player.Tap("EndingButton(type=COUPLE).OnEndingView");
-		EndingButton couple = UnityEngine.Object.FindObjectsOfType(typeof(EndingButton)).Cast<EndingButton>().Single(b => b.type == ENDING_TYPE.COUPLE);
-		Assert.All(couple.buttonCol, c => Assert.False(c.enabled));
-		Player.Tap("PopupLayer.OnClose");
+		Assert.Contains("buttonCol is off", Assert.Throws<System.InvalidOperationException>(() => Player.Tap("EndingButton(type=COUPLE).OnEndingView")).Message);
 		Player.Tap("EndingSelectScene.BackPressed");
 		Game.InScene("WaitScene");
 		Singleton<CharacterManager>.Instance.AddPoint(CHARACTERS.WOOBIN, 80);
 		Player.Tap("WaitScene.OnEnding");
 		Game.InScene("EndingSelectScene");
 		Player.Tap("EndingButton(type=COUPLE).OnEndingView");
-		couple = UnityEngine.Object.FindObjectsOfType(typeof(EndingButton)).Cast<EndingButton>().Single(b => b.type == ENDING_TYPE.COUPLE);
-		Assert.All(couple.buttonCol, c => Assert.True(c.enabled));
 		Yes();
 		Game.InScene("EpisodeScene");
 		Assert.Equal("I have been passing the ball to you since day one. I like you.", Ment);

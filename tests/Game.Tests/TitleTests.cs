@@ -28,6 +28,7 @@ public class TitleTests
 
 	static void Code(string _code)
 	{
+		Game.AlertGone();
 		Player.Type("PromotionCodeLayer.codeInput " + _code);
 		Player.Tap("PromotionCodeLayer.OnCodeCompare");
 		Player.Wait(0.2f);
@@ -87,6 +88,7 @@ public class TitleTests
 		Assert.True(UserInfoManager.Instance.IsPossessItem(115));
 		// The same account's copy, made on another phone.
 		File.Copy(Path.Combine(google, "cloudsave.txt"), Path.Combine(prefs, "cloudsave.txt"));
+		Game.AlertGone();
 		Player.Tap("TitleScene.OnSetting");
 		Player.Tap("SettingLayer.OnCloudLogin");
 		Player.Wait(0.5f);
@@ -185,6 +187,7 @@ public class TitleTests
 		Player.Type("SettingLayer.firstNameInput Mia");
 		Player.Tap("SettingLayer.OnChangeUserFirstName");
 		Assert.Contains("detail: \"Your name has been changed.\"", Player.Show());
+		Game.AlertGone();
 		// NGUI calls a slider's change handler with the slider.
 		Player.Type("SettingLayer.bgmSlider 0.3");
 		Player.Tap("SettingLayer.OnBGMChange SettingLayer.bgmSlider");
