@@ -76,4 +76,32 @@ public class FrameworkTests
 		BCSceneManager.Instance.Action(ACTION_BACKKEY);
 		Player.Wait(1f);
 	}
+
+	static string Refused(string _tap)
+	{
+		return Assert.Throws<System.InvalidOperationException>(() => Player.Tap(_tap)).Message;
+	}
+
+	[Fact]
+	public void ATapReachesOnlyAButtonTheGameShowsAndHasOnAndNothingUnderAPopup()
+	{
+		PurchaseTests.Hub();
+		Player.Tap("WaitScene.OnMission");
+		Assert.Contains("0/1", Player.Show());
+		Assert.Contains("btns[1] is not on screen", Refused("Mission(missionNum=5).OnReward"));
+		Player.Tap("MissionLayer.OnClose");
+		Player.Tap("WaitScene.OnDateRoom");
+		Game.InScene("DateRoomScene");
+		Assert.Contains("btns[1] is not on screen", Refused("DateRoomScene.OnEquip"));
+		Player.Tap("DateRoomScene.OnBuy");
+		Player.Tap("DateBuyLayer.OnBuy");
+		Assert.Contains("Not enough stars", Player.Show());
+		Assert.Contains("is under PopupLayer", Refused("DateRoomScene.OnPreview"));
+		Assert.Contains("is under PopupLayer", Refused("TopBarManager.OnBack"));
+		Assert.Equal(0, UserInfoManager.Instance.userStar);
+		Assert.Equal(CHARACTERS.HEROINE, UserInfoManager.Instance.coupleLook);
+		Player.Tap("PopupLayer.OnClose");
+		Player.Tap("DateRoomScene.OnPreview");
+		Game.NoErrors();
+	}
 }

@@ -13,6 +13,11 @@ public class ServiceTests
 		Assert.Contains("goldLabel: \"60\"", Player.Show());
 		Player.Wait(3f);
 		Assert.False(Game.Open<AlertLayer>());
+		// The joined row shows its done button; its join button is gone.
+		SocialType row = Game.On<SocialType>(r => r.type == FreeChargeLayer.SOCIAL_TYPE.YOUTUBE);
+		Assert.True(row.btns[1].activeSelf);
+		Assert.Contains("btns[0] is not on screen", Assert.Throws<System.InvalidOperationException>(() => Player.Tap("FreeChargeLayer.OnSocialEvent YOUTUBE")).Message);
+		Assert.Equal(60, UserInfoManager.Instance.userStar);
 		Game.NoErrors();
 	}
 

@@ -106,6 +106,9 @@ public class TitleTests
 		string prefs = FirstRun("LoginLayer.OnGuest");
 		Game.InScene("TitleScene");
 		Assert.Equal("21_btn_item_box_open", Game.On<AttendanceLayer>().rewards[0].bg.spriteName);
+		// A day is claimed only through the layer's button: no slot takes a tap.
+		Assert.Contains("btnCollider is off", Assert.Throws<System.InvalidOperationException>(() => Player.Tap("AttendanceReward(rewardCount=200).OnReward")).Message);
+		Assert.Equal(0, UserInfoManager.Instance.userStar);
 		string log = Game.Log(() => Player.Tap(ATTEND));
 		Assert.True(Game.Open<AttendanceRewardLayer>());
 		Assert.Contains("goldLabel: \"100\"", Player.Show());
