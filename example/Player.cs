@@ -71,7 +71,7 @@ public static class Player
 	{
 		BCScene scene = BCSceneManager.Instance.CurrentScene();
 		if (scene == null || _name.EndsWith(".BackPressed")) return;
-		List<BCLayer> layers = (List<BCLayer>)Field(typeof(BCScene), "mLayers").GetValue(scene);
+		List<BCLayer> layers = Layers(scene);
 		if (!layers.Exists(l => l is PopupLayer || l is AlertLayer) && !BaseScene.Instance.backWall.activeInHierarchy) return;
 		BCLayer top = layers.LastOrDefault();
 		if (_button == null || top == null || !Under(_button.transform, top.transform))
@@ -150,13 +150,12 @@ public static class Player
 	{
 		StringBuilder sb = new StringBuilder();
 		sb.AppendLine("scenes: " + string.Join(" > ", BCSceneManager.Instance.sceneStack));
-		FieldInfo layersField = Field(typeof(BCScene), "mLayers");
 		for (int i = 0; i < SceneManager.sceneCount; i++)
 			foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
 			{
 				BCScene scene = root.GetComponent<BCScene>();
 				if (scene == null) continue;
-				List<BCLayer> layers = (List<BCLayer>)layersField.GetValue(scene);
+				List<BCLayer> layers = Layers(scene);
 				if (layers.Count > 0) sb.AppendLine("layers on " + root.name + ": " + string.Join(", ", layers.Select(l => l.GetType().Name)));
 			}
 		for (int i = 0; i < SceneManager.sceneCount; i++)
@@ -167,6 +166,12 @@ public static class Player
 				for (int c = 0; c < root.transform.childCount; c++) Print(root.transform.GetChild(c), 1, sb);
 			}
 		return sb.ToString();
+	}
+
+	/// <summary>The scene's open layers, the topmost last.</summary>
+	static List<BCLayer> Layers(BCScene _scene)
+	{
+		return (List<BCLayer>)Field(typeof(BCScene), "mLayers").GetValue(_scene);
 	}
 
 	static void Print(Transform _t, int _depth, StringBuilder _sb)

@@ -5,13 +5,7 @@ public class StartTests
 	[Fact]
 	public void FirstLaunchAsksPermissionAndLoginThenASecondLaunchGoesStraightToTheTitle()
 	{
-		string prefs = Game.Launch();
-		Game.Until(() => Game.Scene == "PermissionScene");
-		Player.Tap("PermissionScene.OnAgree");
-		Game.Until(() => Game.Open<LoginLayer>());
-		Player.Tap("LoginLayer.OnGuest");
-		Player.Tap("GuestLayer.OnGuest");
-		Game.InScene("TitleScene");
+		string prefs = Room.Title();
 		Assert.Contains("goldLabel: \"0\"", Player.Show());
 		Game.NoErrors();
 
