@@ -50,6 +50,8 @@ public static class Player
 
 		Component button = Find(type, values);
 		Wall(button, typeName + "." + method);
+		if (button == null && Hidden(type, values)) throw new InvalidOperationException(typeName + " is not on screen");
+		bool placed = button == null;
 		button = button ?? Place(type, values);
 		ParameterInfo[] ps = methods[0].GetParameters();
 		object[] args = new object[ps.Length];
@@ -58,7 +60,11 @@ public static class Player
 		if (Engine.buttons.TryGetValue(typeName + "." + method + " " + arg, out path) || Engine.buttons.TryGetValue(typeName + "." + method, out path))
 		{
 			string off = path.Split('|').Select(p => Off(button, p.Replace("$0", arg).Replace("@0", arg.Substring(0, Math.Max(0, arg.LastIndexOf('.')))))).Aggregate((a, b) => a == null || b == null ? null : a);
-			if (off != null) throw new InvalidOperationException(typeName + "." + method + ": " + off);
+			if (off != null)
+			{
+				if (placed) UnityEngine.Object.Destroy(button.gameObject);
+				throw new InvalidOperationException(typeName + "." + method + ": " + off);
+			}
 		}
 		object result = methods[0].Invoke(button, args);
 		if (result is IEnumerator routine) ((MonoBehaviour)button).StartCoroutine(routine);
@@ -220,10 +226,23 @@ public static class Player
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(_type))
 		{
 			Component c = (Component)o;
-			if (!OnScreen(c)) continue;
-			if (_values.All(kv => kv.Key == "name" ? c.name == kv.Value : Equals(Field(_type, kv.Key).GetValue(c), Convert(kv.Value, Field(_type, kv.Key).FieldType)))) return c;
+			if (OnScreen(c) && Matches(c, _values)) return c;
 		}
 		return null;
+	}
+
+	static bool Matches(Component _c, Dictionary<string, string> _values)
+	{
+		return _values.All(kv => kv.Key == "name" ? _c.name == kv.Value : Equals(Field(_c.GetType(), kv.Key).GetValue(_c), Convert(kv.Value, Field(_c.GetType(), kv.Key).FieldType)));
+	}
+
+	/// <summary>Whether the loaded scenes hold such a button hidden (on a closed page or layer): it is not placed beside it.</summary>
+	static bool Hidden(Type _type, Dictionary<string, string> _values)
+	{
+		for (int i = 0; i < SceneManager.sceneCount; i++)
+			foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+				if (root.GetComponentsInChildren<Component>(true).Any(c => _type.IsInstanceOfType(c) && Matches(c, _values))) return true;
+		return false;
 	}
 
 	/// <summary>Active, and for a scene the current one, for a layer an open one.</summary>

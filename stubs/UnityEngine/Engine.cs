@@ -24,7 +24,7 @@ namespace UnityEngine
 			{ "AttendanceLayer.rewards", 7 }, { "Character.spriteFace", 3 }, { "DateRoomScene.cards", 2 }, { "DateRoomScene.acrylicObj", 2 },
 			{ "DateRoomScene.acrylicInfos", 2 }, { "DateRoomScene.tabs", 5 }, { "EventSelectLayer.eventBtns", 2 }, { "PosterLayer.manItems", 2 }, { "PosterLayer.cards", 2 },
 			{ "PrologueScene.hearts", 5 }, { "SelectLayer.normalSelectItems", 3 }, { "SelectLayer.cashSelectItems", 2 },
-			{ "Mission.reward", 1 }, { "Mission.btns", 3 }, { "SocialType.btns", 2 }, { "SNSLayer.tabs", 3 },
+			{ "Mission.reward", 1 }, { "Mission.btns", 3 }, { "SocialType.btns", 2 }, { "SNSLayer.tabs", 3 }, { "SNSDrawItem.items", 2 },
 		};
 		/// <summary>References the scene files give inside an object: Owner.part.field is the owner's field named by the value,
 		/// or with "" the owner object's own component; Owner.field is the object (or that object's component of the field's type) of the
@@ -37,29 +37,33 @@ namespace UnityEngine
 			{ "WaitScene.posterLayer.changeAnim", "" }, { "BaseScene.ShareLayer", "twitterShareLayer" },
 			{ "ManSelectScene.listParent", "center" }, { "OnDirSelect.center", "ManSelectScene.center" }, { "OnDirSelect.grid", "ManSelectScene.center" },
 		};
-		/// <summary>Objects the scene files hold that no field names: under Owner (or Owner.field's object), one child a "Type[(field=value)]";
-		/// for an array field, one on each element's own object (the room's tabs tell their man; the base scene's AudioController prefab holds the sound effects;
-		/// the star shop's social rows; the man list and its arrows).</summary>
+		/// <summary>Objects the scene files hold that no field names: under Owner (or Owner.field's object, Owner.field.field's), one child a
+		/// "[page/]Type[(field=value)]" (in the owner's child of that page's name); for an array field, one on each element's own object (the room's tabs
+		/// tell their man; the base scene's AudioController prefab holds the sound effects; the star shop's social rows, Instagram and Tumblr each
+		/// in its language's object; the man list and its arrows; the maid package in the set row's package button; the feed's draw set cards).</summary>
 		static readonly Dictionary<string, string[]> sHeld = new Dictionary<string, string[]>
 		{
-			{ "WaitScene.posterAnim", new[] { "ShowTip" } }, { "SNSLayer", new[] { "SNSTable", "SNSTable(isFavorite=true)" } },
+			{ "WaitScene.posterAnim", new[] { "ShowTip" } }, { "SNSLayer", new[] { "SNSTable", "SNSTable(isFavorite=true)", "drawPage/SNSDrawItem(type=SET_1,itemsNum=2011 2012)",
+				"drawPage/SNSDrawItem(type=SET_2,itemsNum=2021 2022)", "drawPage/SNSDrawItem(type=SET_3,itemsNum=2031 2032)", "drawPage/SNSDrawItem(type=SET_4,itemsNum=2041 2042)" } },
 			{ "SNSTable", new[] { "SNSMessage", "SNSMessage", "SNSMessage" } },
 			{ "FavoriteLayer", new[] { "FavoriteSeat(chr=WOOBIN)", "FavoriteSeat(chr=HAEJIN)", "FavoriteSeat(chr=DOWON)", "FavoriteSeat(chr=TAEHEE)", "FavoriteSeat(chr=PARANG)" } },
-			{ "WaitScene", new[] { "PremiumBox", "AlbumAlarm" } }, { "WaitScene.heroineObj", new[] { "Character" } }, { "ShopLayer.setItem", new[] { "MaidPackage" } },
+			{ "WaitScene", new[] { "PremiumBox", "AlbumAlarm" } }, { "WaitScene.heroineObj", new[] { "Character" } }, { "ShopLayer.setItem.packageBtn", new[] { "MaidPackage" } },
 			{ "PackageLayer", new[] { "PackageInfo(type=Maid)", "PackageInfo(type=Star)", "PackageInfo(type=AnswerSheet)" } },
 			{ "DateRoomScene.tabs", new[] { "CharacterType(chr=WOOBIN)", "CharacterType(chr=HAEJIN)", "CharacterType(chr=DOWON)", "CharacterType(chr=TAEHEE)", "CharacterType(chr=PARANG)" } },
 			{ "MissionLayer.freeMission", new[] { "Mission(missionNum=1)" } },
 			{ "MissionLayer", new[] { "Mission(missionNum=2)", "Mission(missionNum=3)", "Mission(missionNum=4)", "Mission(missionNum=5)", "Mission(missionNum=6)", "Mission(missionNum=7)" } },
 			{ "BaseScene", new[] { "AudioController(mSoundFX=alert button change cover drawResult loveup open popup star truck)" } },
-			{ "FreeChargeLayer", new[] { "SocialType(type=TWITTER_SHARE)", "SocialType(type=YOUTUBE)", "SocialType(type=FACEBOOK_LIKE)", "SocialType(type=INSTAGRAM)", "SocialType(type=TUMBLR)" } },
+			{ "FreeChargeLayer", new[] { "SocialType(type=TWITTER_SHARE)", "SocialType(type=YOUTUBE)", "SocialType(type=FACEBOOK_LIKE)" } },
+			{ "FreeChargeLayer.mInstar", new[] { "SocialType(type=INSTAGRAM)" } }, { "FreeChargeLayer.mTumblr", new[] { "SocialType(type=TUMBLR)" } },
 			{ "ManSelectScene.listParent", new[] { "AcrylicInfo(chr=WOOBIN)", "AcrylicInfo(chr=HAEJIN)", "AcrylicInfo(chr=DOWON)", "AcrylicInfo(chr=TAEHEE)", "AcrylicInfo(chr=PARANG)" } },
 			{ "ManSelectScene", new[] { "OnDirSelect(dir=Left)", "OnDirSelect(dir=Right)" } },
 		};
 		/// <summary>Parts the scene files keep in a pivot that starts hidden: Owner.array's objects (or Owner.field's) sit under the owner's pivot named by the value
-		/// (the top bar's title label is in its title group, hidden while the bar shows the free charges).</summary>
+		/// (the top bar's title label is in its title group, hidden while the bar shows the free charges; a shop row's name, price and buttons).</summary>
 		static readonly Dictionary<string, string> sPivots = new Dictionary<string, string>
 		{
 			{ "PosterLayer.manItems", "itemPivot" }, { "PosterLayer.cards", "cardPivot" }, { "BaseScene.titleLabel", "title" },
+			{ "ShopItem.itemName", "pivot" }, { "ShopItem.itemPrice", "pivot" }, { "ShopItem.btns", "pivot" }, { "ShopItem.previewBtn", "pivot" },
 		};
 		/// <summary>Values the scene files give the elements of an array: Owner.array, the same to every element or, split by |, one to each
 		/// (the paid choices are CASH; the room's tabs are one radio group; the attendance days' rewards).</summary>
@@ -71,9 +75,9 @@ namespace UnityEngine
 		/// <summary>Events the scene files' clips call at their end: Owner.field's animation, ending a clip under the named layer, calls the message on the owner
 		/// (the slot's reward alert ends the opening the reward popup plays, after the reward; the row's plays before it call none).</summary>
 		static readonly Dictionary<string, string> sEvents = new Dictionary<string, string> { { "AttendanceReward.attendanceAnim", "AttendanceRewardLayer.RewardAlert" } };
-		/// <summary>Tabs the scene files bind to pages: each of Owner.tabs shows, while it is on, the owner's held object of that type in the same place
-		/// (the feed's first tab its messages, the second its favourites); the first starts on.</summary>
-		static readonly Dictionary<string, string> sToggles = new Dictionary<string, string> { { "SNSLayer.tabs", "SNSTable" } };
+		/// <summary>Tabs the scene files bind to pages: each of Owner.tabs shows, while it is on, the owner's next child of the name in the same place
+		/// (the feed's first tab its messages, the second its favourites, the third the draw set cards); the first starts on.</summary>
+		static readonly Dictionary<string, string> sToggles = new Dictionary<string, string> { { "SNSLayer.tabs", "SNSTable SNSTable drawPage" } };
 		/// <summary>Buttons the scene files bind to a tapped method ("Type.Method", or "Type.Method ARG" for one argument) that the game's code
 		/// hides or turns off (collider or UIButton): the field on the tapped component that holds it ("field[i]" one element; an array, any
 		/// of them; "" the component's own object), or "Type(field=value).field" another's ("Type()" any of that type); $0 is the argument, @0 the button the argument
@@ -94,13 +98,14 @@ namespace UnityEngine
 			{ "ManSelectScene.OnEpisodeStart", "AcrylicInfo(chr=$0)" }, { "HeroinePreviewBtn.OnPress", "" }, { "SNSDrawItem.OnBuy", "buyBtn" },
 			{ "DrawResultLayer.OnVideoReDraw", "videoBtn" }, { "SelectLayer.OnVideoHint", "videoHintBtn" }, { "IllustLayer.OnShare", "shareBtn" },
 			{ "TwitterShareLayer.OnShare", "shareBtn" }, { "TitleScene.OnPromotionCode", "couponBtn" }, { "SNSLayer.OnDraw", "drawBtn" },
+			{ "SecretCard.OnStoryView", "openLock[0]" }, { "DateCard.OnStoryView", "openLock[0]" }, { "SpecialDateCard.OnStoryView", "openLock[0]" },
 		};
-		/// <summary>Panels the scene files hold closed until the code opens them with SetActive(true): Owner.field.</summary>
+		/// <summary>Panels the scene files hold closed until the code opens them with SetActive(true): Owner.field (a set row's preview button never opens).</summary>
 		static readonly HashSet<string> sClosed = new HashSet<string>
 		{
 			"EpisodeScene.selectLayer", "EpisodeScene.eventSelectLayer", "EpisodeScene.specialDateLayer", "EpisodeScene.illustLayer",
 			"EpisodeScene.mobileMessageManager", "EpisodeScene.fade", "EpisodeScene.blackBg", "SelectLayer.normalSelect", "SelectLayer.cashSelect",
-			"WaitScene.storyAndEndingBtn1", "BaseScene.backWall",
+			"WaitScene.storyAndEndingBtn1", "BaseScene.backWall", "ShopItem.previewBtn",
 		};
 
 		internal static double time;
@@ -301,7 +306,8 @@ namespace UnityEngine
 					Type et = t.GetElementType();
 					if (!IsAsset(et)) { if (v == null) f.SetValue(c, Array.CreateInstance(et, 0)); continue; }
 					int n;
-					Array a = (Array)v ?? Array.CreateInstance(et, sLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n) ? n : ArrayLength);
+					// A length the scene gives replaces the field's own initial array.
+					Array a = sLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n) ? Array.CreateInstance(et, n) : (Array)v ?? Array.CreateInstance(et, ArrayLength);
 					for (int i = 0; i < a.Length; i++)
 						if (a.GetValue(i) == null) a.SetValue(Make(et, c, f.Name + i, chain), i);
 					f.SetValue(c, a);
@@ -331,7 +337,8 @@ namespace UnityEngine
 			{
 				string[] k = h.Key.Split('.');
 				if (k[0] != c.GetType().Name) continue;
-				object o = k.Length > 1 ? c.GetType().GetField(k[1]).GetValue(c) : c;
+				object o = c;
+				for (int i = 1; i < k.Length; i++) o = o.GetType().GetField(k[i]).GetValue(o);
 				if (o is Array each)
 				{
 					for (int i = 0; i < each.Length; i++) Resources.Add(((Component)each.GetValue(i)).gameObject, h.Value[i], chain);
@@ -340,9 +347,12 @@ namespace UnityEngine
 				Transform at = o is GameObject go ? go.transform : ((Component)o).transform;
 				foreach (string s in h.Value)
 				{
-					GameObject g = new GameObject(s.Split('(')[0]) { mBuilt = true };
-					g.transform.SetParent(at, false);
-					Resources.Add(g, s, chain);
+					string[] p = s.Split('/', 2);
+					Transform under = p.Length == 1 ? at : at.mChildren.Find(x => x.name == p[0]);
+					if (under == null) { under = new GameObject(p[0]) { mBuilt = true }.transform; under.SetParent(at, false); }
+					GameObject g = new GameObject(p[p.Length - 1].Split('(')[0]) { mBuilt = true };
+					g.transform.SetParent(under, false);
+					Resources.Add(g, p[p.Length - 1], chain);
 				}
 			}
 			foreach (KeyValuePair<string, string> l in sToggles)
@@ -350,11 +360,13 @@ namespace UnityEngine
 				string[] k = l.Key.Split('.');
 				if (k[0] != c.GetType().Name) continue;
 				UIToggle[] tabs = (UIToggle[])c.GetType().GetField(k[1]).GetValue(c);
-				Component[] pages = Array.FindAll(c.GetComponentsInChildren<Component>(true), p => p.GetType().Name == l.Value);
-				for (int i = 0; i < tabs.Length && i < pages.Length; i++)
+				List<Transform> pages = new List<Transform>(c.transform.mChildren);
+				string[] names = l.Value.Split(' ');
+				for (int i = 0; i < tabs.Length && i < names.Length; i++)
 				{
 					UIToggle tab = tabs[i];
-					GameObject page = pages[i].gameObject;
+					GameObject page = pages.Find(p => p.name == names[i]).gameObject;
+					pages.Remove(page.transform);
 					page.mActiveSelf = i == 0;
 					tab.onChange.Add(new EventDelegate(() => page.SetActive(tab.value)));
 				}
@@ -367,7 +379,7 @@ namespace UnityEngine
 				GameObject pivot = (GameObject)c.GetType().GetField(l.Value).GetValue(c);
 				pivot.mActiveSelf = false;
 				object parts = c.GetType().GetField(k[1]).GetValue(c);
-				foreach (Component e in parts as Array ?? new[] { parts }) e.transform.SetParent(pivot.transform, false);
+				foreach (object e in parts as Array ?? new[] { parts }) (e as GameObject ?? ((Component)e).gameObject).transform.SetParent(pivot.transform, false);
 			}
 			foreach (KeyValuePair<string, string> l in sValues)
 			{

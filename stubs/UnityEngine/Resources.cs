@@ -72,7 +72,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		/// <summary>Inspector values "a=1,b=NAME" set on the component: numbers, enum names, bools, strings.</summary>
+		/// <summary>Inspector values "a=1,b=NAME,c=1 2" set on the component: numbers, enum names, bools, strings, arrays of them.</summary>
 		internal static void Values(Component c, string list)
 		{
 			foreach (string pair in list.Split(',', StringSplitOptions.RemoveEmptyEntries))
@@ -81,8 +81,20 @@ namespace UnityEngine
 				FieldInfo f = Array.Find(Engine.Serialized(c.GetType()), x => x.Name == kv[0].Trim());
 				string v = kv.Length > 1 ? kv[1].Trim() : "";
 				if (f == null) Debug.LogError("Prefab: no field " + kv[0] + " on " + c.GetType());
-				else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v, true) : Convert.ChangeType(v, f.FieldType, CultureInfo.InvariantCulture));
+				else if (!f.FieldType.IsArray) f.SetValue(c, Value(f.FieldType, v));
+				else
+				{
+					string[] each = v.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					Array a = Array.CreateInstance(f.FieldType.GetElementType(), each.Length);
+					for (int i = 0; i < each.Length; i++) a.SetValue(Value(a.GetType().GetElementType(), each[i]), i);
+					f.SetValue(c, a);
+				}
 			}
+		}
+
+		static object Value(Type t, string v)
+		{
+			return t.IsEnum ? Enum.Parse(t, v, true) : Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }

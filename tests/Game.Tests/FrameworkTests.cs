@@ -86,6 +86,24 @@ public class FrameworkTests
 	public void ATapReachesOnlyAButtonTheGameShowsAndHasOnAndNothingUnderAPopup()
 	{
 		PurchaseTests.Hub();
+		Player.Tap("WaitScene.OnPoster");
+		Player.Wait(3f);
+		Player.Tap("PosterLayer.UpdateInfo WOOBIN");
+		Assert.Contains("openLock[0] is not on screen", Refused("SecretCard.OnStoryView"));
+		Player.Tap("TopBarManager.OnStar");
+		Assert.Contains("SocialType(type=INSTAGRAM) is not on screen", Refused("FreeChargeLayer.OnSocialEvent INSTAGRAM"));
+		Player.Tap("FreeChargeLayer.OnClose");
+		Player.Tap("PopupLayer.OnClose");
+		Player.Tap("TopBarManager.OnBack");
+		Player.Wait(3f);
+		// A set with one part owned shows no buy: its parts are bought one by one.
+		UserInfoManager.Instance.PossessItem(111);
+		Player.Tap("WaitScene.OnShopOpen SetItemInfo(setItemNum=110).setItem");
+		Player.Wait(6f);
+		Assert.Contains("btns[0] is not on screen", Refused("ShopLayer.OnBuy 110"));
+		Assert.Contains("previewBtn is not on screen", Refused("ShopLayer.OnPreview 110"));
+		Player.Tap("TopBarManager.OnBack");
+		Player.Wait(3f);
 		Player.Tap("WaitScene.OnMission");
 		Assert.Contains("0/1", Player.Show());
 		Assert.Contains("btns[1] is not on screen", Refused("Mission(missionNum=5).OnReward"));

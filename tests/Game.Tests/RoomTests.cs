@@ -196,6 +196,11 @@ public class RoomTests
 		Day(() => { Messages("11_05"); User.viewAllEnding = true; });
 		Player.Tap("WaitScene.OnSNS");
 		Assert.True(Wait.snsLayer.drawBtn.activeSelf);
+		Assert.Contains("is not on screen", Assert.Throws<InvalidOperationException>(() => Player.Tap("SNSDrawItem(type=SET_2).OnBuy")).Message);
+		Player.Tap("UIToggle(name=tabs2).Set true true");
+		Assert.Empty(Wait.snsLayer.GetComponentsInChildren<SNSTable>());
+		Assert.Equal(new[] { "First Term Cards", "Council Room Cards", "Art Club Cards", "Corner Cafe Cards" },
+			Wait.snsLayer.GetComponentsInChildren<SNSDrawItem>().Select(c => c.nameLabel.text));
 		Player.Tap("SNSDrawItem(type=SET_2).OnBuy");
 		Assert.Contains("itemName: \"Council Room Cards\"", Player.Show());
 		Player.Tap("ShopBuyLayer.OnBuy");
@@ -207,6 +212,8 @@ public class RoomTests
 		Player.Tap("ShopBuyLayer.OnBuy");
 		Assert.Equal(500, User.userStar);
 		Assert.True(User.IsPossessItem(2021) && User.IsPossessItem(2022));
+		Assert.Contains("buyBtn is not on screen", Assert.Throws<InvalidOperationException>(() => Player.Tap("SNSDrawItem(type=SET_2).OnBuy")).Message);
+		Player.Tap("UIToggle(name=tabs0).Set true true");
 		Assert.Equal("Haejin Seo: The council room is quiet tonight. I kept the photo you left here.", Rows(false)[0]);
 
 		Player.Tap("SNSLayer.OnDraw");

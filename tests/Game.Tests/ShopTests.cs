@@ -54,16 +54,20 @@ public class ShopTests
 		Game.AlertGone();
 		Player.Tap("TwitterShareLayer.OnClose");
 
-		// The set costs the parts not yet owned, less 1000, and brings their charm.
-		Player.Tap("ShopLayer.OnBuy 110");
-		Assert.Contains("price: \"1400\"", Player.Show());
-		Player.Tap("ShopBuyLayer.OnBuy");
-		Assert.Equal(1060, User.userStar);
+		// A partly owned set is bought part by part; wearing all its parts completes it.
+		foreach (int part in new[] { 112, 115, 113, 114 })
+		{
+			Player.Tap("ShopLayer.OnBuy " + part);
+			Player.Tap("ShopBuyLayer.OnBuy");
+			Game.AlertGone();
+			Player.Tap("TwitterShareLayer.OnClose");
+		}
+		Assert.Equal(60, User.userStar);
 		Assert.Equal(30, Charm);
 		Assert.Equal("g1_top_2", Look(Heroine.spriteTop));
+		Assert.True(User.IsPossessItem(110));
 		Assert.Equal(1, Singleton<MissionManager>.Instance.GetMissionCount(4));
-		Assert.Contains("shareReward: \"+300\"", Player.Show());
-		Assert.True(Game.Open<TwitterShareLayer>());
+		Assert.True(WaitScene.Instance.shopLayer.setItem.btns[2].activeInHierarchy);
 		Game.NoErrors();
 	}
 
