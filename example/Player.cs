@@ -134,7 +134,7 @@ public static class Player
 		return Field(type, _text.Substring(dot + 1)).GetValue(Find(type, values) ?? Place(type, values));
 	}
 
-	/// <summary>"Type.field text": types into that input, sets the label an input shows, sets a check box (true/false) or moves a slider (0 to 1).</summary>
+	/// <summary>"Type.field text": types into that input, sets the label an input shows, sets a check box (true/false) or drags a slider (0 to 1).</summary>
 	public static void Type(string _command)
 	{
 		string[] parts = _command.Split(' ', 2);
@@ -146,7 +146,14 @@ public static class Player
 		if (field is UIInput input) input.value = text;
 		else if (field is UILabel label) label.text = text;
 		else if (field is UIToggle toggle) toggle.value = bool.Parse(text);
-		else if (field is UIProgressBar slider) slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+		else if (field is UIProgressBar slider)
+		{
+			// A drag: the touch presses the slider, moves it, and lets go on the next frame.
+			slider.SendMessage("OnPress", true);
+			slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+			Engine.Frame();
+			slider.SendMessage("OnPress", false);
+		}
 		else throw new InvalidOperationException(parts[0] + " is not an input, a label, a check box or a slider");
 	}
 

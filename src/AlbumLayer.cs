@@ -105,8 +105,9 @@ public class AlbumLayer : BCLayer {
 		playCurrentTime.text = GetMusicTime (mAudioObj.audioTime);
 
 		// Slider position is the share of the track played so far, e.g. 45 s into a 180 s track
-		// gives 0.25.
-		slider.value = (mAudioObj.audioTime / mEndTime);
+		// gives 0.25. It is left alone while held, so a drag keeps its place until the release seeks.
+		if (!UICamera.IsPressed(slider.gameObject))
+			slider.value = (mAudioObj.audioTime / mEndTime);
 	}
 
 	#region OnClick Button

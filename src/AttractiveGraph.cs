@@ -53,14 +53,15 @@ public class AttractiveGraph : MonoBehaviour {
 	{
 		if (isDirect)
 		{
-			// Rounding up makes the value move at least one step each frame, so it reaches the
-			// target and the animation stops.
-			mPointTemp = Mathf.CeilToInt(Mathf.Lerp (mPointTemp, mPointPercent, Time.deltaTime * 0.5f));
+			// Rounding towards the target (up on the way up, down on the way down) makes the value
+			// move at least one step each frame, so it reaches the target and the animation stops.
+			float next = Mathf.Lerp (mPointTemp, mPointPercent, Time.deltaTime * 0.5f);
+			mPointTemp = mPointTemp > mPointPercent ? Mathf.FloorToInt(next) : Mathf.CeilToInt(next);
 			
 			pointGraph.fillAmount = Mathf.Clamp(mPointTemp* 0.01f, 0f, 1f);
 			pointLabel.text = string.Format ("{0}%", mPointTemp);
 			
-			if (mPointTemp >= mPointPercent)
+			if (mPointTemp == mPointPercent)
 			{
 				isDirect = false;
 			}

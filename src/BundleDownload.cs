@@ -115,8 +115,8 @@ public class BundleDownload : Singleton<BundleDownload>
                     _time += Time.deltaTime;
                     yield return new WaitForEndOfFrame();
                     // After 3 seconds without a version reply, the player is alerted and the
-                    // coroutine stops only when no stored version list exists; with a stored list
-                    // the loop keeps waiting for the check.
+                    // coroutine stops when no stored version list exists; with a stored list the
+                    // download goes on with it.
                     if (_time > 3.0f)
                     {
                         Debug.LogError("Version check error");
@@ -125,6 +125,7 @@ public class BundleDownload : Singleton<BundleDownload>
                             PopupManager.Instance.CallAlert(Localization.Get("Text_20"), Localization.Get("Text_21"), false, true, 1.5f, false);
                             yield break;
                         }
+                        break;
                     }
                 }
             }

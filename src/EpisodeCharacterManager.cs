@@ -197,8 +197,10 @@ public class EpisodeCharacterManager : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 		Hide(_pos);
-		// Sampling time 0 puts the pivot back where the clip starts.
-		_anim[_clipName].clip.SampleAnimation(_obj, 0f);
+		// Sampling time 0 puts the pivot back where the clip starts; a fast out at the side has no
+		// clip to sample.
+		if(!Equals(_anim[_clipName], null))
+			_anim[_clipName].clip.SampleAnimation(_obj, 0f);
 		Singleton<EventManager>.Instance.OnDirectEnd();
 	}
 
@@ -250,6 +252,7 @@ public class EpisodeCharacterManager : MonoBehaviour
 		else
 		{
 			Show(_chr, _newPos);
+			Singleton<EventManager>.Instance.OnDirectEnd();
 			yield break;
 		}
 		

@@ -285,7 +285,12 @@ public class EpisodeScene : BCScene
 			mIsIllust = false;
 		}
 			
+		StoryData line = mCurData;
 		Direct ();
+		// A special date check with the couple look worn changes part at once, and that part's
+		// first line has been processed there.
+		if (!object.Equals (line, mCurData))
+			return;
 		Effects ();
 		Singleton<AudioManager>.Instance.PlayBGM (mCurData.bgm);
 		Singleton<AudioManager>.Instance.PlaySFX (mCurData.sfx);
@@ -960,7 +965,8 @@ public class EpisodeScene : BCScene
                 continue;
 
             string[] _array = check[i].Split('_');
-            if (int.Parse(_array[0]).Equals(_chrNum))
+            int num;
+            if (int.TryParse(_array[0], out num) && num.Equals(_chrNum))
             {
                 return i;
             }
@@ -1183,6 +1189,8 @@ public class EpisodeScene : BCScene
         fade.GetComponent<UIWidget>().alpha = 0;
 
         yield return new WaitForSeconds(0.2f);
+        // Off again, so the next fade sees it inactive and runs its tween.
+        fade.SetActive(false);
 
         isDirect = false;
     }

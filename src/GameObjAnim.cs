@@ -15,6 +15,8 @@ public class GameObjAnim : MonoBehaviour
 
     private void Start()
     {
+        // OnEnable has already started it on the first activation; one runs at a time.
+        StopCoroutine("Anim");
         StartCoroutine("Anim");
     }
 

@@ -75,9 +75,8 @@ public class LookManager : Singleton<LookManager>
 			mChrsEquipItemIds			= new HashSet<string>(equipInfos);
 		}
 
-		// Equip changes mChrsEquipItemIds while this loop walks it; Remove and Add on the set
-		// during enumeration can throw.
-		foreach (var itemId in mChrsEquipItemIds)
+		// Equip changes mChrsEquipItemIds, so the loop walks a copy of it.
+		foreach (var itemId in mChrsEquipItemIds.ToArray())
 		{
 			Equip(int.Parse(itemId));
 		}

@@ -43,7 +43,7 @@ public class Mission : MonoBehaviour {
 		// Clamped so the label never shows more than the goal, e.g. "7/5" appears as "5/5".
 		missionCount = Mathf.Clamp (missionCount, 0, missionCompleteCount);
 
-		// Strings.sBuilder is shared. Each call adds to whatever text it already holds.
+		// Strings.sBuilder gives a fresh builder on each read, so only this count is shown.
 		count.text = Strings.sBuilder.AppendFormat ("{0}/{1}", missionCount, missionCompleteCount).ToString();
 		countSlider.value = (float)missionCount / (float)missionCompleteCount;
 

@@ -14,6 +14,7 @@ public class ParticleAnimatedAlpha : MonoBehaviour {
 		{
 			if(value)
 			{
+				mParticleSystem.loop = true;
 				mParticleSystem.Simulate(10f);
 			}
 			else

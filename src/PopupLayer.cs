@@ -62,10 +62,10 @@ public class PopupLayer : BCLayer
             }
         }
 
-        // With no OK action, the OK button just closes the popup.
+        // With no OK action, the OK button just closes the popup (OnPopupEvent closes it first).
         if (object.Equals(okEvent, null))
         {
-            PopupEvent = OnClose;
+            PopupEvent = delegate { };
         }
         else
         {

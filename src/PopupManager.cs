@@ -74,8 +74,9 @@ public class PopupManager : MonoBehaviour
     IEnumerator WaitShareAlert(string _title, string _detail, bool _isDetailOnly, bool isBackWall = true, float _showTime = 1.5f)
     {
         BCScene _scene = BCSceneManager.Instance.CurrentScene().scene.GetComponent<BCScene>();
-        // Polls once per frame; if the share layer never closes, the alert is never shown.
-        while (_scene.IsActiveLayer(BaseScene.Instance.twitterShareLayer))
+        // Polls once per frame, also waiting out an alert on screen; if the share layer never
+        // closes, the alert is never shown.
+        while (_scene.IsActiveLayer(BaseScene.Instance.twitterShareLayer) || _scene.IsActiveLayer(alertLayer))
         {
             yield return new WaitForEndOfFrame();
         }

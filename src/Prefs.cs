@@ -103,6 +103,8 @@ public class Prefs {
         {
             string _temp = EncryptedPlayerPrefs.GetString(name);
             var loadValue = System.Text.RegularExpressions.Regex.Split(_temp, split);
+            // An empty array is saved as an empty string, which splits into one empty entry.
+            if (_temp.Length == 0) loadValue = new string[0];
 
             int[] _int = new int[loadValue.Length];
             for (int i=0; i<loadValue.Length; i++) 
@@ -136,6 +138,7 @@ public class Prefs {
         {
             string _temp = EncryptedPlayerPrefs.GetString(name);
             var loadValue = System.Text.RegularExpressions.Regex.Split(_temp, split);
+            if (_temp.Length == 0) loadValue = new string[0];
             bool[] _bool = new bool[loadValue.Length];
             for (int i=0; i<loadValue.Length; i++) 
             {

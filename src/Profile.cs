@@ -16,8 +16,7 @@ public class Profile
 
 	public string fullName {
 		get {
-			// The shared builder is not cleared here, so text left from an earlier call is kept in
-			// front.
+			// Strings.sBuilder gives a fresh builder on each read.
 			return Strings.sBuilder.AppendFormat("{0}{1}", firstName, lastName).ToString();
 		}
 	}

@@ -1082,9 +1082,9 @@ public class PrologueScene : BCScene {
             {
                 string[] _splits = _poss[i].Split('_');
 
-                int _parseChrNum = int.Parse(_splits[0]);
+                int _parseChrNum;
 
-                if (_parseChrNum.Equals(_chrNum))
+                if (int.TryParse(_splits[0], out _parseChrNum) && _parseChrNum.Equals(_chrNum))
                 {
                     return i;
                 }
@@ -1204,6 +1204,8 @@ public class PrologueScene : BCScene {
         fade.GetComponent<UIWidget>().alpha = 0f;
 
         yield return new WaitForSeconds(0.2f);
+        // Off again, so the next fade sees it inactive and runs its tween.
+        fade.SetActive(false);
         
         isDirect = false;
     }

@@ -12,8 +12,8 @@ public class ReviewLayer : BCLayer
     {
         base.StartLayer();
 
-        // Set runs every time the layer starts, creating a new character each time; EndLayer does
-        // not destroy it.
+        // Set runs every time the layer starts, creating a new character each time; EndLayer
+        // destroys it.
         Set();
 
         gameObject.SetActive(true);
@@ -23,6 +23,8 @@ public class ReviewLayer : BCLayer
     {
         base.EndLayer();
 
+        for (int i = chrPivot.childCount - 1; i >= 0; i--)
+            Destroy(chrPivot.GetChild(i).gameObject);
         gameObject.SetActive(false);
     }
 

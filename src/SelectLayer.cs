@@ -65,6 +65,8 @@ public class SelectLayer : MonoBehaviour
     {
         // 현재 캐릭터 스토리 저장
         mCharacter = _chr;
+        // A new choice set may show its hint again.
+        mIsHint = false;
 
         // More than two lines selects the free choices; two or fewer selects the paid set.
         if (_ments.Length > 2)

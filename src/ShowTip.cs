@@ -20,6 +20,7 @@ public class ShowTip : MonoBehaviour {
 
 	private void OnDisable() {
 		Singleton<EventManager>.Instance.OnPostChange -= ScreenChange;
+		StopAllCoroutines();
 		Init();
 	}
 

@@ -17,7 +17,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
                     if(mInstance == null)
                     {
                         GameObject container = new GameObject();
-                        if (SceneManager.sceneCount > 1) {
+                        if (SceneManager.sceneCount > 1 && SceneManager.GetSceneAt(1).rootCount > 0) {
                             Transform t = SceneManager.GetSceneAt(1).GetRootGameObjects()[0].transform;
                             container.transform.parent = t;
                         }

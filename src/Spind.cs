@@ -13,7 +13,8 @@ public class Spind : MonoBehaviour
 	
 	public void Update () 
 	{
-		// Turns about localAxis in this object's local space, by the stored step, every frame.
+		// Turns about localAxis in this object's local space, by this frame's share of turnDegPerSec.
+		turnDegPerFrame = turnDegPerSec * Time.deltaTime;
 		transform.Rotate(localAxis, turnDegPerFrame);
 	}
 }

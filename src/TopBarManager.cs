@@ -28,8 +28,7 @@ public class TopBarManager : MonoBehaviour
 	void Start () 
     {
         StarRefresh();
-        // Added in Start but never removed, so the handler stays on the EventManager after this
-        // object is destroyed.
+        // Added in Start and removed in OnDestroy.
         Singleton<EventManager>.Instance.OnStarPoint += StarRefresh;                    
 
         // TW builds show Instagram instead of Twitter and Tumblr; any of the three may be
@@ -66,6 +65,11 @@ public class TopBarManager : MonoBehaviour
         }
 	}
 	
+	void OnDestroy()
+	{
+	    Singleton<EventManager>.Instance.OnStarPoint -= StarRefresh;
+	}
+
 	void StarRefresh()
 	{
 	    goldLabel.text = Singleton<UserInfoManager>.Instance.userStar.ToString();

@@ -241,9 +241,10 @@ public class UserInfoManager : Singleton<UserInfoManager>
 	public void Init()
 	{
 		this.mInventory.LoadInventory();
-		// The list is cleared first because SNSDataLoad inserts into it; without this, reloading
-		// would duplicate every message.
+		// The list and its keys are cleared first because SNSDataLoad inserts into them; without
+		// this, reloading would duplicate every message or keep removed ones.
 		this.mSNSMessageList.Clear();
+		this.mPossessMessage.Clear();
 		this.SNSDataLoad();
 	}
 

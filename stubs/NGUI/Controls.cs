@@ -83,9 +83,10 @@ public class UIProgressBar : UIWidgetContainer
 
 	public float value { get { return mValue; } set { mValue = Math.Max(0f, Math.Min(1f, value)); } }
 
-	// NGUI's press message: releasing the bar ends a drag.
+	// NGUI's press message: the touch holds the bar while pressed, and releasing it ends a drag.
 	protected void OnPress(bool isPressed)
 	{
+		UICamera.currentTouch.pressed = isPressed ? gameObject : null;
 		if (!isPressed && onDragFinished != null) onDragFinished();
 	}
 }
@@ -97,12 +98,15 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
+		public GameObject pressed;
 	}
 
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
 	public static Camera currentCamera;
 
 	protected void Awake() { currentCamera = GetComponent<Camera>(); }
+
+	public static bool IsPressed(GameObject go) { return go != null && currentTouch.pressed == go; }
 }
 
 public class EventDelegate

@@ -29,6 +29,7 @@ namespace UnityEngine.SceneManagement
 		public string path { get { return d == null ? null : "Assets/Scenes/" + d.name + ".unity"; } }
 		public int buildIndex { get { return d == null ? -1 : d.index; } }
 		public bool IsValid() { return d != null && d.loaded; }
+		public int rootCount { get { return GetRootGameObjects().Length; } }
 		/// <summary>The scene's root objects, in creation order.</summary>
 		public GameObject[] GetRootGameObjects()
 		{

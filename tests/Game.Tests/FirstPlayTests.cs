@@ -101,12 +101,18 @@ public class FirstPlayTests : IDisposable
 	}
 
 	[Fact]
-	public void AFailedBundleDownloadAlertsThePlayer()
+	public void AFailedBundleDownloadAlertsThePlayerAndWithTheVersionListOutOfReachTheStoredListIsDownloaded()
 	{
 		Server(dir => File.Delete(Path.Combine(dir, "Minicut.assetBundle")));
-		ToPrologue(false);
+		string prefs = ToPrologue(false);
 		Game.Until(() => Player.Show().Contains("Network error"));
 		Assert.Equal("BundleScene", Game.Scene);
+		Server(dir => File.Delete(Path.Combine(dir, "VersionData.xml")));
+		Game.Launch(prefs);
+		Game.InScene("TitleScene");
+		Player.Tap("TitleScene.OnGameStart");
+		Player.Tap("ResourcesPop.OnClick");
+		Game.InScene("PrologueScene");
 		Game.NoErrors();
 	}
 
@@ -128,13 +134,14 @@ public class FirstPlayTests : IDisposable
 		Game.NoErrors();
 	}
 
-	/// <summary>First launch to the title, then the download (and, when it succeeds, the prologue).</summary>
-	static void ToPrologue(bool _wait = true)
+	/// <summary>First launch to the title, then the download (and, when it succeeds, the prologue). Returns the prefs folder.</summary>
+	static string ToPrologue(bool _wait = true)
 	{
-		Room.Title();
+		string prefs = Room.Title();
 		Player.Tap("TitleScene.OnGameStart");
 		Player.Tap("ResourcesPop.OnClick");
 		if (_wait) Game.InScene("PrologueScene");
+		return prefs;
 	}
 
 	/// <summary>Points the game server at a changed copy of its folder.</summary>

@@ -14,6 +14,8 @@ public class PrefsTests
 		Prefs.Save("sa", new[] { "a", "b" });
 		Prefs.Save("b", true);
 		Prefs.Save("ba", new[] { true, false });
+		Prefs.Save("ia0", new int[0]);
+		Prefs.Save("ba0", new bool[0]);
 		Prefs.Save("v", new List<BundleVersion> { new BundleVersion { name = "Bgm", version = 3 } });
 
 		Game.Launch(prefs);
@@ -24,6 +26,8 @@ public class PrefsTests
 		Assert.Equal(new[] { "a", "b" }, Prefs.Load<string[]>("sa"));
 		Assert.True(Prefs.Load<bool>("b"));
 		Assert.Equal(new[] { true, false }, Prefs.Load<bool[]>("ba"));
+		Assert.Empty(Prefs.Load<int[]>("ia0"));
+		Assert.Empty(Prefs.Load<bool[]>("ba0"));
 		BundleVersion v = Assert.Single(Prefs.Load<List<BundleVersion>>("v"));
 		Assert.Equal(("Bgm", 3), (v.name, v.version));
 		Assert.Equal(0, Prefs.Load<int>("missing"));

@@ -157,8 +157,11 @@ public class RoomTests
 		Assert.Equal("leo_mini_5", album.illust.sprite2D.name);
 		AudioObject song = AudioController.GetCurrentMusic();
 		Assert.Equal("bgm_teaser", song.audioID);
+		float end = song.timeUntilEnd;
 		Player.Wait(2f);
 		Assert.Equal("00:02", album.playCurrentTime.text);
+		Player.Type("AlbumLayer.slider 0.5");
+		Assert.Equal(end / 2, song.audioTime, 1);
 		Player.Tap("AlbumLayer.OnPause");
 		float at = song.audioTime;
 		Player.Wait(2f);
