@@ -289,9 +289,10 @@ public class FreeChargeLayer : BCLayer {
 
     private IEnumerator SocialEventJoin(SOCIAL_TYPE _type, int _reward)
     {
-        // The 0.5 s wait lets the external URL open before the save and popup run.
-        yield return new WaitForSeconds(0.5f);
+        // The flag is saved at once, which hides the row, so a second tap within the wait is not
+        // paid; the 0.5 s wait lets the external URL open before the popup runs.
         JoinSocialEventSave(_type);
+        yield return new WaitForSeconds(0.5f);
         // Assigns the reward amount to userStar rather than adding to it, so whether this adds
         // depends on that setter.
         Singleton<UserInfoManager>.Instance.userStar = _reward;

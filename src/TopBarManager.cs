@@ -211,7 +211,7 @@ public class TopBarManager : MonoBehaviour
             if (reportKey != 0)
             {
                 // Checked again here because the confirm popup may be opened more than once before
-                // the delayed save sets the flag.
+                // the first confirm saves the flag.
                 if (!Prefs.Load<bool>(key))
                 {
                     StartCoroutine(SocialEventJoin(_type, reportKey));
@@ -222,10 +222,11 @@ public class TopBarManager : MonoBehaviour
 
     IEnumerator SocialEventJoin(FreeChargeLayer.SOCIAL_TYPE _type, int _reward)
     {
-        // The delay gives the browser a moment to take over before saving and showing the alert.
-        yield return new WaitForSeconds(0.5f);
-
+        // The flag is saved at once, so a second confirm within the delay is not paid; the delay
+        // gives the browser a moment to take over before showing the alert.
         JoinSocialEventSave(_type);
+
+        yield return new WaitForSeconds(0.5f);
 
         // userStar is given the reward amount directly here; what that does to the balance depends
         // on UserInfoManager's setter.

@@ -46,6 +46,7 @@ public class TwitterShareLayer : BCLayer
         base.StartLayer();
 
         gameObject.SetActive(true);
+        shareBtn.SetActive(true);
 
         Singleton<AudioManager>.Instance.PlaySFX("change");
     }
