@@ -218,7 +218,7 @@ public class AlbumLayer : BCLayer {
 	
 		string downLoadUrl = string.Empty;
 		
-		if(_info.type.Equals (1))
+		if(_info.type.Equals ((int)CutInfo.TYPE.MINICUT))
 		{
 			downLoadUrl = "https://cdn.example/DuckOfTheDuck_Global/Android/Minicut.assetBundle";
 		}

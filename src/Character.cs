@@ -166,7 +166,7 @@ public class Character : MonoBehaviour
 			{
 				// For character 0, the third face layer always uses this fixed sprite, whatever
 				// face item is equipped.
-				if(characterNum.Equals(0))
+				if(characterNum.Equals((int)CHARACTERS.HEROINE))
 					spriteFace[2].sprite2D = SpriteLoad("g1_face_1_3");
 				else
 					spriteFace[2].sprite2D = SpriteLoad(img + 3.ToString());

@@ -197,7 +197,7 @@ public class CharacterManager : Singleton<CharacterManager>
 
 		for (int i = 0; i < mProfileList.Count; i++)
 		{
-			if(mProfileList[i].characterNum.Equals(0)) // 히로인 넘버일 경우 Continue
+			if(mProfileList[i].characterNum.Equals((int)CHARACTERS.HEROINE)) // 히로인 넘버일 경우 Continue
 				continue;
 
 			// Ranked by floored percentage: point 45 with maxPoint "60" gives 75. Ties keep the
