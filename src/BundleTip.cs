@@ -25,7 +25,7 @@ public class BundleTip : MonoBehaviour
 
 	public void OnDirectStart(CHARACTERS _chr)
 	{
-		string _tipStr = GetCharacterFileName(_chr);
+		string _tipStr = GetCharacterTip(_chr);
 		tipMent.text = _tipStr;
 	}
 
@@ -47,7 +47,7 @@ public class BundleTip : MonoBehaviour
 	/// Maps a character to its localized tip text; any character not listed, including HEROINE,
 	/// yields an empty string.
 	/// </summary>
-	private string GetCharacterFileName(CHARACTERS _chr)
+	private string GetCharacterTip(CHARACTERS _chr)
 	{
 		var _name = string.Empty;
 
