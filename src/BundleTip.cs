@@ -25,8 +25,7 @@ public class BundleTip : MonoBehaviour
 
 	public void OnDirectStart(CHARACTERS _chr)
 	{
-		string _tipStr = GetCharacterTip(_chr);
-		tipMent.text = _tipStr;
+		tipMent.text = GetCharacterTip(_chr);
 	}
 
 

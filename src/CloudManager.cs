@@ -32,8 +32,7 @@ public class CloudManager : Singleton<CloudManager>
 
             if (Prefs.HasKey(_key))
             {
-                string _save = Prefs.Load<string>(_key);
-                _builder.Append(_save);
+                _builder.Append(Prefs.Load<string>(_key));
             }
             else
             {
