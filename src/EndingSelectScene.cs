@@ -44,8 +44,8 @@ public class EndingSelectScene : BCScene {
 
 	void Set(CHARACTERS _endingMan)
 	{
-		friendAcrylics[0].OnChangeAcrylic(CHARACTERS.HEROINE, (int)0);
-		friendAcrylics[1].OnChangeAcrylic(_endingMan, (int)0);
+		friendAcrylics[0].OnChangeAcrylic(CHARACTERS.HEROINE, 0);
+		friendAcrylics[1].OnChangeAcrylic(_endingMan, 0);
 
 		// The heroine's couple acrylic index is the ending character's enum value, so each
 		// character gets its own pose.

@@ -14,7 +14,7 @@ public class FairyMeteorAddForceDemo : MonoBehaviour
 	public void Start () 
 	{
 		// Applied once at start as direction scaled by strength, so a zero strength adds no force.
-		rgbd.AddForce(direction * (float)strength);
+		rgbd.AddForce(direction * strength);
 
 	}
 }
