@@ -579,11 +579,8 @@ public class EpisodeScene : BCScene
             skipBtn.GetComponent<BoxCollider2D>().enabled = false;
             mentLabel.text = string.Empty;
 
-            string[] selectArray = new string[3];
-            string[] selectRewardArray = new string[3];
-
-            selectArray = mCurData.ment.Split('/');
-            selectRewardArray = mCurData.mentReward.Split('/');
+            string[] selectArray = mCurData.ment.Split('/');
+            string[] selectRewardArray = mCurData.mentReward.Split('/');
 
             selectLayer.SetSelect(mEpisodeChracter, selectArray, selectRewardArray);
             selectLayer.gameObject.SetActive(true);
@@ -1206,8 +1203,7 @@ public class EpisodeScene : BCScene
 
         if (!object.Equals (_pivot, null)) 
         {
-            Vector3 temp = favoritePointAnim.transform.position;
-            temp = _pivot.transform.position;
+            Vector3 temp = _pivot.transform.position;
             temp.x = 0.4f;
 
             favoritePointAnim.transform.position = temp;

@@ -147,8 +147,7 @@ public class GuestLayer : BCLayer
         else
         {
             BaseScene.Instance.indicatorLayer.LoadingEnd();
-            string msg = string.Empty;
-            msg = Localization.Get("Text_58");
+            string msg = Localization.Get("Text_58");
             PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.OK, Localization.Get("Text_60"), msg,
                 true, delegate() {
                     // UI, Scene 변경

@@ -123,8 +123,7 @@ public class IntroScene : BCScene
         if (_isSuccess) BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_REPLACE, "TitleScene");
         else
         {
-            string _message = string.Empty;
-            _message = Localization.Get("Text_58");
+            string _message = Localization.Get("Text_58");
             PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.OK, Localization.Get("Text_60"), _message, true, delegate
             {
                 BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_REPLACE, "TitleScene");

@@ -35,8 +35,7 @@ public class Inventory
 
     public void LoadInventory()
     {
-        string loadStr;
-        loadStr = Prefs.Load<string>("inventoryKey");
+        string loadStr = Prefs.Load<string>("inventoryKey");
         // An empty or missing save leaves the set empty (a restored game without items).
         mInventory.Clear();
         if(!string.IsNullOrEmpty(loadStr))

@@ -66,8 +66,7 @@ public class LoginLayer : BCLayer
     /// </summary>
     private void OnCloudDataLoadSuccess(string _stringData, string _Description, long _LastModifiedTimestamp)
     {
-        string _message = string.Empty;
-        _message = string.Format(Localization.Get("Text_55"), _Description);
+        string _message = string.Format(Localization.Get("Text_55"), _Description);
         BaseScene.Instance.indicatorLayer.LoadingEnd();
         PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.YES_NO, Localization.Get("Text_344"), _message, true, delegate
         {
@@ -123,8 +122,7 @@ public class LoginLayer : BCLayer
         else
         {
             BaseScene.Instance.indicatorLayer.LoadingEnd();
-            string _message = string.Empty;
-            _message = Localization.Get("Text_58");
+            string _message = Localization.Get("Text_58");
             PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.OK, Localization.Get("Text_60"), _message, true, delegate
             {
                 BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_REPLACE, "TitleScene");
