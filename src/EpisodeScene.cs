@@ -258,7 +258,7 @@ public class EpisodeScene : BCScene
 
         // directType 2 lines are hidden unless reached right after a choice or skip (mIsSelect),
         // so normal playback silently passes over them.
-        if (!mIsSelect && mCurData.directType.Equals (2)) 
+        if (!mIsSelect && mCurData.directType.Equals ((int)EpisodeManager.DIRECT_TYPE.ANSWER)) 
         {//선택지가 아닌데 대사스킵일 때
             OnPass ();
             return;
@@ -438,7 +438,7 @@ public class EpisodeScene : BCScene
                 episodeCharacterManager.SetCharacter((CHARACTERS)_chrNum, _pos, EpisodeCharacterManager.SHOW_TYPE.SHOW);
             }
 
-            if (_chrNum.Equals(2))
+            if (_chrNum.Equals((int)CHARACTERS.HAEJIN))
             {
                 GameObject go = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.HAEJIN);
                 Character cr = go.GetComponent<Character>();
@@ -498,7 +498,7 @@ public class EpisodeScene : BCScene
                 break;
 
             case EpisodeManager.CHARACTER_DIRECT_TYPE.hgs:
-                if (_chrNum.Equals(2))
+                if (_chrNum.Equals((int)CHARACTERS.HAEJIN))
                 {
                     GameObject go1 = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.HAEJIN);
                     Character cr1 = go1.GetComponent<Character>();
@@ -508,7 +508,7 @@ public class EpisodeScene : BCScene
                 break;
 
             case EpisodeManager.CHARACTER_DIRECT_TYPE.hgsa:
-                if (_chrNum.Equals(2))
+                if (_chrNum.Equals((int)CHARACTERS.HAEJIN))
                 {
                     GameObject go2 = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.HAEJIN);
                     Character cr2 = go2.GetComponent<Character>();
@@ -520,7 +520,7 @@ public class EpisodeScene : BCScene
             // po and to pair up: po swaps character 4's top for item 605 and marks it directed; to
             // re-initialises the outfit and clears the mark.
             case EpisodeManager.CHARACTER_DIRECT_TYPE.po:
-                if (_chrNum.Equals(4))
+                if (_chrNum.Equals((int)CHARACTERS.TAEHEE))
                 {
                     GameObject go3 = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.TAEHEE);
                     Character cr3 = go3.GetComponent<Character>();
@@ -532,7 +532,7 @@ public class EpisodeScene : BCScene
                 break;
 
             case EpisodeManager.CHARACTER_DIRECT_TYPE.to:
-                if (_chrNum.Equals(4))
+                if (_chrNum.Equals((int)CHARACTERS.TAEHEE))
                 {
                     GameObject go4 = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.TAEHEE);
                     Character cr4 = go4.GetComponent<Character>();
@@ -572,7 +572,7 @@ public class EpisodeScene : BCScene
             return;
         }
 
-        if (mCurData.directType.Equals(1))
+        if (mCurData.directType.Equals((int)EpisodeManager.DIRECT_TYPE.SELECT))
         {
             isDirect = true;
 
@@ -948,7 +948,7 @@ public class EpisodeScene : BCScene
         int index = 1;
         StoryData prevData = episodeManager.GetLineData(episodeManager.lineIndex - index);
 
-        while(prevData.directType.Equals(2))
+        while(prevData.directType.Equals((int)EpisodeManager.DIRECT_TYPE.ANSWER))
         {
             index++;
             prevData = episodeManager.GetLineData(episodeManager.lineIndex - index);

@@ -86,7 +86,7 @@ public class ItemManager : Singleton<ItemManager>
         Item item = Singleton<ItemManager>.Instance.GetItem<Item>(_itemNum);
         // An itemType of 0 is a set here, which returns ETC; any other type is cast to EquipItem,
         // and parts must match an EQUIP_TYPE name.
-        if (item.itemType.Equals(0)) { return EQUIP_TYPE.ETC; }
+        if (item.itemType.Equals((int)ITEM_TYPE.SETITEM)) { return EQUIP_TYPE.ETC; }
 
         EquipItem equip = (EquipItem)item;
         EQUIP_TYPE parts = (EQUIP_TYPE)System.Enum.Parse(typeof(EQUIP_TYPE), equip.parts);

@@ -180,8 +180,8 @@ public class LookManager : Singleton<LookManager>
 		}
 
 		// 공개생 후드 종속 착용
-		if (_chrNum.Equals(5) &&  _type.Equals( EQUIP_TYPE.top ) )
-			DefaultItem(5, EQUIP_TYPE.hood);
+		if (_chrNum.Equals((int)CHARACTERS.PARANG) &&  _type.Equals( EQUIP_TYPE.top ) )
+			DefaultItem((int)CHARACTERS.PARANG, EQUIP_TYPE.hood);
 
 	}
 
@@ -266,7 +266,7 @@ public class LookManager : Singleton<LookManager>
 		// The previous couple partner, if any, goes back to its default first, then the heroine
 		// (0) and the new partner.
 		if((int)Singleton<UserInfoManager>.Instance.coupleLook >= 0) SetItemEquip(GetDefaultInfo((int)Singleton<UserInfoManager>.Instance.coupleLook));
-		SetItemEquip(GetDefaultInfo(0));
+		SetItemEquip(GetDefaultInfo((int)CHARACTERS.HEROINE));
 		SetItemEquip(GetDefaultInfo((int)_chr));
 		// The couple item list must hold at least two set numbers, one per wearer.
 		SetItemEquip(Singleton<ItemManager>.Instance.GetItem<SetItem>(packageNum[0]), true);
@@ -286,7 +286,7 @@ public class LookManager : Singleton<LookManager>
 
 		Singleton<UserInfoManager>.Instance.coupleLook = CHARACTERS.HEROINE;
 
-		SetItemEquip(GetDefaultInfo(0));
+		SetItemEquip(GetDefaultInfo((int)CHARACTERS.HEROINE));
 		SetItemEquip(GetDefaultInfo((int)chr));
 	}
 
