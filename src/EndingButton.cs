@@ -20,25 +20,25 @@ public class EndingButton : MonoBehaviour {
 	
 	public void OnEndingView()
 	{
-		string otherScene = string.Empty;
+		string endingName = string.Empty;
 		switch(type)
 		{
-		case ENDING_TYPE.FRIEND: otherScene = Localization.Get("Text_32"); break;
-		case ENDING_TYPE.COUPLE: otherScene = Localization.Get("Text_33"); break;
+		case ENDING_TYPE.FRIEND: endingName = Localization.Get("Text_32"); break;
+		case ENDING_TYPE.COUPLE: endingName = Localization.Get("Text_33"); break;
 		}
 
-		string youName = string.Empty;
+		string fullName = string.Empty;
 		string firstName = Singleton<CharacterManager>.Instance.GetProfile(Singleton<UserInfoManager>.Instance.attackMan).firstName;
 		string lastName = Singleton<CharacterManager>.Instance.GetProfile(Singleton<UserInfoManager>.Instance.attackMan).lastName;
 		// TW shows first name then last name with no space; every other language shows last name,
 		// a space, then first name.
 		if(BaseScene.LANGUAGE_TYPE == "TW")
-			youName = string.Format("{0}{1}", firstName, lastName);
+			fullName = string.Format("{0}{1}", firstName, lastName);
 		else
-			youName = string.Format("{0} {1}", lastName, firstName);
+			fullName = string.Format("{0} {1}", lastName, firstName);
 
 
-		string description = string.Format(Localization.Get("Text_34"), youName, otherScene);
+		string description = string.Format(Localization.Get("Text_34"), fullName, endingName);
 		string buttonStr = Localization.Get("Text_35");
 		PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.YES_NO, description, buttonStr, true, OnEndingEvent);
 	}

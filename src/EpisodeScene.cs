@@ -389,8 +389,8 @@ public class EpisodeScene : BCScene
 
         string[] chrs = _chr.Split('_');
         int chrNum = 0;
-        bool bl = int.TryParse(chrs[0], out chrNum);
-        if (!bl)
+        bool isNumber = int.TryParse(chrs[0], out chrNum);
+        if (!isNumber)
         {
             return;
         }
@@ -979,30 +979,30 @@ public class EpisodeScene : BCScene
     /// </summary>
     bool IsCoupleLook(CHARACTERS _chr)
     {
-        bool bl = false;
+        bool isWorn = false;
         int lookCode = Singleton<ItemManager>.Instance.GetCoupleItemNum(_chr)[1];
         if (!Singleton<UserInfoManager>.Instance.IsPossessItem(lookCode))
         {
             specialDateLayer.Set((int)_chr);
             specialDateLayer.gameObject.SetActive(true);
 
-            return bl;
+            return isWorn;
         }
 
-        bl = Singleton<UserInfoManager>.Instance.coupleLook.Equals(_chr);
+        isWorn = Singleton<UserInfoManager>.Instance.coupleLook.Equals(_chr);
 
 
 
-        if (!bl)
+        if (!isWorn)
         {
             PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.YES_NO, Localization.Get("Text_344"), Localization.Get("Text_8")
                 , true, CoupleLookChange, OnSpecialDatePass, false);
 
-            return bl;
+            return isWorn;
         }
 
         
-        if (bl)
+        if (isWorn)
         {
 
             string selectNumber = string.Format("{0}_{1}", (int)mEpisodeChracter
@@ -1015,7 +1015,7 @@ public class EpisodeScene : BCScene
                 Singleton<CharacterManager>.Instance.AddPoint(mEpisodeChracter, 30);
                 Singleton<UserInfoManager>.Instance.BuyPointSelect(selectNumber);
 
-                string heroin = string.Empty;
+                string fullName = string.Empty;
 
                 string firstName = Singleton<CharacterManager>.Instance.GetProfile(mEpisodeChracter).firstName;
                 string lastName = Singleton<CharacterManager>.Instance.GetProfile(mEpisodeChracter).lastName;
@@ -1023,11 +1023,11 @@ public class EpisodeScene : BCScene
                 // The name order depends on language: "TW" writes first and last name together
                 // with no space, other languages write last name, a space, then first name.
                 if (BaseScene.LANGUAGE_TYPE == "TW")
-                    heroin = string.Format("{0}{1}", firstName, lastName);
+                    fullName = string.Format("{0}{1}", firstName, lastName);
                 else
-                    heroin = string.Format("{0} {1}", lastName, firstName);
+                    fullName = string.Format("{0} {1}", lastName, firstName);
 
-                PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_47"), heroin), true);
+                PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_47"), fullName), true);
             }
 
             OnPartChange("3");
@@ -1036,7 +1036,7 @@ public class EpisodeScene : BCScene
 
         Singleton<CloudManager>.Instance.DataSave();
 
-        return bl;
+        return isWorn;
 
     }
 
@@ -1066,17 +1066,17 @@ public class EpisodeScene : BCScene
             Singleton<CharacterManager>.Instance.AddPoint(mEpisodeChracter, 30);
             Singleton<UserInfoManager>.Instance.BuyPointSelect(selectNumber);
 
-            string heroin = string.Empty;
+            string fullName = string.Empty;
 
             string firstName = Singleton<CharacterManager>.Instance.GetProfile(mEpisodeChracter).firstName;
             string lastName = Singleton<CharacterManager>.Instance.GetProfile(mEpisodeChracter).lastName;
 
             if (BaseScene.LANGUAGE_TYPE== "TW")
-                heroin = string.Format("{0}{1}", firstName, lastName);
+                fullName = string.Format("{0}{1}", firstName, lastName);
             else
-                heroin = string.Format("{0} {1}", lastName, firstName);
+                fullName = string.Format("{0} {1}", lastName, firstName);
 
-            PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_47"), heroin), true);
+            PopupManager.Instance.CallAlert(string.Empty, string.Format(Localization.Get("Text_47"), fullName), true);
         }
 
         Singleton<CloudManager>.Instance.DataSave();

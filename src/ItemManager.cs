@@ -53,12 +53,12 @@ public class ItemManager : Singleton<ItemManager>
 
         for (int i = 0; i < _itemList.Count; i++)
         {
-            Item goods = _itemList[i];
-            goods.itemType = (int)_type;
+            Item item = _itemList[i];
+            item.itemType = (int)_type;
 
-            if (!ItemContains(goods.num))
+            if (!ItemContains(item.num))
             {
-                mItemInfoList.Add(goods.num, goods);
+                mItemInfoList.Add(item.num, item);
             }
         }
     }

@@ -53,13 +53,13 @@ public class LookManager : Singleton<LookManager>
 				// SetItem field is skipped; this relies on the enum values running 0..n-1.
 				for (int j = 0; j < Enum.GetNames(typeof(EQUIP_TYPE)).Length; j++)
 				{
-					FieldInfo itemNum	= setItem.GetType().GetField(Enum.GetName(typeof(EQUIP_TYPE), j));
+					FieldInfo info	= setItem.GetType().GetField(Enum.GetName(typeof(EQUIP_TYPE), j));
 
-					if(object.Equals(itemNum, null)) continue;
+					if(object.Equals(info, null)) continue;
 
 					// A zero field gives "0", not empty, so a 0 id is still added and later
 					// ignored by Equip because no item has that number.
-					string num		= itemNum.GetValue(setItem).ToString();
+					string num		= info.GetValue(setItem).ToString();
 					if (!string.IsNullOrEmpty(num))
 					{
 						mChrsEquipItemIds.Add(num);

@@ -16,10 +16,10 @@ public class MainIllustManager : MonoBehaviour
 	/// </summary>
 	public string RandomBackground()
 	{
-		string[] mAIN_CHARACTER_ARRAY = Strings.MAIN_CHARACTER_ARRAY;
-		int num = UnityEngine.Random.Range(0, mAIN_CHARACTER_ARRAY.Length);
-		this.Set(mAIN_CHARACTER_ARRAY[num]);
-		return mAIN_CHARACTER_ARRAY[num];
+		string[] mainCharacters = Strings.MAIN_CHARACTER_ARRAY;
+		int num = UnityEngine.Random.Range(0, mainCharacters.Length);
+		this.Set(mainCharacters[num]);
+		return mainCharacters[num];
 	}
 
 	public void SelectBackground(string _character)
