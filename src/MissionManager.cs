@@ -223,11 +223,11 @@ public class MissionManager : Singleton<MissionManager> {
                 int completeMission = int.Parse(data.completeCount);
                 // Alerts only on the add that first reaches completeCount, so later adds never
                 // alert again.
-                bool flag = mMissionCountList[i].count < completeMission;
+                bool wasIncomplete = mMissionCountList[i].count < completeMission;
 
                 mMissionCountList[i].count += _addCount;
 
-                if(flag && mMissionCountList[i].count >= completeMission)
+                if(wasIncomplete && mMissionCountList[i].count >= completeMission)
                 {
                     MissionCompleteAlert(data.name, data.missionNum);
                 }

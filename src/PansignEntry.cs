@@ -41,16 +41,16 @@ public class PansignEntry : BCLayer {
 	}
 
 	void Init(){
-		string _lastname  = Singleton<CharacterManager>.Instance.heroineFirstName;
-		string _firstname = Singleton<CharacterManager>.Instance.heroineLastName;
+		string _firstname = Singleton<CharacterManager>.Instance.heroineFirstName;
+		string _lastname  = Singleton<CharacterManager>.Instance.heroineLastName;
 
 		Profile profile = Singleton<CharacterManager>.Instance.GetProfile( CHARACTERS.HEROINE );
 		string _month = profile.month;
 		string _day   = profile.day;
 
 
-		firstInput.value = _lastname;
-		lastInput.value  = _firstname;
+		firstInput.value = _firstname;
+		lastInput.value  = _lastname;
 		monthInput.value = _month;
 		dayInput.value   = _day;
 	}

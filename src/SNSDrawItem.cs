@@ -51,13 +51,13 @@ public class SNSDrawItem : MonoBehaviour
 			// The draw set is looked up once and cached for this card's type.
 			mInfo = Singleton<DrawManager>.Instance.GetDrawSet(type);
 		}
-		int num = 0;
+		int possessCount = 0;
 		for (int i = 0; i < items.Length; i++)
 		{
 			items[i].SetActive(!Singleton<UserInfoManager>.Instance.IsPossessItem(itemsNum[i]));
 			if (Singleton<UserInfoManager>.Instance.IsPossessItem(itemsNum[i]))
 			{
-				num++;
+				possessCount++;
 			}
 		}
 		// This image has per-language sprites: TW gets its own, and every other language uses the
@@ -88,13 +88,13 @@ public class SNSDrawItem : MonoBehaviour
 		}
 		if (buyBtn != null)
 		{
-			Debug.Log("_possessCount:" + num);
+			Debug.Log("_possessCount:" + possessCount);
 			Debug.Log("items:" + items.Length);
 			// The buy button stays hidden until all endings are viewed, then it hides again once
 			// every listed item is owned.
 			if (Singleton<UserInfoManager>.Instance.viewAllEnding)
 			{
-				if (num >= items.Length)
+				if (possessCount >= items.Length)
 				{
 					buyBtn.SetActive(false);
 				}

@@ -71,12 +71,12 @@ public class SNSMessage : MonoBehaviour
 			return;
 		}
 		insertImg.gameObject.SetActive(true);
-		string text = "https://cdn.example/DuckOfTheDuck_Global/Android/Thumbnail.assetBundle";
-		Sprite sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(text).LoadAsset<Sprite>(data.insertImg);
+		string url = "https://cdn.example/DuckOfTheDuck_Global/Android/Thumbnail.assetBundle";
+		Sprite sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(url).LoadAsset<Sprite>(data.insertImg);
 		if (sprite == null)
 		{
-			text = "https://cdn.example/DuckOfTheDuck_Global/Android/Item.assetBundle";
-			sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(text).LoadAsset<Sprite>(data.insertImg);
+			url = "https://cdn.example/DuckOfTheDuck_Global/Android/Item.assetBundle";
+			sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(url).LoadAsset<Sprite>(data.insertImg);
 		}
 		insertImg.sprite2D = sprite;
 		if (insertImg.GetComponent<UIButton>() != null)
@@ -110,9 +110,9 @@ public class SNSMessage : MonoBehaviour
 
 	private string GetCharacterName(int _chrNum)
 	{
-		CHARACTERS cHARACTERS = (CHARACTERS)_chrNum;
+		CHARACTERS chr = (CHARACTERS)_chrNum;
 		string result = string.Empty;
-		switch (cHARACTERS)
+		switch (chr)
 		{
 		case CHARACTERS.HEROINE:
 			result = Localization.Get("Text_113");
@@ -142,9 +142,9 @@ public class SNSMessage : MonoBehaviour
 
 	private string GetCharacterPhotoName(int _chrNum)
 	{
-		CHARACTERS cHARACTERS = (CHARACTERS)_chrNum;
+		CHARACTERS chr = (CHARACTERS)_chrNum;
 		string result = string.Empty;
-		switch (cHARACTERS)
+		switch (chr)
 		{
 		case CHARACTERS.HEROINE:
 			result = "07_sns_c_0";
