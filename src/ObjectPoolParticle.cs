@@ -41,8 +41,8 @@ public class ObjectPoolParticle<T> where T : MonoBehaviour {
 			mono = (T)obj.AddComponent<T>();
 		}
 		
-		PoolData data = new PoolData { type = mono, poolObject = obj, poolTrans = obj.transform };
-		mObjHash.Add(data.type.GetHashCode().ToString(), data);
+		PoolData data = new PoolData { component = mono, poolObject = obj, poolTrans = obj.transform };
+		mObjHash.Add(data.component.GetHashCode().ToString(), data);
 		mObjStack.Push(data);
 	}
 	
@@ -56,9 +56,9 @@ public class ObjectPoolParticle<T> where T : MonoBehaviour {
 		
 		data.poolObject.SetActive(true);
 
-		data.type.StartCoroutine(DesapwnProcess(data, _time));
+		data.component.StartCoroutine(DespawnProcess(data, _time));
 		
-		return data.type;		
+		return data.component;		
 	}
 	
 	public void Despawn(T _obj)
@@ -75,10 +75,10 @@ public class ObjectPoolParticle<T> where T : MonoBehaviour {
 		}
 	}
 	
-	private System.Collections.IEnumerator DesapwnProcess(PoolData _data, float _time)
+	private System.Collections.IEnumerator DespawnProcess(PoolData _data, float _time)
 	{
 		yield return new WaitForSeconds(_time);
-		Despawn(_data.type);
+		Despawn(_data.component);
 	}
 	
 	// 추가 할당.
@@ -89,7 +89,7 @@ public class ObjectPoolParticle<T> where T : MonoBehaviour {
 	
 	private class PoolData
 	{
-		public T type;
+		public T component;
 		public GameObject poolObject;
 		public Transform poolTrans;
 	}

@@ -9,7 +9,7 @@ public class SNSpopup : BCLayer
 {
     public UILabel mLabel_mes;
 
-    FreeChargeLayer.SOCIAL_TYPE SOCIAL_TYPE;
+    FreeChargeLayer.SOCIAL_TYPE socialType;
     Action<FreeChargeLayer.SOCIAL_TYPE, bool> popupEvent;
 
     public override void StartLayer()
@@ -29,7 +29,7 @@ public class SNSpopup : BCLayer
     public void PopSetting(FreeChargeLayer.SOCIAL_TYPE _type, Action<FreeChargeLayer.SOCIAL_TYPE, bool> _popupEvent)
     {
         // The type is kept for OnClick and OnClose, which take no arguments.
-        SOCIAL_TYPE = _type;
+        socialType = _type;
         popupEvent = _popupEvent;
         string text = string.Empty;
         // Types not listed here, such as TWITTER_FOLLOW, leave the message empty.
@@ -57,7 +57,7 @@ public class SNSpopup : BCLayer
     public void OnClick()
     {
         if (popupEvent != null)
-            popupEvent(SOCIAL_TYPE, true);
+            popupEvent(socialType, true);
         EndLayer();
         Singleton<AudioManager>.Instance.PlaySFX("button");
     }
@@ -66,7 +66,7 @@ public class SNSpopup : BCLayer
     {
         // Closing still marks the type as joined, so the popup does not come back for it and no
         // reward is given later.
-        JoinSocialEventSave(SOCIAL_TYPE);
+        JoinSocialEventSave(socialType);
         EndLayer();
 
         Singleton<AudioManager>.Instance.PlaySFX("button");
