@@ -26,7 +26,7 @@ public class ObjectPoolParticle<T> where T : MonoBehaviour {
 	// 생성.
 	private void AddObj()
 	{
-		GameObject obj = (GameObject)Object.Instantiate(mPref);
+		GameObject obj = Object.Instantiate(mPref);
 		obj.transform.parent = mParent;
 		obj.transform.position = Vector3.zero;
 		obj.transform.localRotation = Quaternion.identity;
@@ -35,10 +35,10 @@ public class ObjectPoolParticle<T> where T : MonoBehaviour {
 		obj.SetActive(false);
 		
 		// 컴포넌트 연결.
-		T mono = (T)obj.GetComponent<T>();
+		T mono = obj.GetComponent<T>();
 		if(object.Equals(mono, null))
 		{
-			mono = (T)obj.AddComponent<T>();
+			mono = obj.AddComponent<T>();
 		}
 		
 		PoolData data = new PoolData { component = mono, poolObject = obj, poolTrans = obj.transform };

@@ -119,7 +119,7 @@ public class SNSWrapContent : UIWrapContent
 						{
 							Transform restored = lastMoved;
 							Vector3 localPosition = lastMoved.localPosition;
-							localPosition.y += (float)totalHeight;
+							localPosition.y += totalHeight;
 							restored.localPosition = localPosition;
 							this.UpdateItem(lastMoved, this.mMoveTransList.Count - 1);
 							this.mMoveTransList.RemoveAt(this.mMoveTransList.Count - 1);
@@ -138,7 +138,7 @@ public class SNSWrapContent : UIWrapContent
 				{
 					Transform moved = child;
 					Vector3 movedPosition = child.localPosition;
-					movedPosition.y -= (float)totalHeight;
+					movedPosition.y -= totalHeight;
 					moved.localPosition = movedPosition;
 					// Skips adding the same index twice in a row so one child crossing over
 					// several frames is recorded once.
