@@ -24,8 +24,7 @@ public class NetworkManager : Singleton<NetworkManager>
     {
         JSONObject _serverObj = new JSONObject(_time);
 
-        string _serverTime = _serverObj["desc"].str;
-        mServerTime = _serverTime;
+        mServerTime = _serverObj["desc"].str;
 
         InvokeRepeating("serverTimeClock", 0f, 1f);
 

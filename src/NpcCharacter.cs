@@ -21,12 +21,10 @@ public class NpcCharacter : MonoBehaviour
 	/// <returns>The load.</returns>
 	private Sprite SpriteLoad ()
 	{
-		Sprite sprite = null;
 		string assetBundlePath = "https://cdn.example/DuckOfTheDuck_Global/Android/npcs.assetBundle";
 		// An empty name comes back for numbers outside NPC_1 to NPC_14, so the asset load finds
 		// nothing.
-		sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle (assetBundlePath).LoadAsset<Sprite> (GetNpcImgName ());
-		return sprite;
+		return Singleton<AssetBundleManager>.Instance.getAssetBundle (assetBundlePath).LoadAsset<Sprite> (GetNpcImgName ());
 	}
 
 	/// <summary>

@@ -121,7 +121,6 @@ public class PosterLayer : BCLayer {
         itemPivot.SetActive(false);
         cardPivot.SetActive(false);
         itemPivot.SetActive(true);
-        Animation _anim = itemPivot.GetComponent<Animation>();
         cardPivot.SetActive(true);
         yield return null;
     }

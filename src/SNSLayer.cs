@@ -80,10 +80,9 @@ public class SNSLayer : BCLayer
 			WaitScene.Instance.posterLayer.UpdateInfo(spinChr);
 			// manToggles is indexed from 0, while character numbers for this list start at 1.
 			WaitScene.Instance.posterLayer.manToggles[(int)spinChr - 1].Set(true, true);
-			string empty = string.Empty;
 			// TW shows the full name; other languages show first and last name joined by a space.
-			empty = ((!(BaseScene.LANGUAGE_TYPE == "TW")) ? string.Format("{0} {1}", profile.firstName, profile.lastName) : profile.fullName);
-			string message = string.Format(Localization.Get("Text_112"), empty);
+			string chrName = ((!(BaseScene.LANGUAGE_TYPE == "TW")) ? string.Format("{0} {1}", profile.firstName, profile.lastName) : profile.fullName);
+			string message = string.Format(Localization.Get("Text_112"), chrName);
 			PopupManager.Instance.CallPopup(PopupManager.POPUP_TYPE.YES_NO, Localization.Get("Text_344"), message, true, Singleton<EventManager>.Instance.OnSpinoff, null, true);
 		}
 	}

@@ -42,8 +42,7 @@ public class SNSTable : MonoBehaviour
 		this.mChildList.Clear();
 		for (int i = 0; i < this.mMyTrans.childCount; i++)
 		{
-			Transform child = base.transform.GetChild(i);
-			this.mChildList.Add(child);
+			this.mChildList.Add(base.transform.GetChild(i));
 		}
 		this.Init();
 	}
@@ -133,9 +132,7 @@ public class SNSTable : MonoBehaviour
 		Vector3[] worldCorners = this.mPanel.worldCorners;
 		for (int i = 0; i < 4; i++)
 		{
-			Vector3 corner = worldCorners[i];
-			corner = this.mMyTrans.InverseTransformPoint(corner);
-			worldCorners[i] = corner;
+			worldCorners[i] = this.mMyTrans.InverseTransformPoint(worldCorners[i]);
 		}
 		Vector3 center = Vector3.Lerp(worldCorners[0], worldCorners[2], 0.5f);
 		// Sum of all row heights in table space; a recycled row jumps by exactly this much to land
@@ -144,12 +141,8 @@ public class SNSTable : MonoBehaviour
 		for (int j = 0; j < this.mChildList.Count; j++)
 		{
 			Collider2D component = this.mChildList[j].GetComponent<Collider2D>();
-			Bounds minBounds = component.bounds;
-			Vector3 min = minBounds.min;
-			min = this.mMyTrans.InverseTransformPoint(min);
-			Bounds maxBounds = component.bounds;
-			Vector3 max = maxBounds.max;
-			max = this.mMyTrans.InverseTransformPoint(max);
+			Vector3 min = this.mMyTrans.InverseTransformPoint(component.bounds.min);
+			Vector3 max = this.mMyTrans.InverseTransformPoint(component.bounds.max);
 			totalHeight += max.y - min.y;
 		}
 		switch (_dir)
@@ -173,10 +166,9 @@ public class SNSTable : MonoBehaviour
 				DataBox dataBox = new DataBox();
 				dataBox.index = this.mTopChildIndex;
 				dataBox.oldY = topChild.localPosition.y;
-				Transform moved = topChild;
 				Vector3 localPosition = topChild.localPosition;
 				localPosition.y -= totalHeight;
-				moved.localPosition = localPosition;
+				topChild.localPosition = localPosition;
 				this.SetMessageData(topChild, usedCount);
 				this.mDataBoxList.Add(dataBox);
 				this.mTopChildIndex++;
@@ -202,10 +194,9 @@ public class SNSTable : MonoBehaviour
 			Transform lastChild = this.mChildList[lastBox.index];
 			if (lastChild.localPosition.y <= limitY)
 			{
-				Transform restored = lastChild;
 				Vector3 restoredPosition = lastChild.localPosition;
 				restoredPosition.y = lastBox.oldY;
-				restored.localPosition = restoredPosition;
+				lastChild.localPosition = restoredPosition;
 				// The restored row gets message Count - 1, the index that was recycled most
 				// recently.
 				this.SetMessageData(lastChild, this.mDataBoxList.Count - 1);

@@ -73,8 +73,7 @@ public class SNSWrapContent : UIWrapContent
 		this.mChildren.Clear();
 		for (int i = 0; i < this.mTrans.childCount; i++)
 		{
-			Transform child = this.mTrans.GetChild(i);
-			this.mChildren.Add(child);
+			this.mChildren.Add(this.mTrans.GetChild(i));
 		}
 		if (this.mHorizontal)
 		{
@@ -117,10 +116,9 @@ public class SNSWrapContent : UIWrapContent
 						UIWidget lastWidget = lastMoved.GetComponent<UIWidget>();
 						if (lastWidget.worldCorners[1].y < worldCorners[0].y)
 						{
-							Transform restored = lastMoved;
 							Vector3 localPosition = lastMoved.localPosition;
 							localPosition.y += totalHeight;
-							restored.localPosition = localPosition;
+							lastMoved.localPosition = localPosition;
 							this.UpdateItem(lastMoved, this.mMoveTransList.Count - 1);
 							this.mMoveTransList.RemoveAt(this.mMoveTransList.Count - 1);
 						}
@@ -136,10 +134,9 @@ public class SNSWrapContent : UIWrapContent
 				// the 0.3 margin avoids flipping at the boundary.
 				if (widget.worldCorners[0].y > worldCorners[1].y + 0.3f)
 				{
-					Transform moved = child;
 					Vector3 movedPosition = child.localPosition;
 					movedPosition.y -= totalHeight;
-					moved.localPosition = movedPosition;
+					child.localPosition = movedPosition;
 					// Skips adding the same index twice in a row so one child crossing over
 					// several frames is recorded once.
 					if (this.mMoveTransList.Count <= 0 || (this.mMoveTransList.Count > 0 && !this.mMoveTransList[this.mMoveTransList.Count - 1].Equals(j)))
