@@ -775,7 +775,7 @@ public class PrologueScene : BCScene {
             }
             
             // 해진이
-            if(_chrNum.Equals(2))
+            if(_chrNum.Equals((int)CHARACTERS.HAEJIN))
             {
                 GameObject _char = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.HAEJIN);
                 _char.GetComponent<Character>().Init();
@@ -827,7 +827,7 @@ public class PrologueScene : BCScene {
             case EpisodeManager.CHARACTER_DIRECT_TYPE.hgs:
                 // 해진이
 
-                if (_chrNum.Equals(2))
+                if (_chrNum.Equals((int)CHARACTERS.HAEJIN))
                 {
                     GameObject _char = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.HAEJIN);
                     _char.GetComponent<Character>().StripItem(EQUIP_TYPE.acc);
@@ -835,7 +835,7 @@ public class PrologueScene : BCScene {
                 break;
             case EpisodeManager.CHARACTER_DIRECT_TYPE.hgsa:
                 // 해진이
-                if(_chrNum.Equals(2))
+                if(_chrNum.Equals((int)CHARACTERS.HAEJIN))
                 {
                     GameObject _haeJin = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.HAEJIN);
                     _haeJin.GetComponent<Character>().StripItem(EQUIP_TYPE.acc);
@@ -844,7 +844,7 @@ public class PrologueScene : BCScene {
                 break;
             case EpisodeManager.CHARACTER_DIRECT_TYPE.po:
                 // 태희
-                if(_chrNum.Equals(4))
+                if(_chrNum.Equals((int)CHARACTERS.TAEHEE))
                 {
                     GameObject _taeHee = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.TAEHEE);
                     _taeHee.GetComponent<Character>().StripItem(EQUIP_TYPE.top);
@@ -853,7 +853,7 @@ public class PrologueScene : BCScene {
                 break;
             case EpisodeManager.CHARACTER_DIRECT_TYPE.to:
                 // 태희
-                if(_chrNum.Equals(4))
+                if(_chrNum.Equals((int)CHARACTERS.TAEHEE))
                 {
                     GameObject _taeHee = Singleton<CharacterPool>.Instance.GetCharacter(CHARACTERS.TAEHEE);
                     _taeHee.GetComponent<Character>().Init();
@@ -1068,7 +1068,7 @@ public class PrologueScene : BCScene {
         int _index = 1;
         StoryData _beforeData = episodeManager.GetLineData(episodeManager.lineIndex - _index);
         
-        while(_beforeData.directType.Equals(2))
+        while(_beforeData.directType.Equals((int)EpisodeManager.DIRECT_TYPE.ANSWER))
         {
             ++_index;
             _beforeData = episodeManager.GetLineData(episodeManager.lineIndex - _index);

@@ -97,7 +97,7 @@ public class SNSLayer : BCLayer
 		{
 			mMessageList.Add(Singleton<UserInfoManager>.Instance.GetMessageData(i));
 			// Messages from character 11 also go into the favorite list.
-			if (Singleton<UserInfoManager>.Instance.GetMessageData(i).chrNum.Equals(11))
+			if (Singleton<UserInfoManager>.Instance.GetMessageData(i).chrNum.Equals((int)CHARACTERS.HAYAN))
 			{
 				mFavoriteMessageList.Add(Singleton<UserInfoManager>.Instance.GetMessageData(i));
 			}
