@@ -40,17 +40,14 @@ public class SpecialDateCard : CardItem
 
 	private Sprite GetThumbnail(CHARACTERS _chr)
 	{
-		Sprite _sprite = null;
 		string _manName = GetManIllustName(_chr);
 
 		string _assetBundleURL = "https://cdn.example/DuckOfTheDuck_Global/Android/Thumbnail.assetBundle";
 
 		// The thumbnail comes from a downloaded asset bundle, so the bundle must be loaded before
 		// Set is called.
-		_sprite = Singleton<AssetBundleManager>.Instance.getAssetBundle(_assetBundleURL)
+		return Singleton<AssetBundleManager>.Instance.getAssetBundle(_assetBundleURL)
 			.LoadAsset<Sprite>(_manName);
-
-		return _sprite;
 	}
 
 	public void OnStoryView()

@@ -294,8 +294,7 @@ public class Strings
 	{
 		get
 		{
-			StringBuilder stringBuilder = new StringBuilder();
-			return stringBuilder;
+			return new StringBuilder();
 		}
 	}
 

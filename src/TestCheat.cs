@@ -63,13 +63,9 @@ public class TestCheat : MonoBehaviour
     /// </summary>
     private Sprite SpriteLoad(string _imgName, CHARACTERS _chr)
     {
-        Sprite result = null;
-
         string bundlePath = GetBundlePath(_chr);
 
-        result = Singleton<AssetBundleManager>.Instance.getAssetBundle(bundlePath).LoadAsset<Sprite>(_imgName);
-
-        return result;
+        return Singleton<AssetBundleManager>.Instance.getAssetBundle(bundlePath).LoadAsset<Sprite>(_imgName);
     }
 
 	/// <summary>
@@ -93,8 +89,7 @@ public class TestCheat : MonoBehaviour
 			case CHARACTERS.FRIEND :	bundleName = "n3"; break;
 		}
 
-		string path = "https://cdn.example/DuckOfTheDuck_Global/Android/" + bundleName + ".assetBundle";
-		return path;
+		return "https://cdn.example/DuckOfTheDuck_Global/Android/" + bundleName + ".assetBundle";
 	}
 
     public void OnMoney()

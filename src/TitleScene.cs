@@ -158,7 +158,7 @@ public class TitleScene : BCScene
 
         //서버타임 가지고 온 시간체크
         string _time = Singleton<NetworkManager>.Instance.serverTime;
-        DateTime _dateNow = System.DateTime.Now;
+        DateTime _dateNow;
         if (!System.DateTime.TryParse(_time, out _dateNow))
             return;
 
@@ -436,8 +436,7 @@ public class TitleScene : BCScene
         }
         else
         {
-            string _message = string.Empty;
-            _message = Localization.Get("Text_58"); //계정이 없습니다. 설정메뉴에서 고유코드를 확인하고, 신규 계정을 만들어 게임을 진행해 주시기 바랍니다.
+            string _message = Localization.Get("Text_58"); //계정이 없습니다. 설정메뉴에서 고유코드를 확인하고, 신규 계정을 만들어 게임을 진행해 주시기 바랍니다.
 
             PopupManager.Instance.CallPopup(
                 PopupManager.POPUP_TYPE.OK,

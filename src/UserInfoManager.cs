@@ -454,9 +454,8 @@ public class UserInfoManager : Singleton<UserInfoManager>
 	public void InsertSNSMessageData(string _dataName, string _day = null)
 	{
 		string fileName = string.Format("Xml/{0}/SNS/{1}", BaseScene.LANGUAGE_TYPE, _dataName);
-		string text = fileName;
 		string text2 = string.Empty;
-		List<SNSData> list = XmlParser.Read<SNSData>(text, false, false);
+		List<SNSData> list = XmlParser.Read<SNSData>(fileName, false, false);
 		this.mRemoveData.AddRange(list);
 		DateTime now = DateTime.Now;
 		for (int i = 0; i < list.Count; i++)
@@ -775,7 +774,6 @@ public class UserInfoManager : Singleton<UserInfoManager>
 
 	public bool SawAllHappyEnding()
 	{
-		bool result = true;
 		// Happy endings are tracked by ids "1" through "5".
 		for (int i = 1; i <= 5; i++)
 		{
@@ -784,7 +782,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 				return false;
 			}
 		}
-		return result;
+		return true;
 	}
 
 	public void ViewFriendEnding(string _manId)

@@ -278,8 +278,7 @@ public class WaitScene : BCScene
 	}
 	public void OnStory()
 	{
-		bool flag = Prefs.Load<bool>("eventCheckStoryKey");
-		if (flag)
+		if (Prefs.Load<bool>("eventCheckStoryKey"))
 		{
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
 			dictionary.Add("chr", Singleton<UserInfoManager>.Instance.attackMan);
@@ -295,8 +294,7 @@ public class WaitScene : BCScene
 	}
 	public void OnEnding()
 	{
-		bool flag = Prefs.Load<bool>("watchingEnding");
-		if (flag)
+		if (Prefs.Load<bool>("watchingEnding"))
 		{
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
 			dictionary.Add("chr", Singleton<UserInfoManager>.Instance.attackMan);

@@ -7,9 +7,7 @@ namespace TapjoyUnity
         /// </summary>
         public override string GetFyberUserId()
         {
-            string returnString = string.Empty;
-
-            return returnString;
+            return string.Empty;
         }
     }
 
