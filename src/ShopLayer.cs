@@ -169,9 +169,9 @@ public class ShopLayer : BCLayer
 	{
 		base.EndLayer();
 		mSetData = null;
-		Animation component = GetComponent<Animation>();
-		component.clip.SampleAnimation(component.gameObject, 0f);
-		component["Set_Shop_Anim"].time = 0f;
+		Animation _anim = GetComponent<Animation>();
+		_anim.clip.SampleAnimation(_anim.gameObject, 0f);
+		_anim["Set_Shop_Anim"].time = 0f;
 		isOpenClose = false;
 		base.gameObject.SetActive(false);
 		if (!object.Equals(Singleton<EventManager>.Instance.OnToggleDeactive, null))
@@ -363,7 +363,7 @@ public class ShopLayer : BCLayer
 	public void OnEquipItem(int _itemNum)
 	{
 		Item item = Singleton<ItemManager>.Instance.GetItem<Item>(_itemNum);
-		LookManager instance = Singleton<LookManager>.Instance;
+		LookManager lookManager = Singleton<LookManager>.Instance;
 		// Any couple look is stripped first, so equipping a normal item never stays mixed with
 		// one.
 		if (Singleton<UserInfoManager>.Instance.coupleLook != 0)
@@ -377,13 +377,13 @@ public class ShopLayer : BCLayer
 		if (item.itemType.Equals(0))
 		{
 			SetItem setItem = (SetItem)item;
-			instance.SetItemEquip(setItem, false);
+			lookManager.SetItemEquip(setItem, false);
 			equipItemType = EQUIP_TYPE.top;
 			particleItem.SetSize(2f, 20, 0.2f);
 		}
 		else
 		{
-			instance.Equip(_itemNum);
+			lookManager.Equip(_itemNum);
 		}
 		if (_itemNum.Equals(125))
 		{
@@ -403,17 +403,17 @@ public class ShopLayer : BCLayer
 	public void OnStripItem(int _itemNum)
 	{
 		Item item = Singleton<ItemManager>.Instance.GetItem<Item>(_itemNum);
-		LookManager instance = Singleton<LookManager>.Instance;
+		LookManager lookManager = Singleton<LookManager>.Instance;
 		// Stripping a set restores the default set; stripping a part restores only that slot's
 		// default.
 		if (item.itemType.Equals(0))
 		{
-			instance.SetItemEquip(instance.GetDefaultInfo(0), false);
+			lookManager.SetItemEquip(lookManager.GetDefaultInfo(0), false);
 		}
 		else
 		{
 			EQUIP_TYPE equipItemType = Singleton<ItemManager>.Instance.GetEquipItemType(_itemNum);
-			instance.DefaultItem(0, equipItemType);
+			lookManager.DefaultItem(0, equipItemType);
 		}
 		if (!object.Equals(Singleton<EventManager>.Instance.OnShopBtnUpdate, null))
 		{
@@ -429,29 +429,29 @@ public class ShopLayer : BCLayer
 	/// </summary>
 	public int GetParticlePosPartIndex(EQUIP_TYPE _type)
 	{
-		int num = 0;
+		int index = 0;
 		switch (_type)
 		{
 		case EQUIP_TYPE.hair:
-			num = 0;
+			index = 0;
 			break;
 		case EQUIP_TYPE.face:
-			num = 1;
+			index = 1;
 			break;
 		case EQUIP_TYPE.top:
-			num = 2;
+			index = 2;
 			break;
 		case EQUIP_TYPE.bottom:
-			num = 3;
+			index = 3;
 			break;
 		case EQUIP_TYPE.acc:
-			num = 4;
+			index = 4;
 			break;
 		case EQUIP_TYPE.acc_2:
-			num = 5;
+			index = 5;
 			break;
 		}
-		return num;
+		return index;
 	}
 
 	public void OnMaid()

@@ -152,7 +152,7 @@ public class TopBarManager : MonoBehaviour
     public void SnsResult(FreeChargeLayer.SOCIAL_TYPE _type, bool reward = true)
     {
         string key = string.Empty;
-        int reportKey = 0;
+        int rewardAmount = 0;
 
         // _type 에 따른 SNS 실행 
         // 조건에 상관없이 실행 1회 진행
@@ -162,9 +162,9 @@ public class TopBarManager : MonoBehaviour
             case FreeChargeLayer.SOCIAL_TYPE.TWITTER_SHARE:
                 Application.OpenURL("https://twitter.com/ExampleStudioUS");
 
-                // Every listed type pays 60; reportKey stays 0 for other types, which turns off
+                // Every listed type pays 60; rewardAmount stays 0 for other types, which turns off
                 // the reward.
-                reportKey = 60;
+                rewardAmount = 60;
                 key = "twitterShareKey";
                 break;
             case FreeChargeLayer.SOCIAL_TYPE.YOUTUBE:
@@ -177,13 +177,13 @@ public class TopBarManager : MonoBehaviour
                     Application.OpenURL("https://www.youtube.com/channel/EXAMPLE_CHANNEL_US");
                 }
 
-                reportKey = 60;
+                rewardAmount = 60;
                 key = "YoutubeKey";
                 break;
             case FreeChargeLayer.SOCIAL_TYPE.INSTAGRAM:
                 Application.OpenURL("https://www.instagram.com/examplestudio_tw");
 
-                reportKey = 60;
+                rewardAmount = 60;
                 key = "InstagramKey";
                 break;
             case FreeChargeLayer.SOCIAL_TYPE.FACEBOOK_LIKE:
@@ -196,25 +196,25 @@ public class TopBarManager : MonoBehaviour
                     Application.OpenURL("https://www.facebook.com/ExampleStudioUS/");
                 }
 
-                reportKey = 60;
+                rewardAmount = 60;
                 key = "facebookLikeKey";
                 break;
             case FreeChargeLayer.SOCIAL_TYPE.TUMBLR:
                 Application.OpenURL("https://blog.examplestudio.example/");
-                reportKey = 60;
+                rewardAmount = 60;
                 key = "tumblrFollowKey";
                 break;
         }
 
         if (reward)
         {
-            if (reportKey != 0)
+            if (rewardAmount != 0)
             {
                 // Checked again here because the confirm popup may be opened more than once before
                 // the first confirm saves the flag.
                 if (!Prefs.Load<bool>(key))
                 {
-                    StartCoroutine(SocialEventJoin(_type, reportKey));
+                    StartCoroutine(SocialEventJoin(_type, rewardAmount));
                 }
             }           
         }

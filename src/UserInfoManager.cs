@@ -432,15 +432,15 @@ public class UserInfoManager : Singleton<UserInfoManager>
 			this.mPossessMessage = new HashSet<string>(array);
 			for (int i = 0; i < array.Length; i++)
 			{
-				string text2 = array[i].Split(new char[]
+				string dataName = array[i].Split(new char[]
 				{
 					'#'
 				})[0];
-				string text3 = array[i].Split(new char[]
+				string day = array[i].Split(new char[]
 				{
 					'#'
 				})[1];
-				this.InsertSNSMessageData(text2, text3);
+				this.InsertSNSMessageData(dataName, day);
 			}
 		}
 		// Clearing here keeps RemoveSNSMessage from undoing messages restored at startup.
@@ -454,7 +454,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 	public void InsertSNSMessageData(string _dataName, string _day = null)
 	{
 		string fileName = string.Format("Xml/{0}/SNS/{1}", BaseScene.LANGUAGE_TYPE, _dataName);
-		string text2 = string.Empty;
+		string lastDay = string.Empty;
 		List<SNSData> list = XmlParser.Read<SNSData>(fileName, false, false);
 		this.mRemoveData.AddRange(list);
 		DateTime now = DateTime.Now;
@@ -468,11 +468,11 @@ public class UserInfoManager : Singleton<UserInfoManager>
 			{
 				list[i].day = _day;
 			}
-			text2 = list[i].day;
+			lastDay = list[i].day;
 			this.mSNSMessageList.Insert(0, list[i]);
 		}
 		// If the file has no entries, the day is empty and the key becomes "name#".
-		string item = _dataName + "#" + text2;
+		string item = _dataName + "#" + lastDay;
 		this.mRemoveDataString.Add(item);
 		if (this.mPossessMessage.Add(item))
 		{
