@@ -68,7 +68,7 @@ public class ShopItem : MonoBehaviour {
 		int _state = 0;
 		Item _item = Singleton<ItemManager>.Instance.GetItem<Item>(mItemNum);
 		// Item type 0 is handled as a set; any other value is treated as a single item.
-		if (_item.itemType.Equals(0)) {
+		if (_item.itemType.Equals((int)ITEM_TYPE.SETITEM)) {
 			// * 세트일 때
 			SetItem setItem = (SetItem)_item;
 			_state = lookManager.IsEquipSetItem(setItem) ? 2 : (Singleton<UserInfoManager>.Instance.IsPossessSetItem(setItem) ? 1 : 0);

@@ -374,7 +374,7 @@ public class ShopLayer : BCLayer
 		EQUIP_TYPE equipItemType = Singleton<ItemManager>.Instance.GetEquipItemType(_itemNum);
 		// Item type 0 is a set: it is equipped as a whole, and the particle is enlarged and placed
 		// at the top slot.
-		if (item.itemType.Equals(0))
+		if (item.itemType.Equals((int)ITEM_TYPE.SETITEM))
 		{
 			SetItem setItem = (SetItem)item;
 			lookManager.SetItemEquip(setItem, false);
@@ -406,14 +406,14 @@ public class ShopLayer : BCLayer
 		LookManager lookManager = Singleton<LookManager>.Instance;
 		// Stripping a set restores the default set; stripping a part restores only that slot's
 		// default.
-		if (item.itemType.Equals(0))
+		if (item.itemType.Equals((int)ITEM_TYPE.SETITEM))
 		{
-			lookManager.SetItemEquip(lookManager.GetDefaultInfo(0), false);
+			lookManager.SetItemEquip(lookManager.GetDefaultInfo((int)CHARACTERS.HEROINE), false);
 		}
 		else
 		{
 			EQUIP_TYPE equipItemType = Singleton<ItemManager>.Instance.GetEquipItemType(_itemNum);
-			lookManager.DefaultItem(0, equipItemType);
+			lookManager.DefaultItem((int)CHARACTERS.HEROINE, equipItemType);
 		}
 		if (!object.Equals(Singleton<EventManager>.Instance.OnShopBtnUpdate, null))
 		{

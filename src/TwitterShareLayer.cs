@@ -169,13 +169,13 @@ public class TwitterShareLayer : BCLayer
         switch(mType)
         {
             case SHARE_TYPE.SINGLE:
-                reward = int.Parse("60");
+                reward = int.Parse(Strings.CLOSET_SHARE_REWARD);
                 break;
             case SHARE_TYPE.SET:
-                reward = int.Parse("300");
+                reward = int.Parse(Strings.SET_SHARE_REWARD);
                 break;
             case SHARE_TYPE.COUPLE:
-                reward = int.Parse("60");
+                reward = int.Parse(Strings.CLOSET_SHARE_REWARD);
                 break;
         }
 
