@@ -291,7 +291,7 @@ namespace UnityEngine
 			return typeof(Object).IsAssignableFrom(t) && !t.ContainsGenericParameters;
 		}
 
-		/// <summary>Fills null inspector fields as a scene would (DESIGN.md "Scenes without scene files").</summary>
+		/// <summary>Fills null inspector fields as a scene would.</summary>
 		internal static void Fill(Component c, List<Component> chain)
 		{
 			chain.Add(c);

@@ -28,7 +28,7 @@ public class FirstPlayTests : IDisposable
 		Game.NoErrors();
 	}
 
-	// Also the mend of issue 15: the backgrounds and the minicut come from the bundles as downloaded.
+	// The backgrounds and the minicut come from the bundles as downloaded.
 	[Fact]
 	public void ProloguePlaysItsSixStagesWithBackgroundsAndMinicutFromTheBundles()
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The room's heroine outfit shop, the packages and the CD draw (WaitScene jobs 37-39).</summary>
+/// <summary>The room's heroine outfit shop, the packages and the CD draw.</summary>
 public class ShopTests
 {
 	const string MAYA = "WaitScene.OnShopOpen SetItemInfo(setItemNum=110).setItem";

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The story: hero choice, cover, episodes, choices, charm check, special date, endings (issue 12).
+/// <summary>The story: hero choice, cover, episodes, choices, charm check, special date, endings.
 /// Later days are set up with the game's own save call (SetDayPartLine) at the hub; stars with the userStar setter.</summary>
 public class StoryTests
 {
