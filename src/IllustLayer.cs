@@ -94,7 +94,7 @@ public class IllustLayer : MonoBehaviour
         }
 
         // 하트 추가 한 후 공유 완료 체크
-        Singleton<UserInfoManager>.Instance.userStar = int.Parse("40");
+        Singleton<UserInfoManager>.Instance.userStar = int.Parse(Strings.ILLUST_SHARE_REWARD);
         Singleton<UserInfoManager>.Instance.IllustShare(mIllustName);
 
         ShareBtnUpdate();
